@@ -1,0 +1,8 @@
+namespace BraleVex
+{
+    public class ReadyForRankUpEvent : CharacterEvent
+    {
+        public ReadyForRankUpEvent(IHeroData pChar):base(pChar) {
+        }
+    }
+}

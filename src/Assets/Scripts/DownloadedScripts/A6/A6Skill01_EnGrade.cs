@@ -1,0 +1,30 @@
+namespace BraleVex
+{
+    public class A6Skill01_EnGrade : BaseSkillBehavior
+    {
+        protected override void onSkillCastEventHandle(string pAnimationName, string pEventName)
+        {
+            GameCharacterController rChar = getCharacter();
+            float rDuration = getSkillDuration();
+            
+            rChar.addEffect(this, durationEffect.IN_SLICKIE, rDuration, GetAttributeValue(44));
+            rChar.addEffect(this, durationEffect.IN_PROTECTIE, rDuration, -GetAttributeValue(19));
+        }
+
+        protected override bool hasTarget()
+        {
+            return true;
+        }
+
+        public override UnityEngine.Rect getEffectRange()
+        {
+            UnityEngine.Vector3 rPos = getCharacter().transform.position;
+            return new UnityEngine.Rect(rPos.x, rPos.y, 0f, 0f);
+        }
+
+        protected override string getSkillAnimation()
+        {
+            return "skill1";
+        }
+    }
+}

@@ -1,0 +1,13 @@
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using Utils.Common;
+
+namespace BraleVex.UI {
+    public class AttributeStatDisplay : MonoBehaviour
+    {
+        public Image imgMaxMark;
+        public Image background;
+        public TextMeshProUGUI text;
+    }
+}

@@ -1,0 +1,6 @@
+namespace BraleVex.UI
+{
+    public class BlacksmithView : BuildingView
+    {
+    }
+}

@@ -1,0 +1,37 @@
+using ralderix;
+using UnityEngine;
+
+namespace BraleVex
+{
+    public class A7Skill08_ShellShock : BasePassiveSkillBehavior
+    {
+        /// <summary>
+        /// Đảm bảo spawn skill ngay lập tức, sau khi cast xong mới hiện animation hiệu ứng kỹ năng
+        /// </summary>
+        protected override void onSkillCastEventHandle(string pAnimationName, string pEventName)
+        {
+        }
+
+        protected override bool hasTarget()
+        {
+            return false;
+        }
+
+        public override Rect getEffectRange()
+        {
+            var communityAreaPosition = getCharacter().transform.position;
+            return new Rect(communityAreaPosition.x, communityAreaPosition.y, 0, 0);
+        }
+
+        public override bool onReleaseDamage(ref AttackInfo pInfo, AttackTactics pAttackTactics)
+        {
+            if (isEnable())
+            {
+                pInfo.AddAttribuleValue(AttackInfo.ATTR.STUN, GetAttributeValue(55))
+                    .AddAttribuleValue(AttackInfo.ATTR.STUN_DURATION, getSkillDuration());
+            }
+
+            return false;
+        }
+    }
+}

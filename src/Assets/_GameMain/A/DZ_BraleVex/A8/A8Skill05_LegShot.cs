@@ -1,0 +1,36 @@
+using ralderix;
+using UnityEngine;
+
+namespace BraleVex
+{
+    public class A8Skill05_LegShot : BasePassiveSkillBehavior
+    {
+        /// <summary>
+        /// Đảm bảo spawn skill ngay lập tức, sau khi cast xong mới hiện animation hiệu ứng kỹ năng
+        /// </summary>
+        protected override void onSkillCastEventHandle(string pAnimationName, string pEventName)
+        {
+        }
+
+        protected override bool hasTarget()
+        {
+            return false;
+        }
+
+        public override Rect getEffectRange()
+        {
+            var communityAreaPosition = getCharacter().transform.position;
+            return new Rect(communityAreaPosition.x, communityAreaPosition.y, 0, 0);
+        }
+
+        public void dealEffect(GameCharacterController pTarget)
+        {
+            if (isEnable())
+            {
+                float duration = getSkillDuration();
+                pTarget.addEffect(this, (int)STATE.SLOW, duration, GetAttributeValue(182));
+                pTarget.addEffect(this, (int)STATE.DOT, duration, GetAttributeValue(183));
+            }
+        }
+    }
+}

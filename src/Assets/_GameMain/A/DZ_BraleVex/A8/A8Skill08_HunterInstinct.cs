@@ -1,0 +1,34 @@
+using ralderix;
+using UnityEngine;
+
+namespace BraleVex
+{
+    public class A8Skill08_HunterInstinct : BasePassiveSkillBehavior
+    {
+        /// <summary>
+        /// Đảm bảo spawn skill ngay lập tức, sau khi cast xong mới hiện animation hiệu ứng kỹ năng
+        /// </summary>
+        protected override void onSkillCastEventHandle(string pAnimationName, string pEventName)
+        {
+        }
+
+        protected override bool hasTarget()
+        {
+            return false;
+        }
+
+        public override Rect getEffectRange()
+        {
+            var communityAreaPosition = getCharacter().transform.position;
+            return new Rect(communityAreaPosition.x, communityAreaPosition.y, 0, 0);
+        }
+
+        public override void onCalcReleaseDamage(AttackTactics pAttackTactics, bool pCrit, ref BigNumberAlpha pDamage)
+        {
+            int c = pAttackTactics.target.getDurationEffectManager().getEffectList().Count;
+
+            float e = 100 + GetAttributeValue(185) * c;
+            pDamage = LogicGeneral.calcPercentage(pDamage, e);
+        }
+    }
+}

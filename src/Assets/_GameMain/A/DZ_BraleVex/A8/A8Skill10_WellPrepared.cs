@@ -1,0 +1,41 @@
+using ralderix;
+using UnityEngine;
+
+namespace BraleVex
+{
+    public class A8Skill10_WellPrepared : BasePassiveSkillBehavior
+    {
+        /// <summary>
+        /// Đảm bảo spawn skill ngay lập tức, sau khi cast xong mới hiện animation hiệu ứng kỹ năng
+        /// </summary>
+        protected override void onSkillCastEventHandle(string pAnimationName, string pEventName)
+        {
+        }
+
+        protected override bool hasTarget()
+        {
+            return false;
+        }
+
+        public override Rect getEffectRange()
+        {
+            var communityAreaPosition = getCharacter().transform.position;
+            return new Rect(communityAreaPosition.x, communityAreaPosition.y, 0, 0);
+        }
+        
+        public float dealEffect(float pCooldown)
+        {
+            float cd = pCooldown;
+            if (isEnable())
+            {
+                cd = LogicGeneral.calcPercentage(pCooldown, 100 - GetAttributeValue(34));
+                if (cd <= 0)
+                {
+                    cd = 0.001f;
+                }
+            }
+            
+            return cd;
+        }
+    }
+}

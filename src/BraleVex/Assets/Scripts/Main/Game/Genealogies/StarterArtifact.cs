@@ -1,0 +1,12 @@
+using System;
+
+namespace BraleVex
+{
+	[Serializable]
+	public class StarterArtifact
+	{
+		public int attId;
+		public bool firstRoll, secondRoll, firstReroll;
+		
+	}
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace BraleVex
+{
+    [Serializable]
+    public class PackRewardDefinition : RewardDefinition
+    {
+        public int id;
+        public int packId;
+    }
+}

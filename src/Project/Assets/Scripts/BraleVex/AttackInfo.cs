@@ -1,0 +1,66 @@
+using UnityEngine;
+using System.Collections.Generic;
+using ralderix;
+using System;
+namespace BraleVex 
+{
+public class AttackInfo
+{
+    public GameCharacterController killer;
+
+    public BigNumberAlpha damage;
+    public bool crit;
+
+    public bool fromSkill;
+
+    public AttackData weapon;
+    public Action<GameCharacterController> hitTargetAction;
+
+    private Dictionary<int, float> atts;
+    public AttackInfo()
+    {
+        this.atts = new Dictionary<int, float>();
+    }
+
+    public float GetAttribuleValue(int pId)
+    {
+
+        float result;
+        this.atts.TryGetValue(pId, out result);
+        return result;
+    }
+
+    public AttackInfo SetAttribuleValue(int pId, float pValue)
+    {
+
+        float num;
+        if (this.atts.TryGetValue(pId, out num))
+        {
+            this.atts[pId] = pValue;
+        }
+        else
+        {
+            this.atts.Add(pId, pValue);
+        }
+        return this;
+    }
+
+    public AttackInfo AddAttribuleValue(int pId, float pAddition)
+    {
+
+        this.SetAttribuleValue(pId, this.GetAttribuleValue(pId) + pAddition);
+        return this;
+    }
+}
+public struct DamageInfo
+{
+    public BigNumberAlpha damage;
+    public bool crit;
+
+    public DamageInfo(BigNumberAlpha pDamage, bool pCrit)
+    {
+        this.damage = pDamage;
+        this.crit = pCrit;
+    }
+}
+}

@@ -1,0 +1,10 @@
+using System;
+
+namespace BraleVex
+{
+    [Serializable]
+    public class ChallengeDefinition : RewardDefinition
+    {
+        public int id;
+    }
+}

@@ -1,0 +1,12 @@
+using System;
+using UnityEngine;
+
+namespace BraleVex
+{
+    [Serializable]
+    public class MilestoneResetMultiplier
+    {
+        public int Stage;
+        public float Value;
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+using Utilities.Components;
+
+namespace BraleVex.UI
+{
+    public class MaterialScrollView : OptimizedVerticalScrollView
+    {
+    }
+}

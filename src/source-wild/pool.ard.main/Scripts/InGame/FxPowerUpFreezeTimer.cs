@@ -1,0 +1,6 @@
+namespace BraleVex
+{
+	public class FxPowerUpFreezeTimer : InGameFx
+	{
+	}
+}
