@@ -1,0 +1,225 @@
+// Stand-in for UnityEngine (Unity engine): the components that draw or show things (Camera, Canvas,
+// CanvasGroup, renderers, ParticleSystem, Animator). Nothing is drawn: they hold what the scripts set.
+// The camera is orthographic, looks along +z and is not rotated; the screen is Screen.width x Screen.height.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public enum CameraClearFlags
+    {
+        Skybox = 1,
+        SolidColor = 2,
+        Depth = 3,
+        Nothing = 4
+    }
+
+    public enum RenderMode
+    {
+        ScreenSpaceOverlay,
+        ScreenSpaceCamera,
+        WorldSpace
+    }
+
+    public enum SpriteDrawMode
+    {
+        Simple,
+        Sliced,
+        Tiled
+    }
+
+    public enum AnimatorUpdateMode
+    {
+        Normal,
+        AnimatePhysics,
+        UnscaledTime
+    }
+
+    public class Camera : Behaviour
+    {
+        private float mAspect = -1f;
+
+        public float orthographicSize { get; set; } = 5f;
+        public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
+
+        // The first enabled camera on an active object.
+        public static Camera main
+        {
+            get
+            {
+                foreach (GameObject tObject in Player.Objects)
+                {
+                    if (!tObject.mDestroyed && tObject.activeInHierarchy)
+                    {
+                        Camera tCamera = tObject.GetComponent<Camera>();
+                        if (tCamera != null && tCamera.enabled)
+                        {
+                            return tCamera;
+                        }
+                    }
+                }
+                return null;
+            }
+        }
+
+        // Width over height: the screen's unless set.
+        public float aspect
+        {
+            get { return mAspect > 0f ? mAspect : (float)Screen.width / Screen.height; }
+            set { mAspect = value; }
+        }
+
+        private Vector2 ViewSize
+        {
+            get { return new Vector2(2f * orthographicSize * aspect, 2f * orthographicSize); }
+        }
+
+        public Vector3 WorldToViewportPoint(Vector3 position)
+        {
+            Vector3 tOffset = position - transform.position;
+            Vector2 tSize = ViewSize;
+            return new Vector3(tOffset.x / tSize.x + 0.5f, tOffset.y / tSize.y + 0.5f, tOffset.z);
+        }
+
+        public Vector3 WorldToScreenPoint(Vector3 position)
+        {
+            Vector3 tViewport = WorldToViewportPoint(position);
+            return new Vector3(tViewport.x * Screen.width, tViewport.y * Screen.height, tViewport.z);
+        }
+
+        public Vector3 ScreenToWorldPoint(Vector3 position)
+        {
+            Vector2 tSize = ViewSize;
+            Vector3 tCamera = transform.position;
+            return new Vector3(
+                tCamera.x + (position.x / Screen.width - 0.5f) * tSize.x,
+                tCamera.y + (position.y / Screen.height - 0.5f) * tSize.y,
+                tCamera.z + position.z);
+        }
+
+        public Ray ScreenPointToRay(Vector3 pos)
+        {
+            return new Ray(ScreenToWorldPoint(new Vector3(pos.x, pos.y, 0f)), Vector3.forward);
+        }
+    }
+
+    [RequireComponent(typeof(RectTransform))]
+    public class Canvas : Behaviour
+    {
+        public int sortingOrder { get; set; }
+        public string sortingLayerName { get; set; } = "Default";
+        public Camera worldCamera { get; set; }
+        public RenderMode renderMode { get; set; } = RenderMode.ScreenSpaceOverlay;
+    }
+
+    public class CanvasGroup : Behaviour
+    {
+        private float mAlpha = 1f;
+
+        public float alpha
+        {
+            get { return mAlpha; }
+            set { mAlpha = Mathf.Clamp01(value); }
+        }
+
+        public bool interactable { get; set; } = true;
+    }
+
+    public class Renderer : Component
+    {
+        private Material mMaterial;
+
+        public bool enabled { get; set; } = true;
+        public int sortingOrder { get; set; }
+
+        // Unity hands each renderer its own material.
+        public Material material
+        {
+            get
+            {
+                if (mMaterial == null)
+                {
+                    mMaterial = new Material(null);
+                    mMaterial.name = name + " (Instance)";
+                }
+                return mMaterial;
+            }
+            set { mMaterial = value; }
+        }
+    }
+
+    public class SpriteRenderer : Renderer
+    {
+        public Sprite sprite { get; set; }
+        public Vector2 size { get; set; } = Vector2.one;
+        public Color color { get; set; } = Color.white;
+        public SpriteDrawMode drawMode { get; set; } = SpriteDrawMode.Simple;
+    }
+
+    public class MeshRenderer : Renderer
+    {
+    }
+
+    public class TrailRenderer : Renderer
+    {
+    }
+
+    public class ParticleSystem : Component
+    {
+        internal bool mPlaying;
+
+        public void Play()
+        {
+            mPlaying = true;
+        }
+    }
+
+    // Keeps its parameters and the state last played; there are no animation clips to run.
+    public class Animator : Behaviour
+    {
+        private readonly Dictionary<string, object> mParameters = new Dictionary<string, object>();
+        private string mState;
+
+        public AnimatorUpdateMode updateMode { get; set; } = AnimatorUpdateMode.Normal;
+
+        public void SetBool(string name, bool value)
+        {
+            mParameters[name] = value;
+        }
+
+        public void SetInteger(string name, int value)
+        {
+            mParameters[name] = value;
+        }
+
+        public void Play(string stateName)
+        {
+            mState = stateName;
+        }
+
+        public void Play(string stateName, int layer)
+        {
+            mState = stateName;
+        }
+
+        // Back to the default state with default parameters.
+        public void Rebind()
+        {
+            mParameters.Clear();
+            mState = null;
+        }
+    }
+
+    public class BoxCollider2D : Behaviour
+    {
+    }
+
+    public static class RectTransformUtility
+    {
+        // The overlay model: screen pixels are world units.
+        public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint)
+        {
+            Vector3 tLocal = rect.InverseTransformPoint(new Vector3(screenPoint.x, screenPoint.y, rect.position.z));
+            return rect.rect.Contains(tLocal);
+        }
+    }
+}
