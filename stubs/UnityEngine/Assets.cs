@@ -98,7 +98,7 @@ namespace UnityEngine
 
         public static T Load<T>(string path) where T : Object
         {
-            string tKey = typeof(T).FullName + ":" + path;
+            string tKey = typeof(T).FullName + ":" + path.Replace('\\', '/').ToLowerInvariant();
             Object tLoaded;
             if (sLoaded.TryGetValue(tKey, out tLoaded) && Object.IsAlive(tLoaded))
             {
@@ -196,7 +196,8 @@ namespace UnityEngine
     public static class JsonUtility
     {
         // Unity's rules: the fields Unity serializes (public or [SerializeField]), no properties; missing
-        // fields keep their defaults; lists and arrays are replaced; engine object references are left alone.
+        // fields keep their defaults; lists and arrays are replaced; engine object references are left alone;
+        // afterwards no serialized string, list, array or [Serializable] class field is null.
         private sealed class UnityContractResolver : DefaultContractResolver
         {
             protected override List<MemberInfo> GetSerializableMembers(Type objectType)
@@ -248,7 +249,8 @@ namespace UnityEngine
             ContractResolver = new UnityContractResolver(),
             ObjectCreationHandling = ObjectCreationHandling.Replace,
             MissingMemberHandling = MissingMemberHandling.Ignore,
-            ReferenceLoopHandling = ReferenceLoopHandling.Ignore
+            ReferenceLoopHandling = ReferenceLoopHandling.Ignore,
+            ConstructorHandling = ConstructorHandling.AllowNonPublicDefaultConstructor
         };
 
         public static T FromJson<T>(string json)
@@ -268,12 +270,15 @@ namespace UnityEngine
                 FromJsonOverwrite(json, tObject);
                 return tObject;
             }
-            return JsonConvert.DeserializeObject(json, type, sSettings);
+            object tResult = JsonConvert.DeserializeObject(json, type, sSettings);
+            Cloner.FillSerializedNulls(tResult, 0);
+            return tResult;
         }
 
         public static void FromJsonOverwrite(string json, object objectToOverwrite)
         {
             JsonConvert.PopulateObject(json, objectToOverwrite, sSettings);
+            Cloner.FillSerializedNulls(objectToOverwrite, 0);
         }
 
         public static string ToJson(object obj)

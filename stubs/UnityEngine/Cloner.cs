@@ -13,7 +13,7 @@ namespace UnityEngine
 {
     internal static class Cloner
     {
-        private const int MAX_DEPTH = 16;
+        private const int MAX_DEPTH = 10;
         private static readonly Dictionary<Type, FieldInfo[]> sFields = new Dictionary<Type, FieldInfo[]>();
 
         public static Object Instantiate(Object pOriginal, Transform pParent, bool pWorldPositionStays)
@@ -32,6 +32,7 @@ namespace UnityEngine
             {
                 Object tCopy = (Object)Activator.CreateInstance(pOriginal.GetType(), true);
                 CopyFields(pOriginal, tCopy, new Dictionary<Object, Object>());
+                FillSerializedNulls(tCopy, 0);
                 tCopy.name = pOriginal.name + "(Clone)";
                 return tCopy;
             }
@@ -42,6 +43,7 @@ namespace UnityEngine
                 if (tPair.Key is Component)
                 {
                     CopyFields(tPair.Key, tPair.Value, tMap);
+                    FillSerializedNulls(tPair.Value, 0);
                 }
             }
             tRoot.name = tSourceRoot.name + "(Clone)";
@@ -162,6 +164,81 @@ namespace UnityEngine
             return tFields;
         }
 
+        // After Unity's serializer has filled an object its serialized fields are never null, engine object
+        // references aside: strings are "", lists and arrays empty, [Serializable] classes and UnityEvents made.
+        internal static void FillSerializedNulls(object pTarget, int pDepth)
+        {
+            if (pTarget == null || pDepth >= MAX_DEPTH)
+            {
+                return;
+            }
+            foreach (FieldInfo tField in SerializedFields(pTarget.GetType()))
+            {
+                Type tType = tField.FieldType;
+                object tValue = tField.GetValue(pTarget);
+                if (tValue == null)
+                {
+                    tValue = NewSerializedValue(tType);
+                    if (tValue == null)
+                    {
+                        continue;
+                    }
+                    tField.SetValue(pTarget, tValue);
+                }
+                if (IsSerializableClass(tType))
+                {
+                    FillSerializedNulls(tValue, pDepth + 1);
+                }
+                else if (tValue is IList && (tType.IsArray || tType.IsGenericType))
+                {
+                    foreach (object tItem in (IList)tValue)
+                    {
+                        if (tItem != null && IsSerializableClass(tItem.GetType()))
+                        {
+                            FillSerializedNulls(tItem, pDepth + 1);
+                        }
+                    }
+                }
+            }
+        }
+
+        private static object NewSerializedValue(Type pType)
+        {
+            if (pType == typeof(string))
+            {
+                return "";
+            }
+            if (pType.IsArray && pType.GetArrayRank() == 1)
+            {
+                return Array.CreateInstance(pType.GetElementType(), 0);
+            }
+            if (pType.IsGenericType && pType.GetGenericTypeDefinition() == typeof(List<>))
+            {
+                return Activator.CreateInstance(pType);
+            }
+            if (IsSerializableClass(pType) || (typeof(UnityEventBase).IsAssignableFrom(pType) && !pType.IsAbstract))
+            {
+                return NewInstance(pType);
+            }
+            return null;
+        }
+
+        private static bool IsSerializableClass(Type pType)
+        {
+            bool tUserType = pType.Namespace == null || !pType.Namespace.StartsWith("System");
+            return tUserType && pType.IsClass && !pType.IsAbstract && !typeof(Object).IsAssignableFrom(pType)
+                && !typeof(UnityEventBase).IsAssignableFrom(pType) && pType.IsDefined(typeof(SerializableAttribute), false);
+        }
+
+        private static object NewInstance(Type pType)
+        {
+            if (pType.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
+            {
+                return Activator.CreateInstance(pType, true);
+            }
+            return System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(pType);
+        }
+
         // Unity copies: engine objects (remapped into the copy), simple values, lists, arrays, [Serializable] classes.
         private static bool TryCopy(object pValue, Dictionary<Object, Object> pMap, int pDepth, out object pCopy)
         {
@@ -223,12 +300,9 @@ namespace UnityEngine
             {
                 return true;
             }
-            bool tUserType = tType.Namespace == null || !tType.Namespace.StartsWith("System");
-            if (tUserType && tType.IsDefined(typeof(SerializableAttribute), false) && !tType.IsAbstract)
+            if (IsSerializableClass(tType))
             {
-                object tCopy = tType.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
-                    ? Activator.CreateInstance(tType, true)
-                    : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(tType);
+                object tCopy = NewInstance(tType);
                 foreach (FieldInfo tField in SerializedFields(tType))
                 {
                     object tFieldValue;

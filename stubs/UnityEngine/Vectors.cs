@@ -464,10 +464,10 @@ namespace UnityEngine
     [Serializable]
     public struct Rect
     {
-        private float mX;
-        private float mY;
-        private float mWidth;
-        private float mHeight;
+        [SerializeField, Newtonsoft.Json.JsonProperty("x")] private float mX;
+        [SerializeField, Newtonsoft.Json.JsonProperty("y")] private float mY;
+        [SerializeField, Newtonsoft.Json.JsonProperty("width")] private float mWidth;
+        [SerializeField, Newtonsoft.Json.JsonProperty("height")] private float mHeight;
 
         public Rect(float x, float y, float width, float height)
         {
