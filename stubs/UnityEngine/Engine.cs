@@ -143,7 +143,7 @@ namespace UnityEngine
         private static float sTimeScale = 1f;
 
         public static float time { get; private set; }
-        public static float deltaTime { get; private set; }
+        public static float deltaTime { get; internal set; }
         public static float unscaledTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
         public static float realtimeSinceStartup { get; private set; }

@@ -27,14 +27,10 @@ namespace UnityEngine.Events
             }
         }
 
-        // The last one added that is equal (same method and target) goes.
+        // Every listener equal to it (same method and target) goes.
         internal void Remove(Delegate pCall)
         {
-            int tIndex = mListeners.LastIndexOf(pCall);
-            if (tIndex >= 0)
-            {
-                mListeners.RemoveAt(tIndex);
-            }
+            mListeners.RemoveAll(tListener => tListener.Equals(pCall));
         }
     }
 

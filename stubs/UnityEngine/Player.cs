@@ -1,7 +1,8 @@
 // Stand-in for UnityEngine (Unity engine): the player loop. Unity's engine runs the frames itself; here the
 // host calls Player.Step (one frame) or Player.Run (many), Player.Pause/Quit and, between tests, Player.Reset.
 // It keeps the live objects, sends the MonoBehaviour messages (found by reflection, public or not), steps
-// coroutines and advances Time. A frame: scene operations, FixedUpdate (as many as fit), Start, Update,
+// coroutines and advances Time (by the whole length given: there is no cap on a frame's deltaTime; inside
+// FixedUpdate deltaTime is fixedDeltaTime). A frame: scene operations, FixedUpdate (as many as fit), Start, Update,
 // coroutines, LateUpdate, end-of-frame coroutines, then the destroys asked for during the frame.
 // An exception thrown by a message or a coroutine is printed and counted (ErrorCount) and the frame goes on.
 using System;
@@ -46,12 +47,15 @@ namespace UnityEngine
             {
                 Time.Advance(seconds);
                 SceneManager.Tick();
+                float tDeltaTime = Time.deltaTime;
                 while (Time.fixedTime + Time.fixedDeltaTime <= Time.time)
                 {
                     Time.fixedTime += Time.fixedDeltaTime;
+                    Time.deltaTime = Time.fixedDeltaTime;
                     CallStarts();
                     ForEachRunning(tMessages => tMessages.FixedUpdate);
                 }
+                Time.deltaTime = tDeltaTime;
                 CallStarts();
                 ForEachRunning(tMessages => tMessages.Update);
                 StepCoroutines(false);
@@ -146,6 +150,7 @@ namespace UnityEngine
             SceneManager.Reset();
             Resources.Reset();
             PlayerPrefs.Reload();
+            UnityEngine.EventSystems.EventSystem.current = null;
         }
 
         internal static void Register(GameObject pObject)
