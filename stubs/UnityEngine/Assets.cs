@@ -17,11 +17,7 @@ namespace UnityEngine
     {
         private readonly string mText;
 
-        public TextAsset() : this("")
-        {
-        }
-
-        public TextAsset(string text)
+        internal TextAsset(string text)
         {
             mText = text ?? "";
         }
@@ -64,7 +60,7 @@ namespace UnityEngine
     {
         private readonly Dictionary<string, float> mFloats = new Dictionary<string, float>();
 
-        public Material(Material source)
+        internal Material(Material source)
         {
             if (source != null)
             {
@@ -81,11 +77,6 @@ namespace UnityEngine
             mFloats[name] = value;
         }
 
-        public float GetFloat(string name)
-        {
-            float tValue;
-            return mFloats.TryGetValue(name, out tValue) ? tValue : 0f;
-        }
     }
 
     public class AssetBundle : Object
@@ -296,7 +287,8 @@ namespace UnityEngine
         }
     }
 
-    // Keys hold an int, a float or a string; reading a key as another kind gives the default.
+    // Keys hold an int or a string (a float read from the file stays a float); reading a key as another kind
+    // gives the default.
     public static class PlayerPrefs
     {
         private const string FILE_NAME = "playerprefs.json";
@@ -375,16 +367,6 @@ namespace UnityEngine
             Values[key] = value;
         }
 
-        public static float GetFloat(string key, float defaultValue = 0f)
-        {
-            return Get(key, defaultValue);
-        }
-
-        public static void SetFloat(string key, float value)
-        {
-            Values[key] = value;
-        }
-
         public static string GetString(string key, string defaultValue = "")
         {
             return Get(key, defaultValue);
@@ -393,21 +375,6 @@ namespace UnityEngine
         public static void SetString(string key, string value)
         {
             Values[key] = value ?? "";
-        }
-
-        public static bool HasKey(string key)
-        {
-            return Values.ContainsKey(key);
-        }
-
-        public static void DeleteKey(string key)
-        {
-            Values.Remove(key);
-        }
-
-        public static void DeleteAll()
-        {
-            Values.Clear();
         }
 
         public static void Save()

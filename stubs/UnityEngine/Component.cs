@@ -30,11 +30,6 @@ namespace UnityEngine
             return mGameObject.GetComponent<T>();
         }
 
-        public Component GetComponent(Type type)
-        {
-            return mGameObject.GetComponent(type);
-        }
-
         public T[] GetComponents<T>()
         {
             return mGameObject.GetComponents<T>();

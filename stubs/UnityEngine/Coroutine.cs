@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine (Unity engine): Coroutine and the yield instructions a coroutine can wait on
-// (WaitForSeconds, WaitForSecondsRealtime, WaitUntil, WaitWhile, WaitForEndOfFrame). Player steps them.
+// (WaitForSeconds, WaitUntil, WaitWhile, WaitForEndOfFrame). Player steps them.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -84,35 +84,6 @@ namespace UnityEngine
         public override bool keepWaiting
         {
             get { return mPredicate(); }
-        }
-    }
-
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        private float mWaitUntil = -1f;
-
-        public WaitForSecondsRealtime(float time)
-        {
-            waitTime = time;
-        }
-
-        public float waitTime { get; set; }
-
-        public override bool keepWaiting
-        {
-            get
-            {
-                if (mWaitUntil < 0f)
-                {
-                    mWaitUntil = Time.realtimeSinceStartup + waitTime;
-                }
-                if (Time.realtimeSinceStartup < mWaitUntil)
-                {
-                    return true;
-                }
-                mWaitUntil = -1f;
-                return false;
-            }
         }
     }
 }

@@ -17,11 +17,6 @@ namespace UnityEngine
             return Math.Abs(f);
         }
 
-        public static int Abs(int value)
-        {
-            return Math.Abs(value);
-        }
-
         public static float Pow(float f, float p)
         {
             return (float)Math.Pow(f, p);
@@ -40,11 +35,6 @@ namespace UnityEngine
         public static int CeilToInt(float f)
         {
             return (int)Math.Ceiling(f);
-        }
-
-        public static int RoundToInt(float f)
-        {
-            return (int)Math.Round(f, MidpointRounding.ToEven);
         }
 
         public static float Min(float a, float b)
@@ -82,11 +72,6 @@ namespace UnityEngine
             return Clamp(value, 0f, 1f);
         }
 
-        public static float Lerp(float a, float b, float t)
-        {
-            return a + (b - a) * Clamp01(t);
-        }
-
         public static bool Approximately(float a, float b)
         {
             return Math.Abs(b - a) < Math.Max(1e-6f * Math.Max(Math.Abs(a), Math.Abs(b)), Epsilon * 8f);
@@ -96,11 +81,6 @@ namespace UnityEngine
     public static class Random
     {
         private static System.Random sRandom = new System.Random();
-
-        public static void InitState(int seed)
-        {
-            sRandom = new System.Random(seed);
-        }
 
         // Max exclusive; an empty range gives min.
         public static int Range(int minInclusive, int maxExclusive)
@@ -116,11 +96,6 @@ namespace UnityEngine
         public static float Range(float minInclusive, float maxInclusive)
         {
             return minInclusive + (float)(sRandom.NextDouble() * (maxInclusive - minInclusive));
-        }
-
-        public static float value
-        {
-            get { return (float)sRandom.NextDouble(); }
         }
 
         // A uniformly random rotation.
@@ -146,8 +121,7 @@ namespace UnityEngine
         public static float deltaTime { get; internal set; }
         public static float unscaledTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
-        public static float realtimeSinceStartup { get; private set; }
-        public static int frameCount { get; private set; }
+        internal static int frameCount { get; private set; }
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float fixedTime { get; internal set; }
 
@@ -163,7 +137,6 @@ namespace UnityEngine
             unscaledDeltaTime = pSeconds;
             deltaTime = pSeconds * sTimeScale;
             unscaledTime += pSeconds;
-            realtimeSinceStartup += pSeconds;
             time += deltaTime;
         }
 
@@ -173,7 +146,6 @@ namespace UnityEngine
             deltaTime = 0f;
             unscaledTime = 0f;
             unscaledDeltaTime = 0f;
-            realtimeSinceStartup = 0f;
             frameCount = 0;
             fixedTime = 0f;
             fixedDeltaTime = 0.02f;
@@ -185,12 +157,7 @@ namespace UnityEngine
     {
         public static void Log(object message)
         {
-            Console.WriteLine(message);
-        }
-
-        public static void LogFormat(string format, params object[] args)
-        {
-            Console.WriteLine(format, args);
+            Console.WriteLine(message ?? "Null");
         }
 
         public static void LogWarning(object message)
@@ -304,13 +271,6 @@ namespace UnityEngine
                 return tDir;
             }
         }
-
-        public static bool isEditor
-        {
-            get { return false; }
-        }
-
-        public static int targetFrameRate { get; set; } = -1;
 
         // Player.Run stops at the end of the frame; the host then calls Player.Quit.
         public static void Quit()

@@ -1,6 +1,6 @@
-// Stand-in for UnityEngine.EventSystems (Unity engine): UIBehaviour (the base of the UI components), event
-// data, EventSystem and EventTrigger, whose pointer and drag handlers call the entries listening to that event.
-// There is no input device, so only code calls the handlers.
+// Stand-in for UnityEngine.EventSystems (Unity engine): UIBehaviour (the base of the UI components, with the
+// messages they override), event data and EventTrigger with its entries. There is no pointer here, so an
+// entry's callback runs only when code invokes it.
 using System.Collections.Generic;
 using UnityEngine.Events;
 
@@ -27,55 +27,10 @@ namespace UnityEngine.EventSystems
         protected virtual void OnDestroy()
         {
         }
-
-        public virtual bool IsActive()
-        {
-            return isActiveAndEnabled;
-        }
-    }
-
-    public class EventSystem : UIBehaviour
-    {
-        public static EventSystem current { get; set; }
-
-        protected override void OnEnable()
-        {
-            current = this;
-        }
-
-        protected override void OnDisable()
-        {
-            if (current == this)
-            {
-                current = null;
-            }
-        }
     }
 
     public class BaseEventData
     {
-        private readonly EventSystem mEventSystem;
-
-        public BaseEventData(EventSystem eventSystem)
-        {
-            mEventSystem = eventSystem;
-        }
-
-        public bool used { get; private set; }
-
-        public void Use()
-        {
-            used = true;
-        }
-    }
-
-    public class PointerEventData : BaseEventData
-    {
-        public PointerEventData(EventSystem eventSystem) : base(eventSystem)
-        {
-        }
-
-        public Vector2 position { get; set; }
     }
 
     public enum EventTriggerType
@@ -119,37 +74,6 @@ namespace UnityEngine.EventSystems
         {
             get { return mDelegates; }
             set { mDelegates = value; }
-        }
-
-        private void Execute(EventTriggerType pId, BaseEventData pData)
-        {
-            foreach (Entry tEntry in mDelegates.ToArray())
-            {
-                if (tEntry.eventID == pId && tEntry.callback != null)
-                {
-                    tEntry.callback.Invoke(pData);
-                }
-            }
-        }
-
-        public virtual void OnPointerDown(PointerEventData eventData)
-        {
-            Execute(EventTriggerType.PointerDown, eventData);
-        }
-
-        public virtual void OnBeginDrag(PointerEventData eventData)
-        {
-            Execute(EventTriggerType.BeginDrag, eventData);
-        }
-
-        public virtual void OnDrag(PointerEventData eventData)
-        {
-            Execute(EventTriggerType.Drag, eventData);
-        }
-
-        public virtual void OnEndDrag(PointerEventData eventData)
-        {
-            Execute(EventTriggerType.EndDrag, eventData);
         }
     }
 }

@@ -11,10 +11,6 @@ namespace UnityEngine
         internal Transform mTransform;
         internal bool mActiveSelf = true;
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string name) : this(name, new Type[0])
         {
         }

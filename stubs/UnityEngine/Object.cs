@@ -91,11 +91,6 @@ namespace UnityEngine
             return (T)Cloner.Instantiate(original, parent, false);
         }
 
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
-        {
-            return (T)Cloner.Instantiate(original, parent, worldPositionStays);
-        }
-
         public static void Destroy(Object obj)
         {
             Player.ScheduleDestroy(obj, 0f);
@@ -119,12 +114,7 @@ namespace UnityEngine
 
     public class ScriptableObject : Object
     {
-        public static T CreateInstance<T>() where T : ScriptableObject
-        {
-            return (T)CreateInstance(typeof(T));
-        }
-
-        public static ScriptableObject CreateInstance(Type type)
+        internal static ScriptableObject CreateInstance(Type type)
         {
             ScriptableObject tObject = (ScriptableObject)Activator.CreateInstance(type, true);
             Player.SendScriptableMessage(tObject, "Awake");

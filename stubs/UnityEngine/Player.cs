@@ -150,7 +150,6 @@ namespace UnityEngine
             SceneManager.Reset();
             Resources.Reset();
             PlayerPrefs.Reload();
-            UnityEngine.EventSystems.EventSystem.current = null;
         }
 
         internal static void Register(GameObject pObject)

@@ -60,7 +60,7 @@ namespace UnityEngine
             set { rotation = Quaternion.Euler(value); }
         }
 
-        public Vector3 lossyScale
+        internal Vector3 lossyScale
         {
             get { return mParent == null ? mLocalScale : Vector3.Scale(mParent.lossyScale, mLocalScale); }
         }
@@ -70,7 +70,7 @@ namespace UnityEngine
             return this.position + rotation * Vector3.Scale(lossyScale, position);
         }
 
-        public Vector3 InverseTransformPoint(Vector3 position)
+        internal Vector3 InverseTransformPoint(Vector3 position)
         {
             Vector3 tLocal = Quaternion.Inverse(rotation) * (position - this.position);
             Vector3 tScale = lossyScale;

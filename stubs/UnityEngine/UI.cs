@@ -49,16 +49,7 @@ namespace UnityEngine.UI
 
     public class Image : MaskableGraphic
     {
-        public enum Type
-        {
-            Simple,
-            Sliced,
-            Tiled,
-            Filled
-        }
-
         [SerializeField] private Sprite mSprite;
-        [SerializeField] private Type mType = Type.Simple;
         [SerializeField] private bool mPreserveAspect;
         [SerializeField] private float mFillAmount = 1f;
 
@@ -66,12 +57,6 @@ namespace UnityEngine.UI
         {
             get { return mSprite; }
             set { mSprite = value; }
-        }
-
-        public Type type
-        {
-            get { return mType; }
-            set { mType = value; }
         }
 
         public bool preserveAspect
@@ -139,23 +124,6 @@ namespace UnityEngine.UI
             }
         }
 
-        // Interactable, and no CanvasGroup above it forbids it.
-        public virtual bool IsInteractable()
-        {
-            if (!mInteractable)
-            {
-                return false;
-            }
-            for (Transform tNode = transform; tNode != null; tNode = tNode.parent)
-            {
-                CanvasGroup tGroup = tNode.GetComponent<CanvasGroup>();
-                if (tGroup != null && tGroup.enabled && !tGroup.interactable)
-                {
-                    return false;
-                }
-            }
-            return true;
-        }
     }
 
     public class Button : Selectable
@@ -171,15 +139,6 @@ namespace UnityEngine.UI
         {
             get { return mOnClick; }
             set { mOnClick = value; }
-        }
-
-        // A click: the listeners run when the button is active and interactable.
-        public virtual void OnPointerClick(PointerEventData eventData)
-        {
-            if (IsActive() && IsInteractable())
-            {
-                mOnClick.Invoke();
-            }
         }
     }
 
@@ -211,30 +170,54 @@ namespace UnityEngine.UI
                     mGroup.mToggles.Remove(this);
                 }
                 mGroup = value;
-                if (mGroup != null)
-                {
-                    mGroup.mToggles.Add(this);
-                    if (mIsOn)
-                    {
-                        mGroup.NotifyToggleOn(this);
-                    }
-                }
+                JoinGroup();
             }
         }
 
-        // In a group that can't be all off, the last toggle on stays on.
+        // A toggle belongs to its group while it is active and enabled.
+        protected override void OnEnable()
+        {
+            JoinGroup();
+        }
+
+        protected override void OnDisable()
+        {
+            if (mGroup != null)
+            {
+                mGroup.mToggles.Remove(this);
+            }
+        }
+
+        private void JoinGroup()
+        {
+            if (mGroup == null || !isActiveAndEnabled)
+            {
+                return;
+            }
+            if (!mGroup.mToggles.Contains(this))
+            {
+                mGroup.mToggles.Add(this);
+            }
+            if (mIsOn)
+            {
+                mGroup.NotifyToggleOn(this);
+            }
+        }
+
+        // In an active group that can't be all off, the last toggle on stays on.
         private void Set(bool pValue)
         {
             if (mIsOn == pValue)
             {
                 return;
             }
-            if (!pValue && mGroup != null && !mGroup.allowSwitchOff && !mGroup.AnyOtherOn(this))
+            bool tInGroup = mGroup != null && mGroup.isActiveAndEnabled && isActiveAndEnabled;
+            if (!pValue && tInGroup && !mGroup.mAllowSwitchOff && !mGroup.AnyOtherOn(this))
             {
                 return;
             }
             mIsOn = pValue;
-            if (pValue && mGroup != null)
+            if (pValue && tInGroup)
             {
                 mGroup.NotifyToggleOn(this);
             }
@@ -246,13 +229,7 @@ namespace UnityEngine.UI
     {
         internal readonly List<Toggle> mToggles = new List<Toggle>();
 
-        [SerializeField] private bool mAllowSwitchOff;
-
-        public bool allowSwitchOff
-        {
-            get { return mAllowSwitchOff; }
-            set { mAllowSwitchOff = value; }
-        }
+        [SerializeField] internal bool mAllowSwitchOff;
 
         internal void NotifyToggleOn(Toggle pToggle)
         {
@@ -299,12 +276,6 @@ namespace UnityEngine.UI
             set { mOnValueChanged = value; }
         }
 
-        public float minValue
-        {
-            get { return mMinValue; }
-            set { mMinValue = value; Set(mValue); }
-        }
-
         public float maxValue
         {
             get { return mMaxValue; }
@@ -336,27 +307,11 @@ namespace UnityEngine.UI
         public class OptionData
         {
             [SerializeField] private string mText;
-            [SerializeField] private Sprite mImage;
-
-            public OptionData()
-            {
-            }
-
-            public OptionData(string text)
-            {
-                mText = text;
-            }
 
             public string text
             {
                 get { return mText; }
                 set { mText = value; }
-            }
-
-            public Sprite image
-            {
-                get { return mImage; }
-                set { mImage = value; }
             }
         }
 
@@ -427,11 +382,9 @@ namespace UnityEngine.UI
             set { mVertical = value; }
         }
 
-        public Vector2 velocity { get; set; }
-
+        // Nothing scrolls by itself here: there is no movement to stop.
         public virtual void StopMovement()
         {
-            velocity = Vector2.zero;
         }
     }
 
@@ -440,15 +393,7 @@ namespace UnityEngine.UI
     {
     }
 
-    public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup
-    {
-    }
-
-    public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup
-    {
-    }
-
-    public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup
+    public class VerticalLayoutGroup : LayoutGroup
     {
     }
 

@@ -26,7 +26,7 @@ namespace UnityEngine
             get { return new Vector2(1f, 1f); }
         }
 
-        public float magnitude
+        internal float magnitude
         {
             get { return (float)Math.Sqrt(x * x + y * y); }
         }
@@ -52,24 +52,9 @@ namespace UnityEngine
             return new Vector2(a.x - b.x, a.y - b.y);
         }
 
-        public static Vector2 operator -(Vector2 a)
-        {
-            return new Vector2(-a.x, -a.y);
-        }
-
         public static Vector2 operator *(Vector2 a, float d)
         {
             return new Vector2(a.x * d, a.y * d);
-        }
-
-        public static Vector2 operator *(float d, Vector2 a)
-        {
-            return new Vector2(a.x * d, a.y * d);
-        }
-
-        public static Vector2 operator /(Vector2 a, float d)
-        {
-            return new Vector2(a.x / d, a.y / d);
         }
 
         // Unity compares vectors with a tolerance.
@@ -197,14 +182,9 @@ namespace UnityEngine
             return lhs.x * rhs.x + lhs.y * rhs.y + lhs.z * rhs.z;
         }
 
-        public static Vector3 Scale(Vector3 a, Vector3 b)
+        internal static Vector3 Scale(Vector3 a, Vector3 b)
         {
             return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
-        }
-
-        public static float Distance(Vector3 a, Vector3 b)
-        {
-            return (a - b).magnitude;
         }
 
         public static Vector3 operator +(Vector3 a, Vector3 b)
@@ -215,11 +195,6 @@ namespace UnityEngine
         public static Vector3 operator -(Vector3 a, Vector3 b)
         {
             return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
-        }
-
-        public static Vector3 operator -(Vector3 a)
-        {
-            return new Vector3(-a.x, -a.y, -a.z);
         }
 
         public static Vector3 operator *(Vector3 a, float d)
@@ -276,7 +251,7 @@ namespace UnityEngine
         public float z;
         public float w;
 
-        public Quaternion(float x, float y, float z, float w)
+        internal Quaternion(float x, float y, float z, float w)
         {
             this.x = x;
             this.y = y;
@@ -308,7 +283,7 @@ namespace UnityEngine
             return Euler(euler.x, euler.y, euler.z);
         }
 
-        public static Quaternion Inverse(Quaternion rotation)
+        internal static Quaternion Inverse(Quaternion rotation)
         {
             float tNorm = rotation.x * rotation.x + rotation.y * rotation.y + rotation.z * rotation.z + rotation.w * rotation.w;
             if (tNorm <= 0f)
@@ -319,7 +294,7 @@ namespace UnityEngine
         }
 
         // Degrees in [0, 360), z-x-y order.
-        public Vector3 eulerAngles
+        internal Vector3 eulerAngles
         {
             get
             {
@@ -399,10 +374,6 @@ namespace UnityEngine
             this.g = g;
             this.b = b;
             this.a = a;
-        }
-
-        public Color(float r, float g, float b) : this(r, g, b, 1f)
-        {
         }
 
         public static Color white
@@ -567,7 +538,7 @@ namespace UnityEngine
             mExtents = size * 0.5f;
         }
 
-        public Vector3 center
+        internal Vector3 center
         {
             get { return mCenter; }
             set { mCenter = value; }
@@ -591,7 +562,7 @@ namespace UnityEngine
             set { SetMinMax(min, value); }
         }
 
-        public void SetMinMax(Vector3 min, Vector3 max)
+        internal void SetMinMax(Vector3 min, Vector3 max)
         {
             mExtents = (max - min) * 0.5f;
             mCenter = min + mExtents;
@@ -603,7 +574,7 @@ namespace UnityEngine
         private Vector3 mOrigin;
         private Vector3 mDirection;
 
-        public Ray(Vector3 origin, Vector3 direction)
+        internal Ray(Vector3 origin, Vector3 direction)
         {
             mOrigin = origin;
             mDirection = direction.normalized;
@@ -615,7 +586,7 @@ namespace UnityEngine
             set { mOrigin = value; }
         }
 
-        public Vector3 direction
+        internal Vector3 direction
         {
             get { return mDirection; }
             set { mDirection = value.normalized; }
