@@ -194,7 +194,6 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None = 0,
         Escape = 27
     }
 
@@ -250,8 +249,7 @@ namespace UnityEngine
 
     public enum CursorMode
     {
-        Auto,
-        ForceSoftware
+        Auto
     }
 
     // BRALEVEX_DATA_DIR, when set, is the folder for saved data; otherwise ~/.bralevex. Read at every use.
@@ -284,25 +282,20 @@ namespace UnityEngine
     {
     }
 
+    // Inspector texts: there is no inspector here.
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
     public class HeaderAttribute : Attribute
     {
-        public readonly string header;
-
         public HeaderAttribute(string header)
         {
-            this.header = header;
         }
     }
 
     [AttributeUsage(AttributeTargets.Field)]
     public class TooltipAttribute : Attribute
     {
-        public readonly string tooltip;
-
         public TooltipAttribute(string tooltip)
         {
-            this.tooltip = tooltip;
         }
     }
 
@@ -311,16 +304,15 @@ namespace UnityEngine
     {
         public string menuName { get; set; }
         public string fileName { get; set; }
-        public int order { get; set; }
     }
 
     // AddComponent adds the required components first when they are missing.
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute
     {
-        public Type m_Type0;
-        public Type m_Type1;
-        public Type m_Type2;
+        internal Type m_Type0;
+        internal Type m_Type1;
+        internal Type m_Type2;
 
         public RequireComponent(Type requiredComponent)
         {

@@ -78,12 +78,10 @@ namespace UnityEngine
         // Frames of frameSeconds until seconds have passed, or until the game calls Application.Quit.
         public static void Run(float seconds, float frameSeconds = 1f / 30f)
         {
-            float tElapsed = 0f;
-            while (tElapsed < seconds && !sQuitRequested)
+            int tFrames = (int)Math.Ceiling(seconds / frameSeconds - 1e-3);
+            for (int i = 0; i < tFrames && !sQuitRequested; i++)
             {
-                float tFrame = Math.Min(frameSeconds, seconds - tElapsed);
-                Step(tFrame);
-                tElapsed += tFrame;
+                Step(Math.Min(frameSeconds, seconds - i * frameSeconds));
             }
         }
 
@@ -98,7 +96,7 @@ namespace UnityEngine
             }
         }
 
-        // OnApplicationQuit to the live behaviours, PlayerPrefs saved, then every object destroyed.
+        // OnApplicationQuit to the live behaviours, every object destroyed, then PlayerPrefs saved.
         public static void Quit()
         {
             foreach (MonoBehaviour tBehaviour in sBehaviours.ToArray())
@@ -108,7 +106,6 @@ namespace UnityEngine
                     Send(tBehaviour, GetMessages(tBehaviour.GetType()).OnApplicationQuit);
                 }
             }
-            PlayerPrefs.Save();
             foreach (GameObject tObject in sObjects.ToArray())
             {
                 if (tObject.mTransform.mParent == null)
@@ -120,9 +117,10 @@ namespace UnityEngine
             sBehaviours.Clear();
             sCoroutines.Clear();
             sDestroys.Clear();
+            PlayerPrefs.Save();
         }
 
-        // Forgets every object (they compare equal to null afterwards), time, scenes, input and cached assets,
+        // Forgets every object (they compare equal to null afterwards), time, scenes and cached assets,
         // without sending messages; PlayerPrefs are read again from Application.persistentDataPath.
         public static void Reset()
         {

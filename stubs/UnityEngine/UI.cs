@@ -358,6 +358,7 @@ namespace UnityEngine.UI
         }
     }
 
+    [RequireComponent(typeof(RectTransform))]
     public class ScrollRect : UIBehaviour
     {
         [SerializeField] private RectTransform mContent;
@@ -401,6 +402,7 @@ namespace UnityEngine.UI
     {
     }
 
+    [RequireComponent(typeof(RectTransform))]
     public class LayoutElement : UIBehaviour
     {
         [SerializeField] private float mPreferredHeight = -1f;
