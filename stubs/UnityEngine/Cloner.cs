@@ -149,7 +149,7 @@ namespace UnityEngine
             {
                 foreach (FieldInfo tField in tType.GetFields(FLAGS))
                 {
-                    if (tField.IsInitOnly || tField.IsNotSerialized)
+                    if (tField.IsInitOnly || tField.IsDefined(typeof(NonSerializedAttribute), false))
                     {
                         continue;
                     }
