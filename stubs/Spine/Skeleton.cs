@@ -1,0 +1,113 @@
+// Stand-in for the Spine runtime (spine-csharp, namespace Spine): SkeletonData, Skeleton, Animation, Skin, Bone.
+// No Spine export (skeleton JSON/atlas) ships with the project, so a skeleton is built from no data: any
+// animation or skin name asked for exists, an animation lasts DEFAULT_DURATION (1 s) and has no timed events,
+// and the skeleton has no bones. Nothing is posed or drawn; the chosen skin and the tint are kept.
+using System;
+using System.Collections.Generic;
+
+namespace Spine
+{
+    public class SkeletonData
+    {
+        // Length of every animation when there is no Spine data to read it from.
+        internal const float DEFAULT_DURATION = 1f;
+
+        private readonly Dictionary<string, Animation> mAnimations = new Dictionary<string, Animation>();
+        private readonly Dictionary<string, Skin> mSkins = new Dictionary<string, Skin>();
+
+        public Animation FindAnimation(string animationName)
+        {
+            if (animationName == null)
+            {
+                throw new ArgumentNullException("animationName");
+            }
+            Animation animation;
+            if (!mAnimations.TryGetValue(animationName, out animation))
+            {
+                animation = new Animation(animationName, DEFAULT_DURATION);
+                mAnimations.Add(animationName, animation);
+            }
+            return animation;
+        }
+
+        public Skin FindSkin(string skinName)
+        {
+            if (skinName == null)
+            {
+                throw new ArgumentNullException("skinName");
+            }
+            Skin skin;
+            if (!mSkins.TryGetValue(skinName, out skin))
+            {
+                skin = new Skin(skinName);
+                mSkins.Add(skinName, skin);
+            }
+            return skin;
+        }
+    }
+
+    public class Animation
+    {
+        public float duration;
+        private readonly string mName;
+
+        internal Animation(string pName, float pDuration)
+        {
+            mName = pName;
+            duration = pDuration;
+        }
+
+        public string Name
+        {
+            get { return mName; }
+        }
+    }
+
+    public class Skin
+    {
+        private readonly string mName;
+
+        internal Skin(string pName)
+        {
+            mName = pName;
+        }
+
+        public string Name
+        {
+            get { return mName; }
+        }
+    }
+
+    public class Bone
+    {
+        public float WorldX { get; }
+        public float WorldY { get; }
+    }
+
+    public class Skeleton
+    {
+        public SkeletonData data;
+        internal Skin mSkin;
+        internal float mR = 1f, mG = 1f, mB = 1f, mA = 1f;
+
+        internal Skeleton(SkeletonData pData)
+        {
+            data = pData;
+        }
+
+        public void SetSkin(string skinName)
+        {
+            mSkin = data.FindSkin(skinName);
+        }
+
+        public Bone FindBone(string boneName)
+        {
+            if (boneName == null)
+            {
+                throw new ArgumentNullException("boneName");
+            }
+            // Built from no data: the skeleton has no bones.
+            return null;
+        }
+    }
+}
