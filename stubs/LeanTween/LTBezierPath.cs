@@ -1,6 +1,7 @@
 // Stand-in for LeanTween's paths (Dented Pixel's tweening library, global namespace): LeanTweenPath, the scene
 // component that holds a path's points, and LTBezierPath, a chain of cubic Bezier curves through them. The
-// points come in fours (start, control, control, end) per curve; point(ratio) walks the chain by arc length.
+// points come in fours (start, control, control, end) per curve; point(ratio) shares the ratio among the
+// curves by their lengths (measured by sampling).
 using System;
 using UnityEngine;
 

@@ -139,6 +139,7 @@ namespace Spine.Unity
 
         protected override void Awake()
         {
+            base.Awake();
             Initialize(false);
         }
 
