@@ -1,0 +1,14 @@
+using ralderix;
+
+namespace BraleVex
+{
+    public class BuildingRankUpEvent : GameEvent
+    {
+        public int id;
+
+        public BuildingRankUpEvent(int pId)
+        {
+            id = pId;
+        }
+    }
+}

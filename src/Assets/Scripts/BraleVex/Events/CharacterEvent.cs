@@ -1,0 +1,14 @@
+using ralderix;
+
+namespace BraleVex
+{
+    public class CharacterEvent : GameEvent
+    {
+        public IHeroData hero;
+
+        public CharacterEvent(IHeroData pHero)
+        {
+            hero = pHero;
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace BraleVex
+{
+    public class CharacterLevelUpEvent : CharacterEvent
+    {
+        public CharacterLevelUpEvent(IHeroData pHero) : base(pHero)
+        {
+        }
+    }
+}

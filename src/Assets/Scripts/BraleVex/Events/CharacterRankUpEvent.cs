@@ -1,0 +1,9 @@
+namespace BraleVex
+{
+    public class CharacterRankUpEvent : CharacterEvent
+    {
+        public CharacterRankUpEvent(IHeroData pHero) : base(pHero)
+        {
+        }
+    }
+}

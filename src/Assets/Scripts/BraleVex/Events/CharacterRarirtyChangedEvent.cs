@@ -1,0 +1,9 @@
+namespace BraleVex
+{
+    public class CharacterRarirtyChangedEvent : CharacterEvent
+    {
+        public CharacterRarirtyChangedEvent(IHeroData pHero) : base(pHero)
+        {
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace BraleVex
+{
+    public class CharacterUnlockedEvent : CharacterEvent
+    {
+        public CharacterUnlockedEvent(IHeroData pHero) : base(pHero)
+        {
+        }
+    }
+}

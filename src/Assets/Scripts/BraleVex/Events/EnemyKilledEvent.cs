@@ -1,0 +1,14 @@
+using ralderix;
+
+namespace BraleVex
+{
+    public class EnemyKilledEvent : GameEvent
+    {
+        public int id;
+
+        public EnemyKilledEvent(int pId)
+        {
+            id = pId;
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using ralderix;
+
+namespace BraleVex
+{
+    public class FeatureUnlockedEvent : GameEvent
+    {
+        public int feature;
+    }
+}

@@ -1,0 +1,9 @@
+using ralderix;
+
+namespace BraleVex
+{
+    public class GameCharacterSpawn : GameEvent
+    {
+        public GameCharacterController character;
+    }
+}

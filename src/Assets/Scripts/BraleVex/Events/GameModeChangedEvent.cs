@@ -1,0 +1,9 @@
+using ralderix;
+
+namespace BraleVex
+{
+    public class GameModeChangedEvent : GameEvent
+    {
+        public int mode;
+    }
+}

@@ -1,0 +1,8 @@
+using ralderix;
+
+namespace BraleVex
+{
+    public class HighestStageChangeEvent : GameEvent
+    {
+    }
+}

@@ -1,0 +1,10 @@
+using ralderix;
+
+namespace BraleVex
+{
+    public class StageChangeEvent : GameEvent
+    {
+        public int currentStage;
+        public int previousStage;
+    }
+}
