@@ -3,7 +3,6 @@ using TMPro;
 using ralderix;
 using UnityEngine.UI;
 using Utilities.Common;
-using Doozy.Engine.UI;
 
 namespace BraleVex.UI
 {

@@ -1,6 +1,5 @@
 namespace BraleVex
 {
-    using DG.Tweening;
     using ralderix;
     using System;
     using System.Collections;

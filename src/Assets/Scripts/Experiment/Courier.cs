@@ -4,7 +4,6 @@ using Spine.Unity;
 using Spine;
 using BraleVex;
 using Utilities.Common;
-using Spine.Unity.Examples;
 
 namespace BraleVex
 {

@@ -4,7 +4,6 @@ using UnityEngine.UI;
 using RUI = ralderix.UIHelper;
 using Utilities.Inspector;
 using Utilities.Common;
-using Utilities.CSV;
 using ralderix;
 using CursorMode = UnityEngine.CursorMode;
 

@@ -1,4 +1,5 @@
 using UnityEngine;
+using ralderix;
 namespace BraleVex
 {
     public class HpProgress : MonoBehaviour

@@ -3,9 +3,9 @@ using UnityEngine.UI;
 using UnityEngine;
 using TMPro;
 using System;
-using UnityEngine.Video;
 using BraleVex;
 using ralderix;
+using Utilities.Common;
 
 namespace BraleVex.UI
 {

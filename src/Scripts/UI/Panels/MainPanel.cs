@@ -4,6 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Utilities;
 using Utilities.Common;
+using Common = Utilities.Common;
 using Utilities.Pattern.UI;
 
 using ralderix;

@@ -3,7 +3,6 @@ using Spine.Unity;
 using ralderix;
 using Utilities.Inspector;
 using BraleVex.UI;
-using BraleVex.Buffs;
 using Utilities.Common;
 using Utilities.Components;
 

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using Utilities.Common;
-using BraleVex.Attribute;
 using Utilities.Inspector;
 
 namespace BraleVex.UI

@@ -1,5 +1,3 @@
-using I2.Loc;
-using BraleVex.Music;
 using ralderix;
 using Spine.Unity;
 using TMPro;

@@ -8,7 +8,6 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using Utilities.Audio;
 using Utilities.Common;
 using Utilities.Inspector;
 using Utilities.Pattern;

@@ -1,7 +1,6 @@
 using ralderix;
 using TMPro;
 using UnityEngine;
-using UnityEngine.Assertions;
 using UnityEngine.UI;
 using Utilities.Common;
 

@@ -1,10 +1,8 @@
-using Ralderix.GameFw.Utils;
 using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Utilities.Common;
-using Utils.Common;
 
 namespace BraleVex.UI
 {

@@ -1,7 +1,6 @@
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using Utils.Common;
 
 namespace BraleVex.UI {
     public class AttributeStatDisplay : MonoBehaviour

@@ -2,7 +2,6 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Utilities.Common;
-using Utils.Common;
 
 namespace BraleVex.UI
 {

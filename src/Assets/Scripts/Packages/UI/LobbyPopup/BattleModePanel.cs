@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Ralderix.GameFw.Utils;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

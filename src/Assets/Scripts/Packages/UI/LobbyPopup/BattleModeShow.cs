@@ -1,7 +1,6 @@
 using TMPro;
 using UnityEngine;
 using Utilities.Common;
-using Utils.Common;
 
 namespace BraleVex.UI
 {

@@ -1,27 +1,14 @@
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
-using UnityEngine.Assertions;
 using TMPro;
 using ralderix;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using Firebase.Database;
-using Firebase.Extensions;
 using Utilities.Common;
-using Data = BraleVex.Data;
-using DataConfig = BraleVex.Data;
-using DataRuntime = BraleVex.Data;
-using GameSetting = BraleVex.Data;
-using UIController = BraleVex.Data;
 using Spine;
 using Utilities.Inspector;
-using BraleVex.GameDefine;
 
-using EquipmentData = BraleVex.Data.EquipmentData;
-using HeroData = BraleVex.TavernPanel.HeroData;
-using SkillData = BraleVex.Data.SkillData;
-using SkinData = BraleVex.Data.SkinData;
 
 namespace BraleVex.UI {
 	public class TavernHeroSkill : MonoBehaviour {

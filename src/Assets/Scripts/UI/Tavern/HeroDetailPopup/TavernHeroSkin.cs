@@ -1,24 +1,15 @@
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
-using UnityEngine.Assertions;
 using TMPro;
 using ralderix;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using Firebase.Database;
-using Firebase.Extensions;
 using Utilities.Common;
 using System;
 using Spine;
 using Utilities.Inspector;
-using BraleVex.GameDefine;
-using BraleVex.Data;
 
-using EquipmentData = BraleVex.Data.EquipmentData;
-using HeroData = BraleVex.TavernPanel.HeroData;
-using SkillData = BraleVex.Data.SkillData;
-using SkinData = BraleVex.Data.SkinData;
 
 namespace BraleVex.UI {
     public class TavernHeroSkin : MonoBehaviour {

@@ -1,10 +1,8 @@
-using Ralderix.GameFw.Utils;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Utilities.Common;
 using Utilities.Inspector;
-using Utils.Common;
 
 namespace BraleVex.UI
 {

@@ -1,4 +1,3 @@
-using SyvaTra;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using BraleVex.UI;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.Rendering;
 using UnityEngine.Events;
 #region sdk
 
