@@ -94,9 +94,14 @@ namespace Spine
                 entry.TrackTime += pDelta;
                 float duration = entry.mAnimation.duration;
                 bool completed;
-                if (entry.mLoop)
+                if (duration <= 0f)
                 {
-                    completed = duration <= 0f || Math.Floor(entry.TrackTime / duration) > Math.Floor(lastTime / duration);
+                    // A zero-length animation completes on its first update, and a looping one on each that moves time.
+                    completed = !entry.mCompleted || (entry.mLoop && pDelta > 0f);
+                }
+                else if (entry.mLoop)
+                {
+                    completed = Math.Floor(entry.TrackTime / duration) > Math.Floor(lastTime / duration);
                 }
                 else
                 {

@@ -1,7 +1,10 @@
 // Stand-in for the Spine runtime (spine-csharp, namespace Spine): SkeletonData, Skeleton, Animation, Skin, Bone.
 // No Spine export (skeleton JSON/atlas) ships with the project, so a skeleton is built from no data: any
-// animation or skin name asked for exists, an animation lasts DEFAULT_DURATION (1 s) and has no timed events,
-// and the skeleton has no bones. Nothing is posed or drawn; the chosen skin and the tint are kept.
+// animation or skin name asked for exists, an animation has no keys, so it lasts DEFAULT_DURATION (0 s: it
+// completes on the next update) and has no timed events, and the skeleton has no bones. A zero length is what
+// the game's own code falls back on for an attack without animation (AttackController deals the damage at
+// once instead of waiting for the animation's "attack" event, which only real Spine data could carry).
+// Nothing is posed or drawn; the chosen skin and the tint are kept.
 using System;
 using System.Collections.Generic;
 
@@ -10,7 +13,7 @@ namespace Spine
     public class SkeletonData
     {
         // Length of every animation when there is no Spine data to read it from.
-        internal const float DEFAULT_DURATION = 1f;
+        internal const float DEFAULT_DURATION = 0f;
 
         private readonly Dictionary<string, Animation> mAnimations = new Dictionary<string, Animation>();
         private readonly Dictionary<string, Skin> mSkins = new Dictionary<string, Skin>();

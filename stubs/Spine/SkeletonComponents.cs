@@ -2,7 +2,7 @@
 // SkeletonDataAsset, SkeletonRenderer, SkeletonAnimation, SkeletonGraphic, SkeletonGraphicMultiObject,
 // BoneFollower, the SpineAnimation attribute and SkeletonExtensions.SetColor. The components build their
 // skeleton and animation state on Awake (or when first asked) from their SkeletonDataAsset, which holds no
-// Spine data here (see Spine.SkeletonData: every animation lasts 1 s), and their Update steps the animation
+// Spine data here (see Spine.SkeletonData: every animation lasts 0 s), and their Update steps the animation
 // state by Time.deltaTime, so its callbacks fire as the frame loop runs. Nothing is posed or drawn.
 using System;
 using UnityEngine;
