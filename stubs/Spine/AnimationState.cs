@@ -226,11 +226,6 @@ namespace Spine
         {
             Complete?.Invoke(this);
         }
-
-        public override string ToString()
-        {
-            return mAnimation.Name;
-        }
     }
 
     public class Event

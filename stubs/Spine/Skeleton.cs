@@ -68,16 +68,11 @@ namespace Spine
 
     public class Skin
     {
-        private readonly string mName;
+        internal readonly string mName;
 
         internal Skin(string pName)
         {
             mName = pName;
-        }
-
-        public string Name
-        {
-            get { return mName; }
         }
     }
 
