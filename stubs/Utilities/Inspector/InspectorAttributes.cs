@@ -1,0 +1,24 @@
+// Stand-in for Utilities.Inspector (the maker's general Unity utility library): the inspector attributes
+// the scripts put on their fields. Nothing is drawn here; each keeps what it was given.
+using System;
+
+namespace Utilities.Inspector
+{
+    // A titled line drawn above a field in the inspector.
+    [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property, AllowMultiple = true)]
+    public class SeparatorAttribute : Attribute
+    {
+        private readonly string mTitle;
+
+        public SeparatorAttribute(string pTitle)
+        {
+            mTitle = pTitle;
+        }
+    }
+
+    // A field shown in the inspector but not editable there.
+    [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)]
+    public class ReadOnlyAttribute : Attribute
+    {
+    }
+}
