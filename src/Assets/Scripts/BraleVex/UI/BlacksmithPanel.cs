@@ -250,7 +250,7 @@ namespace BraleVex.UI
             else
             {
                 pWorkingSlot.ReturnMaterial();
-                List<MaterialGearSlot> gearSlots = mLeftScrollView.GetListItem();
+                List<MaterialGearSlot> gearSlots = mLeftScrollView.GetListItem().ConvertAll(i => (MaterialGearSlot)i);
                 foreach (MaterialGearSlot item in gearSlots)
                 {
                     if (item.CopyData != null)
@@ -312,7 +312,7 @@ namespace BraleVex.UI
 
         public MaterialGearSlot GetMaterialGearSlot(int pIndex)
         {
-            List<MaterialGearSlot> gearSlots = mLeftScrollView.GetListItem();
+            List<MaterialGearSlot> gearSlots = mLeftScrollView.GetListItem().ConvertAll(i => (MaterialGearSlot)i);
             foreach (MaterialGearSlot item in gearSlots)
             {
                 if (item.GetIndex() == pIndex)
@@ -574,7 +574,7 @@ namespace BraleVex.UI
             }
             if (mLeftScrollView.isActiveAndEnabled)
             {
-                List<MaterialGearSlot> gearSlots = mLeftScrollView.GetListItem();
+                List<MaterialGearSlot> gearSlots = mLeftScrollView.GetListItem().ConvertAll(i => (MaterialGearSlot)i);
                 foreach (MaterialGearSlot item in gearSlots)
                 {
                     if (item.isActiveAndEnabled)
