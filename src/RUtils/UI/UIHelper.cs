@@ -5,15 +5,15 @@ using Object = UnityEngine.Object;
 using TMPro;
 
 namespace ralderix {
-	public class UIHelper {
-		public static T setVisible<T> (T pObject, bool pVisible) where T : Component {
+	public static class UIHelper {
+		public static T setVisible<T> (this T pObject, bool pVisible) where T : Component {
 			if (pObject != null) {
 				pObject.gameObject.SetActive (pVisible);
 			}
 			return pObject;
 		}
 
-		public static bool isVisible<T> (T pObject) where T : Component {
+		public static bool isVisible<T> (this T pObject) where T : Component {
 			return pObject != null && pObject.gameObject.activeSelf;
 		}
 
@@ -24,7 +24,7 @@ namespace ralderix {
 			return pText;
 		}
 
-		public static TextMeshProUGUI setText (TextMeshProUGUI pText, string pContent) {
+		public static TextMeshProUGUI setText (this TextMeshProUGUI pText, string pContent) {
 			if (pText != null) {
 				pText.text = pContent;
 			}
@@ -38,7 +38,7 @@ namespace ralderix {
 			return pText;
 		}
 
-		public static Image setSprite (Image pImage, Sprite pSrite) {
+		public static Image setSprite (this Image pImage, Sprite pSrite) {
 			if (pImage != null && pSrite != null) {
 				pImage.sprite = pSrite;
 			}
@@ -49,12 +49,12 @@ namespace ralderix {
 			return new Vector2 (pSprite.rect.width / pSprite.pixelsPerUnit, pSprite.rect.height / pSprite.pixelsPerUnit);
 		}
 
-		public static Vector2 getCameraSize (Camera pCamera) {
+		public static Vector2 getCameraSize (this Camera pCamera) {
 			float H = pCamera.orthographicSize * 2;
 			return new Vector2 (H * pCamera.aspect, H);
 		}
 
-		public static T instantiate<T> (T pT, Transform pParent) where T : Component {
+		public static T instantiate<T> (this T pT, Transform pParent) where T : Component {
 			return instantiate (pT, pParent, true);
 		}
 
