@@ -34,6 +34,7 @@ namespace Utilities.Pattern.UI
         private PanelController mParentPanel;
         private bool mSetUp;
         private bool mHiding;
+        private bool mEndingHide;
         private bool mCovered;
         private Coroutine mFX;
         private string mCanvasLayer = "Default";
@@ -87,10 +88,10 @@ namespace Utilities.Pattern.UI
             SetUp();
         }
 
-        // Deactivated while hiding (the object was switched off before the hide FX ended): the hide is finished.
+        // Switched off by something else while hiding (before the hide FX ended): the hide is finished.
         protected virtual void OnDisable()
         {
-            if (mHiding)
+            if (mHiding && !mEndingHide)
             {
                 FinishHiding();
             }
@@ -300,8 +301,9 @@ namespace Utilities.Pattern.UI
 
         private void EndHiding()
         {
-            // Switching the object off calls OnDisable, which finishes the hide.
+            mEndingHide = true;
             gameObject.SetActive(false);
+            mEndingHide = false;
             if (mHiding)
             {
                 FinishHiding();
