@@ -12,7 +12,7 @@ namespace ralderix
         private readonly TimeManager mTimeManager;
         private readonly List<TimerTask> mRunningTasks = new List<TimerTask>();
 
-        public TimerTaskManager(TimeManager pTimeManager)
+        internal TimerTaskManager(TimeManager pTimeManager)
         {
             mTimeManager = pTimeManager;
         }
