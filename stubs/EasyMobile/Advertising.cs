@@ -1,9 +1,12 @@
 // Stand-in for EasyMobile's advertising module (namespace EasyMobile): the ad service. No rewarded ad is ever
 // loaded, so none is ready and none completes; ShowRewardedAd with no ad ready does nothing. Only a test's own
-// call to the internal hooks below (visible to the BraleVex.Tests assembly alone) makes an ad ready or
-// completes the one being shown. Nothing is shown or sent.
+// call to the internal hooks below makes an ad ready or completes the one being shown: they refuse (throw) any
+// caller outside the BraleVex.Tests assembly. Nothing is shown or sent.
 using System;
+using System.Reflection;
 using System.Runtime.CompilerServices;
+using UnityEngine;
+using Object = UnityEngine.Object;
 
 [assembly: InternalsVisibleTo("BraleVex.Tests")]
 
@@ -11,42 +14,60 @@ namespace EasyMobile
 {
     public static class Advertising
     {
-        private static bool sRewardedAdReady;
+        // A loaded ad is an object of the running game, so Player.Reset (a new run) forgets it.
+        private static GameObject sReadyAd;
+        private static GameObject sShownAd;
         private static AdPlacement sShownPlacement;
 
         public static event Action<RewardedAdNetwork, AdPlacement> RewardedAdCompleted;
 
         public static bool IsRewardedAdReady()
         {
-            return sRewardedAdReady;
+            return sReadyAd != null;
         }
 
         public static void ShowRewardedAd(AdPlacement placement)
         {
-            if (!sRewardedAdReady)
+            if (sReadyAd == null)
             {
                 return;
             }
-            sRewardedAdReady = false;
+            sShownAd = sReadyAd;
+            sReadyAd = null;
             sShownPlacement = placement;
         }
 
         // Test hook: a rewarded ad has loaded and is ready to show.
+        [MethodImpl(MethodImplOptions.NoInlining)]
         internal static void TestMakeRewardedAdReady()
         {
-            sRewardedAdReady = true;
+            requireTests(Assembly.GetCallingAssembly());
+            if (sReadyAd == null)
+            {
+                sReadyAd = new GameObject("~RewardedAd");
+            }
         }
 
         // Test hook: the viewer watches the shown rewarded ad to its end. Does nothing if none is shown.
+        [MethodImpl(MethodImplOptions.NoInlining)]
         internal static void TestCompleteShownRewardedAd()
         {
-            AdPlacement placement = sShownPlacement;
-            if (placement == null)
+            requireTests(Assembly.GetCallingAssembly());
+            if (sShownAd == null)
             {
                 return;
             }
-            sShownPlacement = null;
-            RewardedAdCompleted?.Invoke(RewardedAdNetwork.TestAds, placement);
+            Object.Destroy(sShownAd);
+            sShownAd = null;
+            RewardedAdCompleted?.Invoke(RewardedAdNetwork.TestAds, sShownPlacement);
+        }
+
+        private static void requireTests(Assembly pCaller)
+        {
+            if (pCaller.GetName().Name != "BraleVex.Tests")
+            {
+                throw new InvalidOperationException("The ad test hooks are for BraleVex.Tests only, not " + pCaller.GetName().Name);
+            }
         }
     }
 

@@ -80,6 +80,8 @@ public class LeanTween : MonoBehaviour
     {
         if (sRunner == null)
         {
+            // No runner, or it went with the run (Player.Reset): the tweens left have nothing to step them.
+            sTweens.Clear();
             sRunner = new GameObject("~LeanTween").AddComponent<LeanTween>();
         }
         LTDescr tween = new LTDescr(pTarget, pTime, pFrom, pTo, pGetFrom, pApply);
