@@ -67,13 +67,18 @@ namespace Utilities.Common
             {
                 RemoveTimeAction(pId);
             }
-            sWaiting.Add(pEvent);
             if (sRunner == null)
             {
+                if (!ReferenceEquals(sRunner, null))
+                {
+                    // The runner went with the objects of an earlier run: what waited there is dropped.
+                    sWaiting.Clear();
+                }
                 GameObject tHolder = new GameObject("WaitUtil");
                 UnityEngine.Object.DontDestroyOnLoad(tHolder);
                 sRunner = tHolder.AddComponent<WaitUtilRunner>();
             }
+            sWaiting.Add(pEvent);
             return pId;
         }
 
