@@ -22,6 +22,32 @@ namespace BraleVex
         public const int TYPE_NORMAL = 0;
         public const int TYPE_FIXED = 1;
 
+        // what a quest counts (QuestDefinition.countType): IDs.COUNT_*
+        public static class EventType
+        {
+            public const int FINISHED_ANY_QUEST = IDs.COUNT_QUEST_COMPLETED;
+            public const int STAGE_REACHED = IDs.COUNT_STAGE_PASSED;
+            public const int GO_HOME = IDs.COUNT_PRESTIGE;
+            public const int CATCH_COURIER = IDs.COUNT_CHICKEN_CATCHED;
+            public const int KILL_ENEMY = IDs.COUNT_ENEMY_KILLED;
+            public const int EQUIPMENT_BROKEN = IDs.COUNT_ITEM_BROKEN;
+            public const int EQUIPMENT_CRAFTED = IDs.COUNT_ITEM_CRAFTED;
+            public const int CHARACTER_USED_SKILLS = IDs.COUNT_HERO_ULTIMATE;
+            public const int USE_SPECIAL_ATTACK = IDs.COUNT_KING_ULTIMATE;
+            public const int CHARACTER_HEALED = IDs.COUNT_HERO_HEALING;
+            public const int GIFT_RECEIVED = IDs.COUNT_GIFT_RECEIVED;
+            public const int ARTIFACT_USE = IDs.COUNT_NORMAL_ARTIFACT;
+            public const int UNLOCK_ANY_SKIN = IDs.COUNT_HERO_SPECIAL_SKIN;
+            public const int ARTIFACT_ROLL_COUNT = IDs.COUNT_ARTIFACT_REROLL;
+            public const int OPEN_CHEST = IDs.COUNT_CHEST_OPEN;
+            public const int OPEN_COIN_POT = IDs.COUNT_HIDDEN_OBJECT;
+            public const int CRITICAL_DEAL = IDs.COUNT_CRITICAL_HIT;
+            public const int ARCHIVED_EQUIPMENT = IDs.COUNT_ITEM_COLLECTED;
+            public const int ARTIFACT_MYTH = IDs.COUNT_MYTHICAL_ARTIFACT;
+            public const int SPENT_GOLD = IDs.COUNT_GOLD_COLLECTED;
+            public const int UNLOCK_ANY_CHARACTER = IDs.COUNT_HERO_UNLOCKED;
+        }
+
         public QuestDefinition baseData { get; private set; }
 
         private BoolData mActivated;

@@ -34,7 +34,7 @@ namespace BraleVex {
             mNumberOfRoulettes = addData(new IntegerData(4, 1));
             mUnlocked = addData(new BoolData(5));
             rewardsDict = new Dictionary<int, List<CasinoRewardDefinition>>();
-            List<CasinoRewardDefinition> rewardDefinitions = JsonHelper.getJsonArray<CasinoRewardDefinition>(ParserUtils.getTextContent(FILE_PATH));
+            List<CasinoRewardDefinition> rewardDefinitions = JsonHelper.getJsonList<CasinoRewardDefinition>(ParserUtils.getTextContent(FILE_PATH));
 
             foreach (CasinoRewardDefinition reward in rewardDefinitions) {
                 if (rewardsDict.ContainsKey(reward.rank)) {

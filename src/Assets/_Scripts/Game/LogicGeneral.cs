@@ -411,11 +411,11 @@ namespace BraleVex
                                                          int pAttId,
                                                          int pLevel,
                                                          int pRank,
-                                                         float pItemBonus,
-                                                         float pArtifactBonus,
-                                                         float pLevelGrowth,
-                                                         float pUpgradeGrowth,
-                                                         float pRankGrowth)
+                                                         float pItemBonus = 0,
+                                                         float pArtifactBonus = 0,
+                                                         float pLevelGrowth = 6f,
+                                                         float pUpgradeGrowth = 1.6f,
+                                                         float pRankGrowth = 1.5f)
         {
             int _level = pLevel;
             int _levelBigMilestone = pData.getBigLevel(_level);

@@ -9,6 +9,8 @@ namespace BraleVex
     {
         private const string FILE_PATH = "Data/Rarities";
         private const int RARITY_MYTHICAL_ID = 5;
+        public const int Mythical = RARITY_MYTHICAL_ID;
+        public const int None = IDs.RARITY_NULL;
 
         private List<RarityDefinition> mRarities;
 

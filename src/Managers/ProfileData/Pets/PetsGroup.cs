@@ -99,7 +99,7 @@ namespace BraleVex
             }
         }
 
-        public PetData GetRandom(bool pOnluUnlockedOwner)
+        public PetData GetRandom(bool pOnluUnlockedOwner = true)
         {
             List<PetData> petDatas = new List<PetData>();
             if(pOnluUnlockedOwner)

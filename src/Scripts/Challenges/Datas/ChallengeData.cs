@@ -13,7 +13,7 @@ namespace BraleVex
         }
 
         public abstract bool CanClaim();
-        public abstract RewardInfo Claim(int pAlternativeId);
+        public abstract RewardInfo Claim(int pAlternativeId = -1);
         public abstract string GetName();
         public abstract string GetDescription();
         public abstract float GetCurrentProgress();

@@ -386,7 +386,7 @@ namespace BraleVex
 
             foreach (QuestData q in mQuests)
             {
-                if (!mActivatedQuests.Contains(q) && q.baseData.type == QuestData.Type.Daily)
+                if (!mActivatedQuests.Contains(q) && q.baseData.type == QuestData.TYPE_NORMAL)
                 {
                     customs.Add(q);
                 }
@@ -465,14 +465,14 @@ namespace BraleVex
             for (int i = listClone.Count - 1; i >= 0; i--)
             {
                 if (listClone[i].baseData.stageUnlock > highestStage) { continue; }
-                if (listClone[i].baseData.type == QuestData.Type.Event)
+                if (listClone[i].baseData.type == QuestData.TYPE_FIXED)
                 {
                     listClone[i].Active(true, QuestData.Difficulty.Easy);
                     listClone[i].Start();
                     mActivatedQuests.Add(listClone[i]);
                     continue;
                 }
-                else if (listClone[i].baseData.type == QuestData.Type.Daily)
+                else if (listClone[i].baseData.type == QuestData.TYPE_NORMAL)
                 {
                     bool setDiff = false;
 

@@ -98,7 +98,7 @@ namespace BraleVex
             }
         }
 
-        internal HeroData GetRandomHero(bool pOnlyUnlocked)
+        internal HeroData GetRandomHero(bool pOnlyUnlocked = false)
         {
             if (pOnlyUnlocked)
             {

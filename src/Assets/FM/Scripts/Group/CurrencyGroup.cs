@@ -6,6 +6,12 @@ namespace BraleVex
 {
     public class CurrencyGroup : DataGroup
     {
+        public const int CURRENCY_CONSTRUCTION = IDs.CURRENCY_NEW_YEAR;
+        public const int CURRENCY_BOOSTER_ADD_ATTACK_SPEED = IDs.CURRENCY_VALENTINE;
+        public const int CURRENCY_BOOSTER_ADD_ATTACK_DAMAGE = IDs.CURRENCY_EASTER;
+        public const int CURRENCY_BOOSTER_ADD_GOLD_PERCENT = IDs.CURRENCY_HALLOWEEN;
+        public const int CURRENCY_BOOSTER_ADD_SPEED = IDs.CURRENCY_CHRISTMAS;
+
         private Dictionary<int, BigNumberCurrency> mBigCurrency;
         private Dictionary<int, NumberCurrency> mNumberCurrency;
 

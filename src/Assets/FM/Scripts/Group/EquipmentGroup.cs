@@ -440,7 +440,7 @@ namespace BraleVex
             return false;
         }
 
-        public int GetHighestRarityCanCraft(bool pAllConditions)
+        public int GetHighestRarityCanCraft(bool pAllConditions = true)
         {
             var vRarity = GetOwner().rarity + 1; //start from 0
             var vRank = GetOwner().rank;

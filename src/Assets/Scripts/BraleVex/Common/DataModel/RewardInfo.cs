@@ -6,6 +6,26 @@ namespace BraleVex
 {
     public class RewardInfo
     {
+        public const int TYPE_CURRENCY = Constant.REWARD_TYPE_CURRENCY;
+        public const int RESOURCE = Constant.REWARD_TYPE_CURRENCY;
+        public const int TYPE_CHEST = Constant.REWARD_TYPE_CHEST;
+        public const int TYPE_HERO_CARD = Constant.REWARD_TYPE_HERO;
+        public const int TYPE_POWERUP_CHANCE = Constant.REWARD_TYPE_UNLOCK_POWER_UP_SLOT;
+        public const int TYPE_POWERUP = Constant.REWARD_TYPE_POWERUP;
+        public const int TYPE_POWERUP_DURATION = Constant.REWARD_TYPE_POWERUP_DURATION;
+        public const int TYPE_NORMAL_PACK = Constant.REWARD_TYPE_NORMAL_PACK;
+        public const int TYPE_BUNDLE_PACK = Constant.REWARD_TYPE_BUNDLE_PACK;
+        public const int TYPE_FLASH_PACK = Constant.REWARD_TYPE_FLASH_PACK;
+        public const int TYPE_GEAR = Constant.REWARD_TYPE_EQUIPMENT;
+        public const int TYPE_FULL_GEAR_SET = Constant.REWARD_TYPE_EQUIPMENT_SET;
+        public const int TYPE_PET = Constant.REWARD_TYPE_PET;
+        public const int TYPE_UNLOCK_LEADER = Constant.REWARD_TYPE_LEADER;
+        public const int TYPE_UNLOCK_FEATURE = Constant.REWARD_TYPE_UNLOCK_FEATURE;
+        public const int TYPE_UNLOCK_BUILDING = Constant.REWARD_TYPE_UNLOCK_BUILSING;
+        public const int TYPE_UNLOCK_HERO_SKIN = Constant.REWARD_TYPE_HERO_SKIN;
+        public const int TYPE_UNLOCK_LEADER_SKIN = Constant.REWARD_TYPE_LEADER_SKIN;
+        public const int TYPE_UNLOCK_PET_SKIN = Constant.REWARD_TYPE_PET_SKIN;
+
         private int mType;
         private int mId;
         private int mAmount;

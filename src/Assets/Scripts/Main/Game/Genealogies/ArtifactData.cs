@@ -8,6 +8,7 @@ namespace BraleVex
 {
 	public class ArtifactData : UpgradableData
 	{
+		public const int ARTIFACT_ID_FREE_UPGRADE_CHANCE = IDs.ATT_MYTHICAL_FREE_UPGRADE_CHANCE;
 		public int maingroup { get; private set; }
 		public System.Action onChanged;
 		private IntegerData mRarity;

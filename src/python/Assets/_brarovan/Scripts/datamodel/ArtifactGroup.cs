@@ -104,7 +104,7 @@ namespace BraleVex {
 			return nAvailiableSlots - nUsedSlot;
 		}
 
-		public int CountUsedSlot(bool pIsMyth) {
+		public int CountUsedSlot(bool pIsMyth = false) {
 			int count = 0;
 			if (pIsMyth) {
 				foreach (ArtifactData datum in mMythicalGroup.getChildDatas()) {

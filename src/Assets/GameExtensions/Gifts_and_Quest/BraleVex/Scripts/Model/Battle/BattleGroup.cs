@@ -109,12 +109,12 @@ namespace BraleVex
             return mTicketTimerGroup.getDataById<TicketData>(pMode).Quantity;
         }
 
-        public bool PayTicket(int pMode, int pValue)
+        public bool PayTicket(int pMode, int pValue = 1)
         {
             return mTicketTimerGroup.getDataById<TicketData>(pMode).Pay(pValue);
         }
 
-        public bool CanPayTicket(int pMode, int pValue)
+        public bool CanPayTicket(int pMode, int pValue = 1)
         {
             return mTicketTimerGroup.getDataById<TicketData>(pMode).CanPay(pValue);
         }
