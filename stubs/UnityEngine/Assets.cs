@@ -17,11 +17,7 @@ namespace UnityEngine
     {
         private readonly string mText;
 
-        public TextAsset() : this("")
-        {
-        }
-
-        public TextAsset(string text)
+        internal TextAsset(string text)
         {
             mText = text ?? "";
         }
@@ -64,7 +60,7 @@ namespace UnityEngine
     {
         private readonly Dictionary<string, float> mFloats = new Dictionary<string, float>();
 
-        public Material(Material source)
+        internal Material(Material source)
         {
             if (source != null)
             {
@@ -81,11 +77,6 @@ namespace UnityEngine
             mFloats[name] = value;
         }
 
-        public float GetFloat(string name)
-        {
-            float tValue;
-            return mFloats.TryGetValue(name, out tValue) ? tValue : 0f;
-        }
     }
 
     public class AssetBundle : Object
@@ -98,7 +89,7 @@ namespace UnityEngine
 
         public static T Load<T>(string path) where T : Object
         {
-            string tKey = typeof(T).FullName + ":" + path;
+            string tKey = typeof(T).FullName + ":" + path.Replace('\\', '/').ToLowerInvariant();
             Object tLoaded;
             if (sLoaded.TryGetValue(tKey, out tLoaded) && Object.IsAlive(tLoaded))
             {
@@ -196,7 +187,8 @@ namespace UnityEngine
     public static class JsonUtility
     {
         // Unity's rules: the fields Unity serializes (public or [SerializeField]), no properties; missing
-        // fields keep their defaults; lists and arrays are replaced; engine object references are left alone.
+        // fields keep their defaults; lists and arrays are replaced; engine object references are left alone;
+        // afterwards no serialized string, list, array or [Serializable] class field is null.
         private sealed class UnityContractResolver : DefaultContractResolver
         {
             protected override List<MemberInfo> GetSerializableMembers(Type objectType)
@@ -248,7 +240,8 @@ namespace UnityEngine
             ContractResolver = new UnityContractResolver(),
             ObjectCreationHandling = ObjectCreationHandling.Replace,
             MissingMemberHandling = MissingMemberHandling.Ignore,
-            ReferenceLoopHandling = ReferenceLoopHandling.Ignore
+            ReferenceLoopHandling = ReferenceLoopHandling.Ignore,
+            ConstructorHandling = ConstructorHandling.AllowNonPublicDefaultConstructor
         };
 
         public static T FromJson<T>(string json)
@@ -268,12 +261,15 @@ namespace UnityEngine
                 FromJsonOverwrite(json, tObject);
                 return tObject;
             }
-            return JsonConvert.DeserializeObject(json, type, sSettings);
+            object tResult = JsonConvert.DeserializeObject(json, type, sSettings);
+            Cloner.FillSerializedNulls(tResult, 0);
+            return tResult;
         }
 
         public static void FromJsonOverwrite(string json, object objectToOverwrite)
         {
             JsonConvert.PopulateObject(json, objectToOverwrite, sSettings);
+            Cloner.FillSerializedNulls(objectToOverwrite, 0);
         }
 
         public static string ToJson(object obj)
@@ -291,7 +287,8 @@ namespace UnityEngine
         }
     }
 
-    // Keys hold an int, a float or a string; reading a key as another kind gives the default.
+    // Keys hold an int or a string (a float read from the file stays a float); reading a key as another kind
+    // gives the default.
     public static class PlayerPrefs
     {
         private const string FILE_NAME = "playerprefs.json";
@@ -370,16 +367,6 @@ namespace UnityEngine
             Values[key] = value;
         }
 
-        public static float GetFloat(string key, float defaultValue = 0f)
-        {
-            return Get(key, defaultValue);
-        }
-
-        public static void SetFloat(string key, float value)
-        {
-            Values[key] = value;
-        }
-
         public static string GetString(string key, string defaultValue = "")
         {
             return Get(key, defaultValue);
@@ -388,21 +375,6 @@ namespace UnityEngine
         public static void SetString(string key, string value)
         {
             Values[key] = value ?? "";
-        }
-
-        public static bool HasKey(string key)
-        {
-            return Values.ContainsKey(key);
-        }
-
-        public static void DeleteKey(string key)
-        {
-            Values.Remove(key);
-        }
-
-        public static void DeleteAll()
-        {
-            Values.Clear();
         }
 
         public static void Save()

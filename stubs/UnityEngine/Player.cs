@@ -1,7 +1,8 @@
 // Stand-in for UnityEngine (Unity engine): the player loop. Unity's engine runs the frames itself; here the
 // host calls Player.Step (one frame) or Player.Run (many), Player.Pause/Quit and, between tests, Player.Reset.
 // It keeps the live objects, sends the MonoBehaviour messages (found by reflection, public or not), steps
-// coroutines and advances Time. A frame: scene operations, FixedUpdate (as many as fit), Start, Update,
+// coroutines and advances Time (by the whole length given: there is no cap on a frame's deltaTime; inside
+// FixedUpdate deltaTime is fixedDeltaTime). A frame: scene operations, FixedUpdate (as many as fit), Start, Update,
 // coroutines, LateUpdate, end-of-frame coroutines, then the destroys asked for during the frame.
 // An exception thrown by a message or a coroutine is printed and counted (ErrorCount) and the frame goes on.
 using System;
@@ -46,12 +47,15 @@ namespace UnityEngine
             {
                 Time.Advance(seconds);
                 SceneManager.Tick();
+                float tDeltaTime = Time.deltaTime;
                 while (Time.fixedTime + Time.fixedDeltaTime <= Time.time)
                 {
                     Time.fixedTime += Time.fixedDeltaTime;
+                    Time.deltaTime = Time.fixedDeltaTime;
                     CallStarts();
                     ForEachRunning(tMessages => tMessages.FixedUpdate);
                 }
+                Time.deltaTime = tDeltaTime;
                 CallStarts();
                 ForEachRunning(tMessages => tMessages.Update);
                 StepCoroutines(false);
@@ -74,12 +78,10 @@ namespace UnityEngine
         // Frames of frameSeconds until seconds have passed, or until the game calls Application.Quit.
         public static void Run(float seconds, float frameSeconds = 1f / 30f)
         {
-            float tElapsed = 0f;
-            while (tElapsed < seconds && !sQuitRequested)
+            int tFrames = (int)Math.Ceiling(seconds / frameSeconds - 1e-3);
+            for (int i = 0; i < tFrames && !sQuitRequested; i++)
             {
-                float tFrame = Math.Min(frameSeconds, seconds - tElapsed);
-                Step(tFrame);
-                tElapsed += tFrame;
+                Step(Math.Min(frameSeconds, seconds - i * frameSeconds));
             }
         }
 
@@ -94,7 +96,7 @@ namespace UnityEngine
             }
         }
 
-        // OnApplicationQuit to the live behaviours, PlayerPrefs saved, then every object destroyed.
+        // OnApplicationQuit to the live behaviours, every object destroyed, then PlayerPrefs saved.
         public static void Quit()
         {
             foreach (MonoBehaviour tBehaviour in sBehaviours.ToArray())
@@ -104,7 +106,6 @@ namespace UnityEngine
                     Send(tBehaviour, GetMessages(tBehaviour.GetType()).OnApplicationQuit);
                 }
             }
-            PlayerPrefs.Save();
             foreach (GameObject tObject in sObjects.ToArray())
             {
                 if (tObject.mTransform.mParent == null)
@@ -116,9 +117,10 @@ namespace UnityEngine
             sBehaviours.Clear();
             sCoroutines.Clear();
             sDestroys.Clear();
+            PlayerPrefs.Save();
         }
 
-        // Forgets every object (they compare equal to null afterwards), time, scenes, input and cached assets,
+        // Forgets every object (they compare equal to null afterwards), time, scenes and cached assets,
         // without sending messages; PlayerPrefs are read again from Application.persistentDataPath.
         public static void Reset()
         {
