@@ -66,3 +66,24 @@ namespace BraleVex
         public const int STUN = 14;
     }
 }
+
+namespace BraleVex
+{
+    public static class GameConstants
+    {
+        // Attribute ids (IDs.ATT_*) an attack is computed from.
+        public enum Stats
+        {
+            IS_HERO = IDs.ATT_BASE_ATTACK_TYPE,
+            SKILL_BONUS = IDs.ATT_SKILL_SKILL_DAMAGE_PERCENTAGE,
+            BATTLE_CRY_STRENCTH = IDs.ATT_COMMON_ATTACK_BUFF_PERCENTAGE,
+            MELEE_ATTACK_SPEED = IDs.ATT_BASE_MELEE_ATTACK_SPD,
+            RANGE_ATTACK_SPEED = IDs.ATT_BASE_RANGED_ATTACK_SPD,
+            ATTACK_SPEED = IDs.ATT_COMMON_ATTACK_SPEED_PERCENTAGE,
+            TOTAL_ATTACK_SPEED_DEDUCTION = IDs.ATT_ITEM_ATTACK_SPEED,
+            MINIMUM_RANGE = IDs.ATT_BASE_MINIMUM_RANGE,
+            MELEE_ATTACK_RANGE = IDs.ATT_BASE_MELEE_RANGE,
+            RANGE_ATTACK_RANGE = IDs.ATT_BASE_MAXIMUM_RANGE
+        }
+    }
+}

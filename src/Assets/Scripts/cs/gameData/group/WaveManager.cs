@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using ralderix;
+using UnityEngine;
 namespace BraleVex
 {
     [Serializable]
