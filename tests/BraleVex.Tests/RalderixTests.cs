@@ -40,9 +40,10 @@ namespace BraleVex.Tests
             new RGame();
         }
 
-        private static DataGroup buildTree(out TicketData pTicket, out TimerTask pTimer)
+        private static DataGroup buildTree(out TicketData pTicket, out TimerTask pTimer, out CurrencyGroup pCurrencies)
         {
             DataGroup root = new DataGroup(1);
+            pCurrencies = root.addData(new CurrencyGroup(2));
             pTicket = root.addData(new TicketData(3, 10, 1, 2));
             pTimer = root.addData(new TimerTask(4, RGame.getInstance().getTimerTaskManager()));
             root.load();
@@ -55,7 +56,11 @@ namespace BraleVex.Tests
         {
             TicketData ticket;
             TimerTask timer;
-            DataGroup root = buildTree(out ticket, out timer);
+            CurrencyGroup currencies;
+            DataGroup root = buildTree(out ticket, out timer, out currencies);
+            currencies.addGem(7);
+            currencies.addHoly(BigNumberAlpha.Pow(10, 20));
+            Assert.True(currencies.payHoly(new BigNumberAlpha(2.5, "ab")));
             ticket.Unlock();
             Assert.True(ticket.Pay(1)); // 2 -> 1, and the one-second refill timer starts
             timer.start(1);
@@ -63,7 +68,9 @@ namespace BraleVex.Tests
 
             Thread.Sleep(2100); // the game is closed past both end times
             restart();
-            root = buildTree(out ticket, out timer);
+            root = buildTree(out ticket, out timer, out currencies);
+            Assert.Equal(7, currencies.GetNumberValue(CurrencyId.GEM));
+            Assert.Equal("97.5ab", currencies.GetDisplay(2));
             Assert.True(ticket.UnlocUed);
             Assert.Equal(1, ticket.Quantity);
             Assert.True(timer.isRunning());
@@ -90,7 +97,7 @@ namespace BraleVex.Tests
             ticket.Pay(2);
             root.save();
             restart();
-            buildTree(out ticket, out timer);
+            buildTree(out ticket, out timer, out currencies);
             Assert.Equal(2, ticket.Quantity);
         }
 
