@@ -8,6 +8,7 @@ namespace BraleVex.Tests
 {
     // GameData built the way the start builds it (RGame first, then GameData from the shipped data files),
     // with the saved data in a folder of the test's own.
+    [Collection("PlayerPrefs")]
     public class GameDataTests : IDisposable
     {
         private readonly string mDataDir;

@@ -40,15 +40,18 @@ namespace BraleVex
             return definition != null ? definition.name : id.ToString();
         }
 
-        // The attribute's short text with its value at pLevel ("{0}" in the text), after its name when pWithName.
-        public string GetLocalizedBonusDesc(int pLevel, bool pWithName = true)
+        // The attribute's short text ("+{0}% Attack") with its value at pLevel, the value coloured when pColored.
+        public string GetLocalizedBonusDesc(int pLevel, bool pColored = false)
         {
             AttributeDefinition definition = AttributesCollection.instance.Get(id);
             string valueText = GetValue(pLevel).ToString("0.##");
-            string desc = definition != null && !string.IsNullOrEmpty(definition.shortDesc) && definition.shortDesc.Contains("{0}")
+            if (pColored)
+            {
+                valueText = "<color=#009438FF>" + valueText + "</color>";
+            }
+            return definition != null && !string.IsNullOrEmpty(definition.shortDesc)
                 ? string.Format(definition.shortDesc, valueText)
-                : "+" + valueText;
-            return pWithName ? GetName() + " " + desc : desc;
+                : GetName() + " +" + valueText;
         }
     }
 
