@@ -43,7 +43,12 @@ namespace BraleVex
 
         #region Rules (the normal game's)
 
-        public virtual int getTotalHeroCanEquip() { return MAX_HEROES_EQUIPPED; }
+        // one slot per unlocked hero (the line-up grows as heroes unlock), up to the most the field holds
+        public virtual int getTotalHeroCanEquip()
+        {
+            return Math.Min(gameData.heroesGroup.getTotalHeroUnlocked(), MAX_HEROES_EQUIPPED);
+        }
+
         public virtual bool isOfflineGoldEnable() { return true; }
         public virtual bool isArtifactEnable() { return true; }
         public virtual bool showObjective() { return true; }
