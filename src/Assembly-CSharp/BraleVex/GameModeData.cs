@@ -88,6 +88,16 @@ namespace BraleVex
 
         #region Progress
 
+        public override void postLoad()
+        {
+            base.postLoad();
+            // the first run starts with the first game
+            if (mStartSeconds.getValue() <= 0)
+            {
+                mStartSeconds.setValue(GetNowSeconds());
+            }
+        }
+
         public int getCurrentWave()
         {
             return mCurrentWave.getValue();
