@@ -24,7 +24,7 @@ namespace BraleVex
             [SerializeField]
             private Color mDarkColor = default;
 
-            public StatLine Init(int pIndex, string pLabel, string pValue)
+            public StatLine Init(int pIndex, string pLabel, string pValue = "")
             {
                 mImgBackground.color = pIndex % 2 == 0 ? mLightColor : mDarkColor;
                 mTxtLabel.text = pLabel;

@@ -559,7 +559,7 @@ namespace BraleVex
 			}
 		}
 
-		public override string GetBonusDescription(bool pCheckLevelCondition, bool pShowIncrease = false)
+		public override string GetBonusDescription(bool pCheckLevelCondition = true, bool pShowIncrease = false)
 		{
 			var attributes = getAttributes();
 			StringBuilder sb = new StringBuilder();

@@ -172,7 +172,7 @@ namespace BraleVex.UI {
 		}
 		void OnBtnEquip_Pressed() {
 			if (mSelectedSkin.Unlocked) {
-				MainPanel.instance.TavernPanel.EquipSkin(mSelectedSkin);
+				MainPanel.instance.TavernPanel.EquipSkin(mSelectedSkin, false);
 				mBtnEquip.enabledExt = !mSelectedSkin.Equiped;
 			} else {
 				var unlockCondition = mSelectedSkin.baseData.UnlockCondition;

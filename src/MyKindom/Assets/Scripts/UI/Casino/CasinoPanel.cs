@@ -45,7 +45,7 @@ namespace BraleVex.UI
             mGemShow.Init(Currency.GEM);
 
             mBtnRoll.onClick.AddListener(OnBtnRoll_Pressed);
-            mBtnRoll.imgCurrencyIcon.sprite = GeneralSetting.instance.GetCurrencyIcon(Currency.GEM, isSquare: false);
+            mBtnRoll.imgCurrencyIcon.sprite = GeneralSetting.instance.GetCurrencyIcon(Currency.GEM, false);
 
             mBtnDetail.onClick.AddListener(OnBtnDetail_Pressed);
 

@@ -43,7 +43,7 @@ namespace BraleVex.UI
                 if (IsIconNeedBox(icon))
                 {
                     mImgBoxBG.enabled = true;
-                    mImgBoxBG.sprite = GeneralSetting.instance.GetRarityBoxBg();
+                    mImgBoxBG.sprite = GeneralSetting.instance.GetRarityBoxBg(mData.GetMainReward().rarity);
                 }
                 else
                 {
