@@ -17,7 +17,7 @@ namespace BraleVex.UI
             public UnityAction yesAction;
             public UnityAction noAction;
             public Vector2 popupSize;
-            // The player may close the popup without answering.
+            // The player may close the popup (its back button) without answering.
             public bool allowIgnore;
             // Back and the black layer do not close it.
             public bool lockPopup;
@@ -40,7 +40,6 @@ namespace BraleVex.UI
         [SerializeField] private Image mImgRep;
         [SerializeField] private Button mBtnYes;
         [SerializeField] private Button mBtnNo;
-        [SerializeField] private Button mBtnClose;
 
         Message mMessage;
 
@@ -48,7 +47,6 @@ namespace BraleVex.UI
         {
             mBtnYes.onClick.AddListener(OnBtnYes_Pressed);
             mBtnNo.onClick.AddListener(OnBtnNo_Pressed);
-            mBtnClose.onClick.AddListener(OnBtnNo_Pressed);
         }
 
         public static Message CreateComingSoomMessage()
@@ -82,7 +80,7 @@ namespace BraleVex.UI
             }
 
             mBtnNo.SetActive(pMessage.noAction != null);
-            mBtnClose.SetActive(pMessage.allowIgnore);
+            btnBack.SetActive(pMessage.allowIgnore);
             isLock = pMessage.lockPopup;
         }
 

@@ -40,7 +40,7 @@ namespace BraleVex.UI
             mImgIcon.sprite = data.GetIcon();
             mTxtName.text = data.GetName();
             mTxtDescription.text = data.GetDescription();
-            mTxtDuration.text = TimeHelper.FormatHHMMss((double)data.GetDuration());
+            mTxtDuration.text = TimeHelper.FormatHHMMss(data.GetDuration());
 
             if (data.stockNumber > 0)
             {
