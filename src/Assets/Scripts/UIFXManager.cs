@@ -149,7 +149,7 @@ namespace BraleVex.UI
             return newFX;
         }
 
-        public void PlayCurrencyFX(int pId, BigNumberAlpha pOffsetValue, Transform pTarget, System.Action pOnFinished, bool pMinimal = false)
+        public void PlayCurrencyFX(int pId, BigNumberAlpha pOffsetValue, Transform pTarget, System.Action pOnFinished = null, bool pMinimal = false)
         {
             UIFXParticle newFX = null;
             switch (pId)

@@ -20,7 +20,7 @@ namespace BraleVex
                 dict.Add(key, value);
             }
 
-            Debug.LogDictionary(dict, "dict: ");
+            Debug.Log("dict: " + string.Join(", ", dict));
         }
 
         public static void Plus<T>(this Dictionary<T, int> dict, Dictionary<T, int> dict2, bool removeZero = false)
@@ -41,7 +41,7 @@ namespace BraleVex
                     dict.Remove(entry.Key);
                 }
             }
-            Debug.LogDictionary(dict, "dict: ");
+            Debug.Log("dict: " + string.Join(", ", dict));
         }
 
         public static void Minus<T>(this Dictionary<T, int> dict, T key, int value, bool removeZero = false)
@@ -59,7 +59,7 @@ namespace BraleVex
                 Debug.Log("Key " + key + " not found");
             }
 
-            Debug.LogDictionary(dict, "dict: ");
+            Debug.Log("dict: " + string.Join(", ", dict));
         }
 
         public static void Plus<T>(this Dictionary<T, List<int>> dict, T key, int value)

@@ -134,7 +134,7 @@ namespace BraleVex.UI
 
                 mRankProgessBar.imgProgressValue.color = GeneralSetting.instance.GetRarityColor(mPetData.rarity);
 
-                mButtonUse.labelTMP.text = mPetData.equiped ? Localization.Get((int)author.LanguageKeys.STRING_UNEQUIP).ToUpper() : Localization.Get((int)author.LanguageKeys.STRING_EQUIP).ToUpper();
+                mButtonUse.labelTMP.text = mPetData.equiped ? Localization.Get(Localization.UNEQUIP).ToUpper() : Localization.Get(Localization.EQUIP).ToUpper();
                 mButtonUse.enabledExt = true;
 
                 mButtonFeed.SetActive(true);
@@ -169,18 +169,18 @@ namespace BraleVex.UI
 
                 mButtonFeed.SetActive(false);
                 mButtonUse.SetActive(true);
-                mButtonUse.labelTMP.text = Localization.Get((int)author.LanguageKeys.STRING_UNLOCK);
+                mButtonUse.labelTMP.text = Localization.Get(Localization.UNLOCK);
                 mButtonUse.enabledExt = mPetData.CanUnlock();
 
                 mImgRequirement.SetActive(!mPetData.CanUnlock());
                 int carry = mPetData.baseData.totalPieces - mPetData.totalCollectedCard;
                 if (carry <= 1)
                 {
-                    mTxtRequirement.text = Localization.Get((int)author.LanguageKeys.STRING_LOCKED) + "\n" + string.Format(Localization.Get((int)author.LanguageKeys.STRING_NOT_ENOUGH_X_PET_PIECES), carry);
+                    mTxtRequirement.text = Localization.Get(Localization.REQUIREMENT) + "\n" + string.Format(Localization.Get(Localization.REQUIREMENT_NEED_MORE_HERO_SHARD), carry);
                 }
                 else
                 {
-                    mTxtRequirement.text = Localization.Get((int)author.LanguageKeys.STRING_LOCKED) + "\n" + string.Format(Localization.Get((int)author.LanguageKeys.STRING_NOT_ENOUGH_X_PET_PIECES_2), carry);
+                    mTxtRequirement.text = Localization.Get(Localization.REQUIREMENT) + "\n" + string.Format(Localization.Get(Localization.REQUIREMENT_NEED_MORE_HERO_SHARDS), carry);
                 }
             }
 
@@ -238,7 +238,7 @@ namespace BraleVex.UI
                 {
                     mPetData.leaderData.EquipPet(-1);
                 }
-                mButtonUse.labelTMP.text = mPetData.equiped ? Localization.Get((int)author.LanguageKeys.STRING_UNEQUIP).ToUpper() : Localization.Get((int)author.LanguageKeys.STRING_EQUIP).ToUpper();
+                mButtonUse.labelTMP.text = mPetData.equiped ? Localization.Get(Localization.UNEQUIP).ToUpper() : Localization.Get(Localization.EQUIP).ToUpper();
             }
             else
             {
