@@ -1,0 +1,94 @@
+using System;
+using System.IO;
+using System.Reflection;
+using BraleVex.UI;
+using UnityEngine;
+using UnityEngine.UI;
+using Utilities.Components;
+using Utilities.Pattern.UI;
+using Xunit;
+
+namespace BraleVex.Tests
+{
+    // The settings panel as MainPanel opens it (Init, then pushed), its switches pressed as the player presses
+    // them; a new run (Player.Reset) reads the settings again from the PlayerPrefs file.
+    [Collection("PlayerPrefs")]
+    public class SettingsTests : IDisposable
+    {
+        private readonly string mDataDir;
+        private readonly Dropdown mLanguage;
+        private readonly Button mMusic;
+        private readonly Button mSound;
+        private readonly Button mNotification;
+
+        public SettingsTests()
+        {
+            mDataDir = Path.Combine(Path.GetTempPath(), "bralevex-settings-" + Guid.NewGuid().ToString("N"));
+            Environment.SetEnvironmentVariable(Application.DATA_DIR_VARIABLE, mDataDir);
+            Player.Reset();
+
+            // The panel's prefab: its switches and language list, wired as the inspector would.
+            SettingPanel panel = new GameObject("SettingPanel").AddComponent<SettingPanel>();
+            mMusic = wire(panel, "mToggleMusic");
+            mSound = wire(panel, "mToggleSound");
+            mNotification = wire(panel, "mToggleNotification");
+            mLanguage = new GameObject("Language", typeof(Dropdown)).GetComponent<Dropdown>();
+            setField(panel, "mDropdownLanguage", mLanguage);
+            typeof(PanelController).GetMethod("Init", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(panel, null);
+            new GameObject("MainPanel").AddComponent<PanelController>().PushPanelToTop(panel);
+        }
+
+        public void Dispose()
+        {
+            Localization.currentLanguage = Localization.defaultLanguage;
+            Environment.SetEnvironmentVariable(Application.DATA_DIR_VARIABLE, null);
+            Player.Reset();
+            if (Directory.Exists(mDataDir))
+            {
+                Directory.Delete(mDataDir, true);
+            }
+        }
+
+        private static Button wire(SettingPanel pPanel, string pField)
+        {
+            GameObject toggle = new GameObject(pField, typeof(Button), typeof(CustomToggle));
+            setField(pPanel, pField, toggle.GetComponent<CustomToggle>());
+            return toggle.GetComponent<Button>();
+        }
+
+        private static void setField(SettingPanel pPanel, string pField, object pValue)
+        {
+            typeof(SettingPanel).GetField(pField, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(pPanel, pValue);
+        }
+
+        [Fact]
+        public void SwitchesPressedInThePanelAreThereAfterARestart()
+        {
+            Assert.True(FreeData.EnableMusic);
+            mMusic.onClick.Invoke();
+            mNotification.onClick.Invoke();
+            mNotification.onClick.Invoke();
+            mSound.onClick.Invoke();
+
+            Player.Reset();
+
+            Assert.False(FreeData.EnableMusic);
+            Assert.False(FreeData.EnableSFX);
+            Assert.True(FreeData.EnableNotification);
+        }
+
+        [Fact]
+        public void ALanguageChosenInThePanelChangesTheTextsAndStays()
+        {
+            string english = Localization.Get(Localization.P_TITLE_SETTINGS);
+
+            mLanguage.value = mLanguage.options.FindIndex(pOption => pOption.text == "spanish");
+
+            string spanish = Localization.Get(Localization.P_TITLE_SETTINGS);
+            Assert.NotEqual(english, spanish);
+            Assert.Equal("Ajustes", spanish);
+            Player.Reset();
+            Assert.Equal("spanish", Localization.currentLanguage);
+        }
+    }
+}
