@@ -7,6 +7,7 @@ public class Localization
     #region Constants
     public const int P_TITLE_THRONE = 0;
     public const int P_TITLE_TAVERN = 1;
+    public const int HERO_TAVERN_TITLE = P_TITLE_TAVERN;
     public const int P_TITLE_BLACKSMITH = 2;
     public const int P_TITLE_MAGIC_ROOM = 3;
     public const int P_TITLE_CASINO = 4;
