@@ -39,10 +39,6 @@ namespace BraleVex.Tests
         {
             new RGame();
             GameData data = new GameData();
-            if (LeanFX.instance == null)
-            {
-                new GameObject("LeanFX").AddComponent<LeanFX>();
-            }
             int gems = data.currencyGroup.GetNumberValue(CurrencyId.GEM);
             int chances = data.shopItemGroup.RemainedAdRewards;
 
