@@ -5,13 +5,11 @@ using Utilities.Common;
 
 namespace BraleVex.UI
 {
-    public class HintWidget : BraleVexBasePanel
+    public class HintWidget : Widget
     {
         [SerializeField] private RectTransform mMessageBox;
         [SerializeField] private TextMeshProUGUI mTxtMessage;
         [SerializeField] private Button mBtnBlockInput;
-
-        public Canvas Canvas => canvas;
 
         void Start()
         {
