@@ -1225,7 +1225,7 @@ namespace BraleVex
             moveToTarget(getStandingPosition());
         }
 
-        public DurationEffect addEffect(object pCastSource, int pId, float pDuration, float pPower)
+        public DurationEffect addEffect(object pCastSource, int pId, float pDuration, float pPower = 0)
         {
             if (getGameManager().isGameRunning() && getCharacterState().isAlive() && pDuration != 0)
             {

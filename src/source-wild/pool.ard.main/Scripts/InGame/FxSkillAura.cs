@@ -21,7 +21,7 @@ namespace BraleVex
         /// <param name="pCharacter">Hero</param>
         /// <param name="pSkill">Aura skill</param>
         /// <param name="pActive">If true, it appears and disappears after the casting time. False, it plays the passive animation once</param>
-		public void startFx(GameCharacterController pCharacter, SkillBehavior pSkill, bool pActive)
+		public void startFx(GameCharacterController pCharacter, SkillBehavior pSkill, bool pActive = true)
 		{
             UIHelper.setVisible(this, true);
 

@@ -46,24 +46,25 @@ namespace BraleVex
         public const int BOUNTY = IDs.ATT_BASE_GOLD_DROP;
     }
 
-    // Kinds of timed effect on a character (GameCharacterController.addEffect).
+    // Kinds of timed effect on a character (GameCharacterController.addEffect): the effect ids the battle
+    // uses as numbers (FxUtils.showFxOfEffect's cases, the skills' addEffect(this, 15, ...) calls).
     public static class EffectType
     {
-        public const int DamageBuff = 0;
-        public const int ShieldBuff = 1;
-        public const int FURY = 2;
-        public const int STRONG = 3;
-        public const int STRONG_SOLO = 4;
-        public const int ARMOR = 5;
-        public const int HASTE = 6;
-        public const int HEAL = 7;
-        public const int RECEIVE_DAMAGE = 8;
-        public const int REFLECT = 9;
-        public const int REFLECT_DAMAGE = 10;
-        public const int REGEN = 11;
-        public const int RESISTANCE = 12;
-        public const int SHIELD = 13;
-        public const int STUN = 14;
+        public const int FURY = 2;              // attack interval %, < 0 attacks faster
+        public const int STRONG_SOLO = 3;       // melee damage %
+        public const int HEAL = 4;              // power % of max hp a second
+        public const int REGEN = 5;             // hp a second (EffectHpQuantity)
+        public const int STRONG = 10;           // damage %
+        public const int HASTE = 11;            // move speed %
+        public const int RECEIVE_DAMAGE = 14;   // damage taken %, > 0 takes less
+        public const int ARMOR = 15;
+        public const int RESISTANCE = 16;
+        public const int REFLECT = 17;          // % of the damage taken sent back
+        public const int REFLECT_DAMAGE = 18;   // EffectReflectDamageQuantity
+        public const int SHIELD = 20;           // EffectShieldQuantity
+        public const int STUN = 25;
+        public const int DamageBuff = 27;       // power-up damage boost (shown only)
+        public const int ShieldBuff = 28;       // power-up shield (shown only)
     }
 }
 

@@ -1,0 +1,6 @@
+namespace BraleVex
+{
+    public class FxA1FairyDust : FxA1BulletHit
+    {
+    }
+}

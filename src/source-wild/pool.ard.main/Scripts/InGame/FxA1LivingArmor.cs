@@ -1,0 +1,6 @@
+namespace BraleVex
+{
+    public class FxA1LivingArmor : FxA1BulletHit
+    {
+    }
+}

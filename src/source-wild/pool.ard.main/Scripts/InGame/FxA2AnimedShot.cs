@@ -1,0 +1,6 @@
+namespace BraleVex
+{
+    public class FxA2AnimedShot : FxBuffArmor
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace BraleVex
+{
+    public class FxA2SniperHit : FxA1BulletHit
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace BraleVex
+{
+    public class FxA3HexHit : FxA1BulletHit
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace BraleVex
+{
+    public class FxA3PotionBrewHitDeBuff : FxA1BulletHit
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace BraleVex
+{
+    public class FxDebuffPoison : FxBuffArmor
+    {
+    }
+}

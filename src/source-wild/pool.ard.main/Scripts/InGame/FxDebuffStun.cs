@@ -1,0 +1,6 @@
+namespace BraleVex
+{
+    public class FxDebuffStun : FxBuffArmor
+    {
+    }
+}
