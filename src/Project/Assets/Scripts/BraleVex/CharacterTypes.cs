@@ -43,23 +43,23 @@ namespace BraleVex
         }
     }
 
-    // Animation ids of AnimCfg.
+    // Animation ids (AnimCfg.ANIM_DIE, ANIM_IDLE, ANIM_JUMP_IN).
     public enum CharacterAnimationType
     {
-        DEATH = AnimCfg.ANIM_DIE,
-        IDLE = AnimCfg.ANIM_IDLE,
-        SUMMON = AnimCfg.ANIM_JUMP_IN
+        DEATH = 2,
+        IDLE = 4,
+        SUMMON = 11
     }
 
-    // The animation event ("attack") a skill deals its effect on.
+    // The animation event a skill deals its effect on (AnimCfg.EVENT_ATTACK, "attack").
     public static class AnimCfgEvent
     {
-        public const int COMBAT_ACTION = AnimCfg.EVENT_ATTACK;
+        public const int COMBAT_ACTION = 6;
     }
 
     public static class DATA_FIELD_TYPE
     {
-        public const int TRIGGER = AnimCfg.EVENT_ATTACK;
+        public const int TRIGGER = 6;
     }
 
     // Hero ids (Heroes.json, SkillTree.json heroId) of the heroes whose skills are A1..A8.
