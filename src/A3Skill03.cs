@@ -12,7 +12,7 @@ namespace BraleVex
             this.transform.localRotation = Quaternion.Euler(0, 0, -90);
             Vector3 thear = pTarget.transform.position;
             this.transform.position = thear + new Vector3(0, MathUtils.random(7, 9), 0);
-            LeanTween.moveLocalY(this.gameObject, thear.y + pTarget.getTouchRect().height * 0.5f, 0.15f).setOnComplete(() => {
+            LeanTween.moveLocalY(this.gameObject, thear.y + pTarget.getTouchRect().height * 0.5f, 0.15f).setOnComplete(delegate {
                 if (pHitTargetAction != null) {
                     pHitTargetAction();
                 }
