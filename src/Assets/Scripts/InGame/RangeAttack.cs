@@ -9,7 +9,7 @@ namespace BraleVex {
 		public Action<ProjectileBulletController> hitGroundAction;
 		public AttackInfo attackInfo;
 
-		public RangeBulletAction (AttackInfo pAttackInfo = null) {
+		public RangeBulletAction (AttackInfo pAttackInfo) {
 			attackInfo = pAttackInfo;
 			hitTargetAction = onHitTarget;
 			hitGroundAction = onHitGround;

@@ -95,13 +95,13 @@ namespace BraleVex
         /// <param name="pUseSkill"></param>
         /// <param name="pCrit"></param>
         /// <param name="pScale"></param>
-        public static void fireBullet(ProjectileBulletController pBullet, GameCharacterController pOwer, Vector3 pTargetPosition, Vector2 pTargetVelocity,float pTargetY, GameCharacterController pIntendTarget = null, RangeBulletAction rAction = null, bool pUseSkill = false, bool pCrit = false, float pScale = -1)
+        public static void fireBullet(ProjectileBulletController pBullet, GameCharacterController pOwer, Vector3 pTargetPosition, Vector2 pTargetVelocity,float pTargetY, GameCharacterController pIntendTarget, RangeBulletAction pBulletAction, bool pUseSkill = false, bool pCrit = false, float pScale = -1)
         {
             GameCharacterController mGameCharacter = pOwer;
   
             Vector3 triggerPosition = mGameCharacter.getAttackTriggerPoint();
             triggerPosition.Set(triggerPosition.x, triggerPosition.y, mGameCharacter.transform.position.z - 0.0001f);
-            fireBullet(pBullet, pOwer, triggerPosition, pTargetPosition, pTargetVelocity,pTargetY, pIntendTarget, rAction, pUseSkill, pCrit, pScale, -1, -1);
+            fireBullet(pBullet, pOwer, triggerPosition, pTargetPosition, pTargetVelocity,pTargetY, pIntendTarget, pBulletAction, pUseSkill, pCrit, pScale, -1, -1);
         }
 
         /// <summary>
