@@ -25,7 +25,7 @@ namespace BraleVex
                 if (rageSkill != null && rageSkill.isEnable())
                 {
                     int rCharge = rageSkill.attackCharge;
-                    getCharacter().addEffect(this, durationEffect.IN_CUTIE, -1f, rCharge * GetAttributeValue(79));
+                    getCharacter().addEffect(this, EffectType.STRONG, -1f, rCharge * GetAttributeValue(79));
                 }
             }
         }

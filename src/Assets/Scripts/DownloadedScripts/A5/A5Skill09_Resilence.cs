@@ -21,7 +21,7 @@ namespace BraleVex
         {
             if (isEnable())
             {
-                DurationEffect rEffect = getCharacter().addEffect(this, durationEffect.IN_ABILITY, pDuration, pCharge * GetAttributeValue(82));
+                DurationEffect rEffect = getCharacter().addEffect(this, EffectType.REGEN, pDuration, pCharge * GetAttributeValue(82));
                 if (rEffect != null && pCharge <= 0)
                 {
                     rEffect.stopEffect();

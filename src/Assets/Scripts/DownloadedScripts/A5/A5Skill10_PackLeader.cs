@@ -36,7 +36,7 @@ namespace BraleVex
                 var rList = getCharacter().getMySideArmy();
                 foreach (GameCharacterController rChar in rList)
                 {
-                    rChar.removeEffect(this, durationEffect.IN_CUTIE);
+                    rChar.removeEffect(this, EffectType.STRONG);
                 }
             }
         }
@@ -57,7 +57,7 @@ namespace BraleVex
         {
             if (getCharacter().getCharacterState().isAlive())
             {
-                pTarget.addEffect(this, durationEffect.IN_CUTIE, -1f, GetAttributeValue(83));
+                pTarget.addEffect(this, EffectType.STRONG, -1f, GetAttributeValue(83));
             }
         }
     }

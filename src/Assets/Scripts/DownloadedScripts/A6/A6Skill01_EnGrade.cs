@@ -7,8 +7,8 @@ namespace BraleVex
             GameCharacterController rChar = getCharacter();
             float rDuration = getSkillDuration();
             
-            rChar.addEffect(this, durationEffect.IN_SLICKIE, rDuration, GetAttributeValue(44));
-            rChar.addEffect(this, durationEffect.IN_PROTECTIE, rDuration, -GetAttributeValue(19));
+            rChar.addEffect(this, 12, rDuration, GetAttributeValue(44));
+            rChar.addEffect(this, EffectType.FURY, rDuration, -GetAttributeValue(19));
         }
 
         protected override bool hasTarget()

@@ -21,7 +21,7 @@ namespace BraleVex
         {
             if (isEnable())
             {
-                getCharacter().addEffect(this, durationEffect.IN_CUTIE, getSkillDuration(), GetAttributeValue(189));
+                getCharacter().addEffect(this, EffectType.STRONG, getSkillDuration(), GetAttributeValue(189));
             }
         }
     }

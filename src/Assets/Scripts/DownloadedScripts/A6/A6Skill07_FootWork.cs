@@ -19,7 +19,7 @@ namespace BraleVex
 
         public override float getEffectValue(int pId)
         {
-            if (pId == durationEffect.IN_SLICKIE)
+            if (pId == 12)
             {
                 return GetAttributeValue(44);
             }

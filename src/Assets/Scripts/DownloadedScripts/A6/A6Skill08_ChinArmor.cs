@@ -25,7 +25,7 @@ namespace BraleVex
                 {
                     if (ralderix.MathUtils.randomChance(GetAttributeValue(192), 100f))
                     {
-                        EffectHpQuantity rEffect = target.addEffect(this, durationEffect.IN_BLEEDING, getSkillDuration(), -1f) as EffectHpQuantity;
+                        EffectHpQuantity rEffect = target.addEffect(this, EffectFactory.IDS.POISON, getSkillDuration(), -1f) as EffectHpQuantity;
                         if (rEffect != null)
                         {
                             rEffect.addEffect(getCharacter(), getCharacter().getMainDamage());

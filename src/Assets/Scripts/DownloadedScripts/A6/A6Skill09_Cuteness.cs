@@ -45,7 +45,7 @@ namespace BraleVex
                 var rList = getCharacter().getOpponentArmy();
                 foreach (GameCharacterController rChar in rList)
                 {
-                    rChar.removeEffect(this, durationEffect.IN_CUTIE);
+                    rChar.removeEffect(this, EffectType.STRONG);
                 }
             }
         }
@@ -66,7 +66,7 @@ namespace BraleVex
         {
             if (getCharacter().getCharacterState().isAlive() && pTarget.getCharacterType() != getCharacter().getCharacterType())
             {
-                pTarget.addEffect(this, durationEffect.IN_CUTIE, -1f, -GetAttributeValue(193));
+                pTarget.addEffect(this, EffectType.STRONG, -1f, -GetAttributeValue(193));
             }
         }
     }

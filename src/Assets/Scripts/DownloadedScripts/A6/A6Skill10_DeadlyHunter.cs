@@ -19,7 +19,7 @@ namespace BraleVex
 
         public override void onCalcReleaseDamage(AttackTactics pAttackTactics, bool pCrit, ref ralderix.BigNumberAlpha pDamage)
         {
-            if (pCrit && pAttackTactics.target.getDurationEffectManager().getEffectValue(durationEffect.IN_BLEEDING) != 0)
+            if (pCrit && pAttackTactics.target.getDurationEffectManager().getEffectValue(EffectFactory.IDS.POISON) != 0)
             {
                 pDamage = LogicGeneral.calcBuffValue(pDamage, GetAttributeValue(195));
             }

@@ -11,7 +11,7 @@ namespace BraleVex
             if (pAnimationName == getSkillAnimation() && rAnim.isConfig(AnimCfgEvent.COMBAT_ACTION, pEventName))
             {
                 ProjectileBulletAttackController rAtkController = rChar.getAttackController() as ProjectileBulletAttackController;
-                RangeBulletAction rAction = new RangeBulletAction();
+                RangeBulletAction rAction = new RangeBulletAction(null);
                 rAction.hitGroundAction = dealEffect;
 
                 GameCharacterController rCurEnemy = rAtkController.getCurrentEnemy();
@@ -20,14 +20,14 @@ namespace BraleVex
                 {
                     UnityEngine.Vector3 rPosition = rCurEnemy.transform.position;
                     ProjectileBulletAttackController.fireBullet(rBullet, getCharacter(),
-                        rPosition, rCurEnemy.getMovementController().getVelocity(), rPosition.y, rAction: rAction);
+                        rPosition, rCurEnemy.getMovementController().getVelocity(), rPosition.y, null, rAction);
                 }
                 else
                 {
                     int rFaceDir = rChar.isFaceToLeft() ? -1 : 1;
                     UnityEngine.Vector3 rPosition = rChar.transform.position + new UnityEngine.Vector3(rFaceDir * rAtkController.getWidestRangeWeapon().getMaxAttackRange(), 0f);
                     ProjectileBulletAttackController.fireBullet(rBullet, getCharacter(),
-                        rPosition, UnityEngine.Vector3.zero, rPosition.y, rAction: rAction);
+                        rPosition, UnityEngine.Vector3.zero, rPosition.y, null, rAction);
                 }
             }
         }

@@ -69,7 +69,7 @@ namespace BraleVex
                     if (rChar != null && rChar.canBeTarget(rThis.getCharacterType()) && rChar.getData().getRangeAttack() != null
                         && ralderix.MathUtils.intersectOrOverlapEllipseRectangle(pBulletPosition, rOffsetRange.x, rOffsetRange.y, rChar.getCollisionRect(), rStart, rEnd, !rThis.isFaceToLeft(), true))
                     {
-                        rChar.addEffect(this, durationEffect.IN_CUTIE, rDuration, -rValue);
+                        rChar.addEffect(this, EffectType.STRONG, rDuration, -rValue);
                         if (rSkill != null && rSkill.isEnable())
                         {
                             rSkill.dealEffect(rChar);

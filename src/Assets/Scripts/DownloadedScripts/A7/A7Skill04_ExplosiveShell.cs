@@ -26,7 +26,7 @@ namespace BraleVex
                 GameCharacterController rChar = getCharacter();
                 ProjectileBulletAttackController rAtkController = rChar.getAttackController() as ProjectileBulletAttackController;
                 GameCharacterController rCurEnemy = rAtkController.getCurrentEnemy();
-                RangeBulletAction rAction = new RangeBulletAction();
+                RangeBulletAction rAction = new RangeBulletAction(null);
                 rAction.hitGroundAction = dealEffect;
 
                 ProjectileBulletController rBullet = rAtkController.obtainBullet(0).setIgnoreLiveTarget(true);
@@ -34,14 +34,14 @@ namespace BraleVex
                 {
                     UnityEngine.Vector3 rPosition = rCurEnemy.transform.position;
                     ProjectileBulletAttackController.fireBullet(rBullet, getCharacter(),
-                        rPosition, rCurEnemy.getMovementController().getVelocity(), rPosition.y, rAction: rAction);
+                        rPosition, rCurEnemy.getMovementController().getVelocity(), rPosition.y, null, rAction);
                 }
                 else
                 {
                     int rFaceDir = rChar.isFaceToLeft() ? -1 : 1;
                     UnityEngine.Vector3 rPosition = rChar.transform.position + new UnityEngine.Vector3(rFaceDir * rAtkController.getWidestRangeWeapon().getMaxAttackRange(), 0f);
                     ProjectileBulletAttackController.fireBullet(rBullet, getCharacter(),
-                        rPosition, UnityEngine.Vector3.zero, rPosition.y, rAction: rAction);
+                        rPosition, UnityEngine.Vector3.zero, rPosition.y, null, rAction);
                 }
 
                 return true;

@@ -27,7 +27,7 @@ namespace BraleVex
         {
             if (isEnable() && MathUtils.randomChance(GetAttributeValue(197), 100f))
             {
-                var d = pTarget.addEffect(this, (int)STATE.DOT_BONUS_DAMAGE, getSkillDuration()) as EffectHpQuantity;
+                var d = pTarget.addEffect(this, (int)STATE.DOT_BONUS_DAMAGE, getSkillDuration(), -1f) as EffectHpQuantity;
                 if (d != null)
                 {
                     d.addEffect(getCharacter(), getCharacter().getMainDamage());

@@ -121,7 +121,7 @@ namespace BraleVex
                 };
 
                 SkillController skills = character.getSkillController();
-                DurationEffect effect = target.addEffect(this, (int)STATE.DOT_AUTO_DETECT_DAMAGE, getSkillDuration());
+                DurationEffect effect = target.addEffect(this, (int)STATE.DOT_AUTO_DETECT_DAMAGE, getSkillDuration(), -1f);
                 if (effect != null)
                 {
                     var d = effect as EffectHpQuantity;

@@ -147,7 +147,7 @@ namespace BraleVex {
 		private void playIdleAnimation () {
 			AnimationController AnimIdle = getAnimationController ();
 			if (AnimIdle.getCurrentAnimationName () != "skillIdle") {
-				AnimIdle.playAnimation ("skillIdle", true);
+				AnimIdle.playAnimation ("skillIdle", true, 1, null);
 			}
 		}
 	}

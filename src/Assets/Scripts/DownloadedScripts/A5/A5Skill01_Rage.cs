@@ -1,0 +1,56 @@
+namespace BraleVex
+{
+    public class A5Skill01_Rage : BaseSkillBehavior
+    {
+        public int attackCharge;
+
+        protected override void onSkillCastEventHandle(string pAnimationName, string pEventName)
+        {
+            GameCharacterController rChar = getCharacter();
+            AnimCfg rAnim = rChar.getAnimationController().getAnimConfig();
+            if (pAnimationName == getSkillAnimation() && rAnim.isConfig(AnimCfgEvent.COMBAT_ACTION, pEventName) && attackCharge > 0)
+            {
+                float rDuration = getSkillDuration();
+                // a negative attack speed effect shortens the time between attacks
+                rChar.addEffect(this, EffectType.FURY, rDuration, -attackCharge * GetAttributeValue(80));
+                A5Skill09_Resilence rSkill = rChar.getSkillController().getSkill<A5Skill09_Resilence>();
+                if (rSkill != null && rSkill.isEnable())
+                {
+                    rSkill.dealEffect(attackCharge, rDuration);
+                }
+                attackCharge = 0;
+            }
+        }
+
+        protected override bool hasTarget()
+        {
+            return attackCharge > 0 && getCharacter().getAttackController().getCurrentEnemy() != null;
+        }
+
+        public override UnityEngine.Rect getEffectRange()
+        {
+            UnityEngine.Vector3 rPos = getCharacter().transform.position;
+            return new UnityEngine.Rect(rPos.x, rPos.y, 0f, 0f);
+        }
+
+        protected override string getSkillAnimation()
+        {
+            return "skill1";
+        }
+
+        public override void onGetHit(AttackInfo pInfo, bool pBlocked)
+        {
+            if (isEnable())
+            {
+                int rMaxCharge = (int)GetAttributeValue(78, GetType(), typeof(A5Skill08_SelfControl));
+                attackCharge = System.Math.Min(attackCharge + (int)GetAttributeValue(76), rMaxCharge);
+            }
+        }
+
+        public override void resetSkill()
+        {
+            base.resetSkill();
+            attackCharge = 0;
+        }
+    }
+}
