@@ -302,7 +302,7 @@ namespace BraleVex
         {
             AttackController attackController = mGameManager.getMyTower(GameCharacterType.ALLIES).getAttackController();
             AttackData normalAttackData = attackController.getMainAttackData();
-            AttackInfo attackInfo = attackController.calcReleaseDamage(normalAttackData, false, false);
+            DamageInfo attackInfo = attackController.calcReleaseDamage(normalAttackData, false, false);
             BigNumberAlpha damage = attackInfo.damage;
             damage *= getSpecialDamageMultiplier();
             if (MathUtils.randomChance(GetAttributeValue(154), 100))
@@ -320,7 +320,7 @@ namespace BraleVex
         {
             AttackController attackController = mGameManager.getMyTower(GameCharacterType.ALLIES).getAttackController();
             AttackData normalAttackData = attackController.getMainAttackData();
-            AttackInfo attackInfo = attackController.calcReleaseDamage(normalAttackData, false, false);
+            DamageInfo attackInfo = attackController.calcReleaseDamage(normalAttackData, false, false);
             BigNumberAlpha damage = attackInfo.damage;
             float bonusNormal = GetAttributeValue(150);
             if (bonusNormal != 0)

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Utilities.Common;
 using ralderix;
+using Random = UnityEngine.Random;
 
 namespace BraleVex
 {
@@ -97,7 +98,7 @@ namespace BraleVex
             if (!MainPanel.instance.InBattle)
             {
                 var rewardGot = LogicGeneral.CollectReward(pReward);
-                UIControlHUD.instance.ShowRewardFX(rewardGot);
+                UIControlHUD.instance.ShowRewardFX(rewardGot, null);
 
                 return;
             }
@@ -118,7 +119,7 @@ namespace BraleVex
             if (!MainPanel.instance.InBattle)
             {
                 var rewardGot = LogicGeneral.CollectReward(pReward);
-                UIControlHUD.instance.ShowRewardFX(rewardGot);
+                UIControlHUD.instance.ShowRewardFX(rewardGot, null);
 
                 return;
             }

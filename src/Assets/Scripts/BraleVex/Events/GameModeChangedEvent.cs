@@ -5,5 +5,10 @@ namespace BraleVex
     public class GameModeChangedEvent : GameEvent
     {
         public int mode;
+
+        public GameModeChangedEvent(int pMode)
+        {
+            mode = pMode;
+        }
     }
 }

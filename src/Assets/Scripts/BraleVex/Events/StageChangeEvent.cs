@@ -6,5 +6,11 @@ namespace BraleVex
     {
         public int currentStage;
         public int previousStage;
+
+        public StageChangeEvent(int pCurrentStage, int pPreviousStage)
+        {
+            currentStage = pCurrentStage;
+            previousStage = pPreviousStage;
+        }
     }
 }

@@ -1178,7 +1178,7 @@ namespace BraleVex
             }
             if (getAnimationController().getCurrentAnimationName() == getAnimationController().getAnimConfig().get((int)CharacterAnimationType.SUMMON))
             {
-                getAnimationController().playAnimation((int)CharacterAnimationType.IDLE);
+                getAnimationController().playAnimation((int)CharacterAnimationType.IDLE, true, 1, -1);
             }
             mSecondsBlocked += pBlockSeconds;
             getMovementController().stopMoving();

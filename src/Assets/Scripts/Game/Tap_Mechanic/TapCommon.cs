@@ -76,7 +76,7 @@ namespace BraleVex
             GameCharacterController controller = pEvent.character;
             if (controller != null)
             {
-                if (controller.getData().getHeroData().getHeroType() == GameCharacterType.ALLIES)
+                if (controller.getData().getHeroData().getHeroType() == HeroType.KING)
                 {
                     if (mTapMechanic != null)
                     {

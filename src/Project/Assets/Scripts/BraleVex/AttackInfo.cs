@@ -17,6 +17,18 @@ public class AttackInfo
     public Action<GameCharacterController> hitTargetAction;
 
     private Dictionary<int, float> atts;
+
+    public static class ATTR
+    {
+        public const int STUN = AttributeType.STUN;
+        public const int STUN_DURATION = AttributeType.STUN_DURATION;
+    }
+
+    public static class ATTR_TAG
+    {
+        public const int BLEED_PERCENT_PER_SECOND = IDs.ATT_SKILL_BLEEDING_CHANCE;
+        public const int BLEED_DURATION = IDs.ATT_COMMON_EFFECT_DURATION;
+    }
     public AttackInfo()
     {
         this.atts = new Dictionary<int, float>();

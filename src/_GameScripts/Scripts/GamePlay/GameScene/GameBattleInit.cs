@@ -1,0 +1,71 @@
+using System;
+using BraleVex.UI;
+using ralderix;
+using UnityEngine;
+
+namespace BraleVex
+{
+    /// <summary>
+    /// Switches between home and the battle: the battle is the additive "Game" scene (SceneLoader), started
+    /// in the game mode chosen, which becomes the current one (GameModeManager.currentGame).
+    /// </summary>
+    public class GameBattleInit : MonoBehaviour
+    {
+        public static GameBattleInit instance;
+
+        private void Awake()
+        {
+            instance = this;
+        }
+
+        public void startGame(GameModeData pMode)
+        {
+            setCurrentGame(pMode);
+            pMode.startGame();
+            MainPanel.instance.ShowBattleUI();
+            loadGameScene(() =>
+            {
+                if (GameManager.instance)
+                {
+                    GameManager.instance.startGame(pMode);
+                }
+            });
+        }
+
+        public void backToHomeScene()
+        {
+            GameModeManager modes = GameData.getInstance().gamePlayGroup.GameModeManager;
+            setCurrentGame(modes.NormalGame);
+            MainPanel.instance.ShowHomeUI();
+            if (SceneLoader.Instance)
+            {
+                SceneLoader.Instance.UnloadGame(null, null);
+            }
+        }
+
+        // the mode left ends its run (a dungeon gives the normal game its data back)
+        private void setCurrentGame(GameModeData pMode)
+        {
+            GameModeManager modes = GameData.getInstance().gamePlayGroup.GameModeManager;
+            if (modes.currentGame == pMode)
+            {
+                return;
+            }
+            modes.currentGame.endGame();
+            modes.currentGame = pMode;
+            RGame.raiseEvent(new GameModeChangedEvent(pMode.getId()));
+        }
+
+        private void loadGameScene(Action pOnLoaded)
+        {
+            if (SceneLoader.Instance)
+            {
+                SceneLoader.Instance.LoadGame(true, null, pOnLoaded);
+            }
+            else
+            {
+                pOnLoaded();
+            }
+        }
+    }
+}
