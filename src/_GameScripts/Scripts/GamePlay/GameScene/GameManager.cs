@@ -39,7 +39,6 @@ namespace BraleVex
 
         private GameModeData mGameMode;
         private int mGameState = GAME_STATE_NONE;
-        private bool mPoolsCreated;
 
         private UnitGroup mHeroUnits, mKingUnits, mEnemyUnits;
         private List<int> mBossIds;
@@ -68,6 +67,7 @@ namespace BraleVex
             {
                 gameTimerController = gameObject.AddComponent<GameTimerController>();
             }
+            mPoolsManager.createPools(this);
             createUnits();
         }
 
@@ -112,14 +112,12 @@ namespace BraleVex
             StopAllCoroutines();
             mGameMode = pMode;
             setGameState(GAME_STATE_NONE);
-            if (!mPoolsCreated)
+            mPoolsManager.freeAllBullet();
+            mPoolsManager.freeAllAllies();
+            mPoolsManager.freeAllEnemies();
+            if (InGameFxManager.getInstance())
             {
-                mPoolsManager.createPools(this);
-                mPoolsCreated = true;
-            }
-            else
-            {
-                mPoolsManager.freeAll();
+                mPoolsManager.freeAllFx();
             }
             mKing = null;
             mWaveEnemies.Clear();
@@ -221,16 +219,10 @@ namespace BraleVex
         {
             GameModeData mode = mGameMode != null ? mGameMode : GameData.getInstance().CurrentGameMode();
             int heroes = mode.getTotalEquippedHeroes();
-            int slots = Math.Max(heroes, mode.getTotalHeroCanEquip());
-            if (mAlliesEquipManager == null || mAlliesEquipManager.getMaxAlliesType() - 1 < slots)
+            if (mAlliesEquipManager == null)
             {
-                if (mAlliesEquipManager != null)
-                {
-                    mPoolsManager.freeAllAllies();
-                    mKing = null;
-                    pNewGame = true;
-                }
-                mAlliesEquipManager = new AlliesEquipManager(this, slots);
+                // a slot for every hero of the game: the line-up can grow while the battle runs
+                mAlliesEquipManager = new AlliesEquipManager(this, Math.Max(heroes, GameData.getInstance().heroesGroup.GetHeroes().Count));
             }
 
             int total = mAlliesEquipManager.getMaxAlliesType();
