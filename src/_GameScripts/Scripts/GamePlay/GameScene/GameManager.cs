@@ -69,10 +69,12 @@ namespace BraleVex
             }
             mPoolsManager.createPools(this);
             createUnits();
+            RGame.addListener<CharacterLevelUpEvent>(onCharacterLevelUp);
         }
 
         private void OnDestroy()
         {
+            RGame.removeListener<CharacterLevelUpEvent>(onCharacterLevelUp);
             if (instance == this)
             {
                 instance = null;
@@ -256,6 +258,16 @@ namespace BraleVex
             if (gold != null && MainPanel.instance)
             {
                 MainPanel.instance.ShowOfflinePopup(gold, mGameMode.getCurrentStage());
+            }
+        }
+
+        // a hero or the king levelled up with gold fights on with the stats of the new level
+        private void onCharacterLevelUp(CharacterLevelUpEvent pEvent)
+        {
+            GameCharacterController character = pEvent.hero is LeaderData ? mKing : getHero(pEvent.hero.getId());
+            if (character && character.getData().getHeroData() == pEvent.hero)
+            {
+                character.setData(character.getData(), true);
             }
         }
 
