@@ -6,14 +6,15 @@ namespace BraleVex
     /// <summary>The first king's taps: each tap strikes the enemy nearest to it, the ultimate a random one.</summary>
     public class Tap1Controller : TapMechanicController
     {
-        public AnimatedSprite tapFx;
+        [SerializeField]
+        private AnimatedSprite mTapFx;
         private Pool<AnimatedSprite> mTapFxPool;
 
         protected override void init()
         {
             mTapFxPool = Pool<AnimatedSprite>.create((pool) =>
             {
-                AnimatedSprite sprite = UIHelper.instantiate(tapFx, getEffectParent());
+                AnimatedSprite sprite = UIHelper.instantiate(mTapFx, getEffectParent());
                 sprite.frameChangeListener = tapFxFrameChange;
                 return sprite;
             });
@@ -49,7 +50,7 @@ namespace BraleVex
 
         public void showTap(Vector3 pPosition)
         {
-            if (tapFx)
+            if (mTapFx)
             {
                 AnimatedSprite sprite = mTapFxPool.obtain();
                 UIHelper.setVisible(sprite, true);
