@@ -8,7 +8,7 @@ namespace BraleVex
     {
         protected override void onSkillCastEventHandle(string pAnimationName, string pEventName) {
             AnimCfg conf = getCharacter().getAnimationController().getAnimConfig();
-            if (pAnimationName == getSkillAnimation() && conf.isConfig(AnimationController.AnimationActionType.ACTIVE_SKILL, pEventName)) {
+            if (pAnimationName == getSkillAnimation() && conf.isConfig(AnimCfg.ANIM_SKILL, pEventName)) {
                 GameCharacterController target = findTarget();
                 if (target != null) {
                     float percent = target.getData().isBoss() ? this.GetAttributeValue(ATTRI_TAG.ACTIVE_VALUE_3) : this.GetAttributeValue(ATTRI_TAG.ACTIVE_VALUE_4);

@@ -13,7 +13,7 @@ namespace BraleVex
 
         protected override void onSkillCastEventHandle(string pAnimationName, string pEventName) {
             AnimCfg conf = getCharacter().getAnimationController().getAnimConfig();
-            if (pAnimationName == getSkillAnimation() && conf.isConfig(AnimationController.AnimationActionType.ACTIVE_SKILL, pEventName)) {
+            if (pAnimationName == getSkillAnimation() && conf.isConfig(AnimCfg.ANIM_SKILL, pEventName)) {
                 List<GameCharacterController> oppArmy = this.getCharacter().getOpponentArmy();
                 int l = oppArmy.Count;
                 if (oppArmy.Count > 0) {

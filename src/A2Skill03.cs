@@ -12,7 +12,7 @@ namespace BraleVex
         protected override void onSkillCastEventHandle(string pAnimationName, string pEventName) {
             GameCharacterController CHR = this.getCharacter();
             AnimCfg conf = CHR.getAnimationController().getAnimConfig();
-            if (pAnimationName == getSkillAnimation() && conf.isConfig(AnimationController.AnimationActionType.ACTIVE_SKILL, pEventName)) {
+            if (pAnimationName == getSkillAnimation() && conf.isConfig(AnimCfg.ANIM_SKILL, pEventName)) {
                 if (this.mTarget && this.mTarget.canBeTarget(CHR.getCharacterType())) {
                     BigNumberAlpha atkDmg = LogicGeneral.calcPercentage(this.getCharacter().getMainDamage(), this.GetAttributeValue(ATTRI_TAG.ACTIVE_VALUE_1));
                     AttackInfo atkInfo = new AttackInfo

@@ -9,7 +9,7 @@ namespace BraleVex
         protected override void onSkillCastEventHandle(string pAnimationName, string pEventName) {
             GameCharacterController CHR = this.getCharacter();
             AnimCfg conf = CHR.getAnimationController().getAnimConfig();
-            if (pAnimationName == getSkillAnimation() && conf.isConfig(AnimationController.AnimationActionType.ACTIVE_SKILL, pEventName)) {
+            if (pAnimationName == getSkillAnimation() && conf.isConfig(AnimCfg.ANIM_SKILL, pEventName)) {
                 GameCharacterController target = this.findTarget();
                 if (target != null && MathUtils.randomChance(this.GetAttributeValue(ATTRI_TAG.ACTIVE_CHANCE), 100)) {
                     float duration = getSkillDuration();

@@ -8,7 +8,7 @@ namespace BraleVex
     {
         protected override void onSkillCastEventHandle(string pAnimationName, string pEventName) {
             AnimCfg conf = getCharacter().getAnimationController().getAnimConfig();
-            if (pAnimationName == getSkillAnimation() && conf.isConfig(AnimationController.AnimationActionType.ACTIVE_SKILL, pEventName)) {
+            if (pAnimationName == getSkillAnimation() && conf.isConfig(AnimCfg.ANIM_SKILL, pEventName)) {
                 GameCharacterController target = this.findTarget();
                 if (target != null) {
                     float duration = this.GetAttributeValue(ATTRI_TAG.ACTIVE_DURATION, this.GetType(), typeof(A3Skill04_EverlastingLove));

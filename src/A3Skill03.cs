@@ -30,7 +30,7 @@ namespace BraleVex
         protected override void onSkillCastEventHandle(string pAnimationName, string pEventName) {
             GameCharacterController CHR = this.getCharacter();
             AnimCfg conf = CHR.getAnimationController().getAnimConfig();
-            if (pAnimationName == getSkillAnimation() && conf.isConfig(AnimationController.AnimationActionType.ACTIVE_SKILL, pEventName)) {
+            if (pAnimationName == getSkillAnimation() && conf.isConfig(AnimCfg.ANIM_SKILL, pEventName)) {
                 float countNb = this.GetAttributeValue(ATTRI_TAG.ACTIVE_VALUE_2);
                 if (countNb > 0) {
                     if (mCastedHeroes == null) {

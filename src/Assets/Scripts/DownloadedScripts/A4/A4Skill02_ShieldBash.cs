@@ -6,7 +6,7 @@ namespace BraleVex
         {
             GameCharacterController rChar = getCharacter();
             AnimCfg rAnim = rChar.getAnimationController().getAnimConfig();
-            if (pAnimationName == getSkillAnimation() && rAnim.isConfig(AnimCfgEvent.COMBAT_ACTION, pEventName))
+            if (pAnimationName == getSkillAnimation() && rAnim.isConfig(AnimCfg.ANIM_SKILL, pEventName))
             {
                 GameCharacterController rTarget = rChar.getAttackController().getCurrentEnemy();
                 if (rTarget != null && rTarget.canBeTarget(rChar.getCharacterType()))

@@ -11,7 +11,7 @@ namespace BraleVex
         {
             GameCharacterController rChar = getCharacter();
             AnimCfg rAnim = rChar.getAnimationController().getAnimConfig();
-            if (pAnimationName == getSkillAnimation() && rAnim.isConfig(AnimCfgEvent.COMBAT_ACTION, pEventName))
+            if (pAnimationName == getSkillAnimation() && rAnim.isConfig(AnimCfg.ANIM_SKILL, pEventName))
             {
                 ralderix.BigNumberAlpha rDamage = LogicGeneral.calcPercentage(rChar.getMainDamage(), GetAttributeValue(20));
                 UnityEngine.Vector2 rArea = getStrikeArea();

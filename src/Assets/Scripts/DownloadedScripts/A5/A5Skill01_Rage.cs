@@ -8,7 +8,7 @@ namespace BraleVex
         {
             GameCharacterController rChar = getCharacter();
             AnimCfg rAnim = rChar.getAnimationController().getAnimConfig();
-            if (pAnimationName == getSkillAnimation() && rAnim.isConfig(AnimCfgEvent.COMBAT_ACTION, pEventName) && attackCharge > 0)
+            if (pAnimationName == getSkillAnimation() && rAnim.isConfig(AnimCfg.ANIM_SKILL, pEventName) && attackCharge > 0)
             {
                 float rDuration = getSkillDuration();
                 // a negative attack speed effect shortens the time between attacks
