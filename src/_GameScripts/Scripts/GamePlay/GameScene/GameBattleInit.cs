@@ -7,7 +7,8 @@ namespace BraleVex
 {
     /// <summary>
     /// Switches between home and the battle: the battle is the additive "Game" scene (SceneLoader), started
-    /// in the game mode chosen, which becomes the current one (GameModeManager.currentGame).
+    /// in the game mode chosen, which becomes the current one (GameModeManager.currentGame). The UI and the
+    /// scenes are scene content: where one is absent the switch goes on without it.
     /// </summary>
     public class GameBattleInit : MonoBehaviour
     {
@@ -22,7 +23,10 @@ namespace BraleVex
         {
             setCurrentGame(pMode);
             pMode.startGame();
-            MainPanel.instance.ShowBattleUI();
+            if (MainPanel.instance)
+            {
+                MainPanel.instance.ShowBattleUI();
+            }
             loadGameScene(() =>
             {
                 if (GameManager.instance)
@@ -36,7 +40,10 @@ namespace BraleVex
         {
             GameModeManager modes = GameData.getInstance().gamePlayGroup.GameModeManager;
             setCurrentGame(modes.NormalGame);
-            MainPanel.instance.ShowHomeUI();
+            if (MainPanel.instance)
+            {
+                MainPanel.instance.ShowHomeUI();
+            }
             if (SceneLoader.Instance)
             {
                 SceneLoader.Instance.UnloadGame(null, null);
