@@ -5,7 +5,7 @@ namespace BraleVex
 {
     /// <summary>
     /// Hp over time, once a second: the quantities added (addEffect), healed when the power is above 0 and lost
-    /// when below (at 0: lost when the giver fights the target); with no quantity, power % of the target's max hp.
+    /// otherwise; with no quantity, power % of the target's max hp.
     /// </summary>
     public class EffectHpQuantity : DurationEffect
     {
@@ -34,22 +34,22 @@ namespace BraleVex
         private void tick()
         {
             float lPower = getEffectValue();
-            GameCharacterController lGiver = mFrom;
-            if (lGiver == null && mSource is SkillBehavior lSkill)
-            {
-                lGiver = lSkill.getCharacter();
-            }
             BigNumberAlpha lHp = mQuantity != null ? mQuantity : LogicGeneral.calcPercentage(mTarget.getHealthController().getMaxHp(), Mathf.Abs(lPower));
             if (lHp <= BigNumberAlpha.Zero)
             {
                 return;
             }
-            if (lPower > 0 || (lPower == 0 && (lGiver == null || lGiver.getCharacterType() == mTarget.getCharacterType())))
+            if (lPower > 0)
             {
                 mTarget.getHealthController().healQuantity(lHp);
             }
             else
             {
+                GameCharacterController lGiver = mFrom;
+                if (lGiver == null && mSource is SkillBehavior lSkill)
+                {
+                    lGiver = lSkill.getCharacter();
+                }
                 mTarget.lostHp(lGiver, lHp);
             }
         }
