@@ -144,7 +144,7 @@ namespace BraleVex.UI
         {
         }
 
-        public IEnumerator IEShowMessage(string pMessage, RectTransform pTarget, Alignment pAlignToTarget, bool pBlockInput)
+        public IEnumerator IEShowMessage(string pMessage, RectTransform pTarget, Alignment pAlignToTarget, bool pBlockInput = false)
         {
             MainPanel.ShowHint(pMessage, pTarget, pAlignToTarget, pBlockInput);
             MainPanel.HintWidget.Canvas.sortingOrder = 1001;

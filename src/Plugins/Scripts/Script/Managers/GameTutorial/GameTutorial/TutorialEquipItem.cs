@@ -76,7 +76,7 @@ namespace BraleVex
 
             HeroData heroData = null;
             EquipmentData gearData = null;
-            var list = GameData.getInstance().heroesGroup.GetHeroes(limited: false, ascending: true);
+            var list = GameData.getInstance().heroesGroup.GetHeroes(false, true);
             for (int i = 0; i < list.Count; i++)
             {
                 var gears = list[i].GetAllGears();

@@ -76,7 +76,7 @@ namespace BraleVex
             HeroData heroData = null;
             EquipmentData gearData = null;
             var gameData = GameData.getInstance();
-            var list = gameData.heroesGroup.GetHeroes(limited: false, ascending: true);
+            var list = gameData.heroesGroup.GetHeroes(false, true);
             for (int i = 0; i < list.Count; i++)
             {
                 var hero = list[i];
@@ -131,7 +131,7 @@ namespace BraleVex
             {
                 var crystalAmount = popup.GetCost();
                 gameData.currencyGroup.addCrystal(crystalAmount);
-                UIFXManager.instance.PlayCurrencyFX(UIFXManager.CURRENCY.CRYSTAL_USE, mBtnCraft.transform);
+                UIFXManager.instance.PlayCurrencyFX(GameData.CURRENCY_ID_CRISTAL, mBtnCraft.transform);
                 Data.SaveStep(100);
                 yield return null;
             }

@@ -61,7 +61,7 @@ namespace BraleVex
                 yield return new WaitForSeconds(2);
                 var price = powerUpSlot.Data.baseData.defaultPrice;
                 GameData.currencyGroup.addGem((int)price);
-                UIFXManager.instance.PlayCurrencyFX(UIFXManager.CURRENCY.GEM_USE, mBtnBuy.transform);
+                UIFXManager.instance.PlayCurrencyFX(GameData.CURRENCY_ID_GEM, mBtnBuy.transform);
                 Data.SaveStep(100);
             }
 

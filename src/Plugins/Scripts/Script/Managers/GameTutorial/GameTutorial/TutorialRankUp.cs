@@ -101,7 +101,7 @@ namespace BraleVex
             {
                 var crystalAmount = heroSlot.HeroData.GetRankUpCost();
                 GameData.currencyGroup.addCrystal(crystalAmount);
-                UIFXManager.instance.PlayCurrencyFX(UIFXManager.CURRENCY.CRYSTAL_USE, btnRankUpRect);
+                UIFXManager.instance.PlayCurrencyFX(GameData.CURRENCY_ID_CRISTAL, btnRankUpRect);
                 Data.SaveStep(100);
             }
 
