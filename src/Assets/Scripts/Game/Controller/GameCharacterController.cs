@@ -1178,7 +1178,7 @@ namespace BraleVex
             }
             if (getAnimationController().getCurrentAnimationName() == getAnimationController().getAnimConfig().get((int)CharacterAnimationType.SUMMON))
             {
-                getAnimationController().playAnimation((int)CharacterAnimationType.IDLE);
+                getAnimationController().playAnimation((int)CharacterAnimationType.IDLE, true, 1, -1);
             }
             mSecondsBlocked += pBlockSeconds;
             getMovementController().stopMoving();
@@ -1225,7 +1225,7 @@ namespace BraleVex
             moveToTarget(getStandingPosition());
         }
 
-        public DurationEffect addEffect(object pCastSource, int pId, float pDuration, float pPower)
+        public DurationEffect addEffect(object pCastSource, int pId, float pDuration, float pPower = 0)
         {
             if (getGameManager().isGameRunning() && getCharacterState().isAlive() && pDuration != 0)
             {
