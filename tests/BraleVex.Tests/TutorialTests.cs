@@ -6,6 +6,7 @@ using System.Reflection;
 using BraleVex.UI;
 using ralderix;
 using UnityEngine;
+using UnityEngine.UI;
 using Utilities.Pattern.UI;
 using Xunit;
 
@@ -54,6 +55,7 @@ namespace BraleVex.Tests
             Player.Run(1f);
             BattleGatePanel gate = MainPanel.instance.BattleGatePanel;
             Assert.Same(gate, MainPanel.instance.topPanel);
+            Assert.False(data.tutFlowsGroup.IsFinished(TutFlowsGroup.TUT_12_DUNGEON));
             gate.DungeonMode.BtnEnter.onClick.Invoke();
             Player.Run(2f);
 
@@ -117,6 +119,10 @@ namespace BraleVex.Tests
             if (pParent != null)
             {
                 tObject.transform.SetParent(pParent, false);
+            }
+            if (typeof(Selectable).IsAssignableFrom(pType))
+            {
+                tObject.AddComponent<Image>(); // a button made in the editor comes with its image
             }
             Component tComponent = tObject.AddComponent(pType);
             for (Type tType = pType; tType != null && (tType.Assembly == typeof(GameData).Assembly || tType == typeof(PanelController)); tType = tType.BaseType)
