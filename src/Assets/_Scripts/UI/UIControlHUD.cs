@@ -444,7 +444,7 @@ namespace BraleVex.UI
             mBtnPowerUp.SetActive(pValue);
         }
 
-        public void ShowRewardFX(RewardInfo pRewardInfo, Transform pTarget = null)
+        public void ShowRewardFX(RewardInfo pRewardInfo, Transform pTarget)
         {
             if (pRewardInfo == null)
                 return;
