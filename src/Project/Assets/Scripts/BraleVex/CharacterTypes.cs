@@ -14,6 +14,20 @@ namespace BraleVex
         public const GameCharacterType HERO = GameCharacterType.ALLIES;
     }
 
+    // The A7/A8 skills' names: a character state (MOVE) and the effect ids they put on their targets
+    // (a slow is a move-speed effect, as A1Skill09's; the damage over time is a burn or a poison).
+    public static class STATE
+    {
+        public const int MOVE = CHARACTER_STATE.MOVE;
+        public const int SLOW = EffectType.HASTE;
+        public const int SPD = EffectType.FURY;
+        public const int DEF = EffectType.ARMOR;
+        public const int PARALYZED = EffectType.STUN;
+        public const int DOT = GameEffect.HP_QUANTITY;
+        public const int DOT_BONUS_DAMAGE = GameEffect.HP_QUANTITY;
+        public const int DOT_AUTO_DETECT_DAMAGE = GameEffect.POISONED;
+    }
+
     // Character states (CharacterStateController) under the names the battle reads them by; values of CHARACTER_STATE.
     public static class CharacterState
     {
