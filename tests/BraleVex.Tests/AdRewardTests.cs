@@ -65,6 +65,7 @@ namespace BraleVex.Tests
 
             Assert.Equal(gems, data.currencyGroup.GetNumberValue(CurrencyId.GEM));
             Assert.Equal(chances, data.shopItemGroup.RemainedAdRewards);
+            Assert.Equal(0, Player.ErrorCount);
         }
     }
 }
