@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using BraleVex.UI;
 using ralderix;
 using UnityEngine;
@@ -113,8 +114,15 @@ namespace BraleVex
             }
             else
             {
-                pOnLoaded();
+                // the battle is in this scene: it starts on the next frame, as after a scene load
+                StartCoroutine(ieNextFrame(pOnLoaded));
             }
+        }
+
+        private IEnumerator ieNextFrame(Action pAction)
+        {
+            yield return null;
+            pAction();
         }
     }
 }

@@ -213,7 +213,9 @@ namespace BraleVex
             mGameMode.resetGame(true);
             RGame.raiseEvent(new GoHomeEvent());
             RGame.raiseEvent(new StageChangeEvent(mGameMode.getCurrentStage(), previousStage));
-            startGame(mGameMode);
+            // the new run starts after a pause: the caller hands out the old run's reward first
+            setGameState(GAME_STATE_OVER);
+            StartCoroutine(ieRestart());
         }
 
         /// <summary>The line-up of the current mode into the slots: pNewGame fills them afresh, else only changed slots are swapped.</summary>
@@ -383,10 +385,18 @@ namespace BraleVex
             restartWave();
         }
 
+        // the wave comes again on the next frame, after the button that asked for it
         private void restartWave()
         {
             mPoolsManager.freeAllEnemies();
             mWaveEnemies.Clear();
+            mWaveSpawned = false;
+            StartCoroutine(ieSpawnWave());
+        }
+
+        private IEnumerator ieSpawnWave()
+        {
+            yield return null;
             spawnWave(false);
         }
 

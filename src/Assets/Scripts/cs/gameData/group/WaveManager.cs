@@ -66,7 +66,7 @@ namespace BraleVex
             float goldWaveBonus = 0;
             if (!boss && !pOfflineGold && !pIgnoreGoldWave)
             {
-                goldWaveBonus = 0.1f; //10%
+                goldWaveBonus = 10f; //10%
                 if(artifactManager != null)
                 {
                     goldWaveBonus += artifactManager.GetAttributeValue(173);

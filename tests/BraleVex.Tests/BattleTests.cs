@@ -1,0 +1,341 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using BraleVex.UI;
+using ralderix;
+using Spine.Unity;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace BraleVex.Tests
+{
+    // The battle as the player runs it: the start's chain starts the normal battle in the scene's GameManager,
+    // and the player presses the battle's buttons. Characters come from prefabs, which are not shipped: no
+    // character is spawned, a wave spawns nothing and so never ends; the rest of each path runs.
+    public class BattleTests : GameTest
+    {
+        private const int DEPTH = 6;
+
+        // the game never destroys its HUD: the static listener its scene left goes with the test
+        public override void Dispose()
+        {
+            MainPanel.onUIModeChanged = null;
+            base.Dispose();
+        }
+
+        // The scene: the battle (its camera), the tutorials, the HUD and the main panel with the panels named, as
+        // their prefabs hold them; then the start's Init/Ready chain, which starts the normal battle.
+        private static GameManager StartBattle(params string[] pPanels)
+        {
+            GameManager battle = new GameObject("GameManager").AddComponent<GameManager>();
+            battle.cameraFollower = Build<CameraFollower>(DEPTH);
+            TransitionFXController fx = Build<TransitionFXController>(DEPTH);
+            fx.imgFadeBg.gameObject.SetActive(false);
+            fx.loadingLayer.SetActive(false);
+            UIControlHUD hud = Build<UIControlHUD>(DEPTH);
+            hud.UpgradeNotification.gameObject.AddComponent<Image>();
+            MainPanel main = Build<MainPanel>(DEPTH, pPanels);
+            main.PowerUpWidget.gameObject.SetActive(false); // a prefab, shown when asked
+            Component[] roots = { battle.cameraFollower, Build<TutorialsManager>(DEPTH), fx, hud, main };
+            foreach (Component root in roots)
+            {
+                AddSkeletons(root);
+                root.gameObject.AddComponent<Canvas>();
+                root.gameObject.SetActive(true);
+            }
+            Player.Step(0.1f);
+            Player.Step(0.1f);
+            return battle;
+        }
+
+        // Each Spine model of the UI holds its skeleton in its container.
+        private static void AddSkeletons(Component pRoot)
+        {
+            foreach (MonoBehaviour behaviour in pRoot.GetComponentsInChildren<MonoBehaviour>(true))
+            {
+                foreach (FieldInfo field in behaviour.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+                {
+                    if (field.FieldType == typeof(MySkeletonGraphic) && field.GetValue(behaviour) is MySkeletonGraphic model)
+                    {
+                        model.container.AddComponent<SkeletonGraphic>();
+                    }
+                }
+            }
+        }
+
+        private static T Field<T>(object pOwner, string pName)
+        {
+            return (T)pOwner.GetType().GetField(pName, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(pOwner);
+        }
+
+        [Fact]
+        public void TheBattleStartsOnTheSavedWaveWithItsWaveDataAndGold()
+        {
+            GameData data = StartGame();
+            List<WaveChangeEvent> waves = new List<WaveChangeEvent>();
+            int initialized = 0;
+            RGame.addListener<WaveChangeEvent>(waves.Add);
+            RGame.addListener<BattleInitializedEvent>(e => initialized++);
+            GameManager battle = StartBattle();
+
+            Assert.True(battle.isGameRunning());
+            Assert.Equal(1, initialized);
+            WaveChangeEvent wave = Assert.Single(waves);
+            Assert.Equal((1, 1, true, false), (wave.wave, wave.stage, wave.jumpStage, wave.hasBoss));
+            // the first stage of the first run: one goblin, and its bounty (5 gold at level 1)
+            EnemyWaveInfo goblins = Assert.Single(battle.getCurrentEnemyWave().getSpawnsData());
+            Assert.Equal((0, 1), (goblins.enemyId, goblins.quantity));
+            Assert.Equal(5, battle.calcCurrentWaveGold().ToInt());
+            Assert.Equal(0, Player.ErrorCount);
+        }
+
+        [Fact]
+        public void TheWavesOfTheFirstRunAreScriptedThenDrawnWithGoldWaves()
+        {
+            GameData data = StartGame();
+            WaveManager waves = data.waveManager;
+            // the first run by stage: the boss slot (4) only on the tenth wave of a stage, from stage 5 on
+            Assert.Equal(new[] { (0, 1) }, Spawns(waves.getWaveData(10)));
+            Assert.Equal(new[] { (0, 2), (1, 1) }, Spawns(waves.getWaveData(49)));
+            Assert.Equal(new[] { (0, 2), (1, 1), (4, 1) }, Spawns(waves.getWaveData(50)));
+
+            // after a prestige the waves are drawn from Data/Wave; about one normal wave in ten is a gold wave
+            // of five golden pigs (99), never a boss wave nor a wave counted offline
+            data.playTrackingGroup.CountPrestige();
+            List<WaveData> drawn = new List<WaveData>();
+            for (int i = 0; i < 200; i++)
+            {
+                drawn.Add(waves.getWaveData(61));
+                Assert.False(waves.getWaveData(60).isGoldWave());
+                Assert.False(waves.getWaveData(61, true).isGoldWave());
+            }
+            Assert.Contains(drawn, w => w.isGoldWave());
+            Assert.All(drawn.FindAll(w => w.isGoldWave()), w => Assert.Equal(new[] { (99, 5) }, Spawns(w)));
+            Assert.All(drawn.FindAll(w => !w.isGoldWave()), w => Assert.NotEmpty(w.getSpawnsData()));
+        }
+
+        private static (int, int)[] Spawns(WaveData pWave)
+        {
+            return pWave.getSpawnsData().ConvertAll(e => (e.enemyId, e.quantity)).ToArray();
+        }
+
+        [Fact]
+        public void TheBossIsLeftAndFoughtAgainWithTheBossButton()
+        {
+            GameData data = StartGame();
+            GameModeData mode = data.CurrentGameMode();
+            mode.setCurrentWave(50);
+            GamePanel panel = Build<GamePanel>(DEPTH);
+            panel.gameObject.SetActive(true);
+            GameManager battle = StartBattle("mMileStonePopup");
+            ButtonBossFightController button = panel.GetComponentInChildren<ButtonBossFightController>();
+            Assert.True(battle.getCurrentEnemyWave().getSpawnsData().Exists(e => e.enemyId == 4));
+            Assert.Equal("LEAVE", Field<object>(button, "mCurrentState").ToString());
+
+            Player.Run(1.1f);
+            button.btnFightOrLeave.onClick.Invoke();
+            Player.Step(0.1f);
+            Assert.Equal(49, mode.getCurrentWave());
+            Assert.True(mode.isBossLeave());
+            Assert.False(battle.getCurrentEnemyWave().getSpawnsData().Exists(e => e.enemyId == 4));
+            Assert.Equal("FIGHT", Field<object>(button, "mCurrentState").ToString());
+
+            Player.Run(1.1f);
+            button.btnFightOrLeave.onClick.Invoke();
+            Player.Step(0.1f);
+            Assert.Equal(50, mode.getCurrentWave());
+            Assert.True(battle.getCurrentEnemyWave().getSpawnsData().Exists(e => e.enemyId == 4));
+
+            // the boss is not beaten within its 30 s: the wave before it again
+            Player.Run(31f, 0.5f);
+            Assert.Equal(49, mode.getCurrentWave());
+            Player.Run(2.5f, 0.5f);
+            Assert.True(battle.isGameRunning());
+            Assert.Equal(0, Player.ErrorCount);
+        }
+
+        [Fact]
+        public void AHeroLevelledUpWithGoldPaysItsCost()
+        {
+            GameData data = StartGame();
+            GameManager battle = StartBattle("mUpgradeSkillPanel");
+            List<IHeroData> levelled = new List<IHeroData>();
+            RGame.addListener<CharacterLevelUpEvent>(e => levelled.Add(e.hero));
+            MainPanel.instance.showUpgradePanel();
+            Player.Step(0.1f);
+            // the king first, then the heroes of the line-up
+            UpgradeHeroItem item = Field<List<UpgradeHeroItem>>(MainPanel.instance.UpgradeSkillPanel, "mUpgradeHeroItems")[1];
+            HeroData hero = data.heroesGroup.getHero(data.CurrentGameMode().getEquippedHeroIdAt(0));
+            Assert.False(item.btnUpgrade.enabledExt);
+
+            // level 1 costs 10 gold (Data/Heroes), each level after 1.8 times more
+            data.currencyGroup.addCurrency(IDs.CURRENCY_GOLD, 25);
+            Assert.True(item.btnUpgrade.enabledExt);
+            item.onPointerDown();
+            item.onPointerUp();
+            Assert.Equal(2, hero.getLevel());
+            Assert.Equal(15, data.currencyGroup.GetValue(IDs.CURRENCY_GOLD).ToInt());
+            Assert.Equal(new IHeroData[] { hero }, levelled);
+
+            // 18 gold for level 2: not enough
+            item.onPointerDown();
+            item.onPointerUp();
+            Assert.Equal(2, hero.getLevel());
+            Assert.Equal(15, data.currencyGroup.GetValue(IDs.CURRENCY_GOLD).ToInt());
+            Assert.False(item.btnUpgrade.enabledExt);
+            Assert.Equal(0, Player.ErrorCount);
+        }
+
+        [Fact]
+        public void ASkillUpgradeSpendsTheHerosSkillPoint()
+        {
+            GameData data = StartGame();
+            StartBattle("mUpgradeSkillDetailPanel");
+            HeroData hero = data.heroesGroup.getHero(data.CurrentGameMode().getEquippedHeroIdAt(0));
+            SkillData skill = data.skillTreeGroup.GetSkill(hero.getId(), 1);
+            List<SkillData> upgraded = new List<SkillData>();
+            RGame.addListener<CharacterSkillUpgrade>(e => upgraded.Add(e.skill));
+            // level 11 ranks the hero up: one skill point
+            hero.levelUpTo(11);
+            Assert.Equal(1, hero.skillPoint);
+
+            // the skill view's button of the skill, then the upgrade of its detail panel
+            UpgradeSkillButton button = Build<UpgradeSkillButton>(DEPTH);
+            button.gameObject.SetActive(true);
+            button.setData(skill, 1);
+            Player.Step(0.1f);
+            button.btnUpgrade.onClick.Invoke();
+            Player.Step(0.1f);
+            UpgradeSkillDetailPanel detail = MainPanel.instance.UpgradeSkillDetailPanel;
+            Assert.Same(detail, MainPanel.instance.topPanel);
+            ExtButton upgrade = Field<ExtButton>(detail, "mBtnUpgrade");
+            Assert.True(upgrade.enabledExt);
+            upgrade.onClick.Invoke();
+
+            Assert.Equal(1, skill.getLevel());
+            Assert.Equal(0, hero.skillPoint);
+            Assert.Equal(new[] { skill }, upgraded);
+            // no point left: refused
+            Assert.False(upgrade.enabledExt);
+            upgrade.onClick.Invoke();
+            Assert.Equal(1, skill.getLevel());
+            Assert.Single(upgraded);
+            Assert.Equal(0, Player.ErrorCount);
+        }
+
+        [Fact]
+        public void PrestigeGivesHolyDropsForTheStageAndStartsTheRunAgain()
+        {
+            GameData data = StartGame();
+            GameModeData mode = data.CurrentGameMode();
+            mode.setCurrentWave(291);
+            HeroData hero = data.heroesGroup.getHero(mode.getEquippedHeroIdAt(0));
+            hero.levelUpTo(25);
+            data.currencyGroup.addCurrency(IDs.CURRENCY_GOLD, 1000);
+            int homes = 0;
+            RGame.addListener<GoHomeEvent>(e => homes++);
+            GiftManager gifts = Build<GiftManager>(DEPTH);
+            gifts.gameObject.SetActive(true);
+            GameManager battle = StartBattle("mGoHomePanel", "mMileStonePopup");
+            GoHomePanel panel = MainPanel.instance.GoHomePanel;
+            panel.milestoneScrollView.content = new GameObject("Content", typeof(RectTransform)).GetComponent<RectTransform>();
+            MainPanel.instance.showGoHomePanel();
+            Player.Run(1f);
+
+            // stage 30: 200 × (30/30)^1.5, no reset milestone passed (×1), no artifact
+            Assert.True(panel.btnGoHome.enabledExt);
+            Assert.Equal("200", panel.tNormalHollyDropReward.text);
+            panel.btnGoHome.onClick.Invoke();
+            Assert.Equal(1, mode.getCurrentWave());
+            Assert.Equal(1, hero.getLevel());
+            Assert.Equal(0, data.currencyGroup.GetValue(IDs.CURRENCY_GOLD).ToInt());
+            Assert.Equal(1, data.playTrackingGroup.PrestigateCount);
+            Assert.Equal(1, homes);
+
+            // the drops are picked up from the field; the new run starts
+            Player.Run(30f);
+            Assert.Equal(200, data.currencyGroup.GetValue(CurrencyId.HOLLY_DROP).ToInt());
+            Assert.True(battle.isGameRunning());
+            Assert.Equal(1, mode.getCurrentWave());
+
+            // below the prestige milestone's stage (15) the button is off
+            MainPanel.instance.showGoHomePanel();
+            Player.Run(1f);
+            Assert.False(panel.btnGoHome.enabledExt);
+            Assert.Equal(0, Player.ErrorCount);
+        }
+
+        [Fact]
+        public void ADungeonEntryPaysItsTicketAndItsResultOffersAReplay()
+        {
+            GameData data = StartGame();
+            data.arenaGroup.UnlockMode(IDs.MODE_DUNGEON);
+            data.currencyGroup.addCurrency(IDs.CURRENCY_GOLD, 1000);
+            GameManager battle = StartBattle("mBattleGatePanel", "mBattleModePanel", "mBattleResultPopup", "mHintWidget");
+            int tickets = data.arenaGroup.GetTotalTicket(IDs.MODE_DUNGEON);
+
+            MainPanel.instance.ShowBattleGatePanel();
+            Player.Run(1f);
+            MainPanel.instance.BattleGatePanel.DungeonMode.BtnEnter.onClick.Invoke();
+            Player.Run(1f);
+            DungeonLevelShow level = MainPanel.instance.BattleGatePanel.BattleModePanel.GetFirstLevel();
+            level.BtnEnter.onClick.Invoke();
+            Player.Run(1f);
+
+            DungeonGameMode dungeon = Assert.IsType<DungeonGameMode>(data.CurrentGameMode());
+            Assert.Equal(tickets - 1, data.arenaGroup.GetTotalTicket(IDs.MODE_DUNGEON));
+            Assert.Equal(0, dungeon.DungeonData.getId());
+            Assert.True(battle.isGameRunning());
+            Assert.Equal(1, dungeon.getCurrentWave());
+
+            // the dungeon's clock runs out on its first stage: lost, nothing collected
+            Player.Run(dungeon.getGameModeDuration(), 0.5f);
+            Assert.False(battle.isGameRunning());
+            BattleResultPopup result = MainPanel.instance.BattleResultPopup;
+            Assert.Same(result, MainPanel.instance.topPanel);
+            Assert.False(dungeon.DungeonData.IsCompleted);
+
+            // a replay pays one more ticket and runs the floor again
+            BuyButtonTMP replay = Field<BuyButtonTMP>(result, "mBtnReplay");
+            Assert.True(replay.enabledExt);
+            replay.onClick.Invoke();
+            Player.Run(1f);
+            Assert.Equal(tickets - 2, data.arenaGroup.GetTotalTicket(IDs.MODE_DUNGEON));
+            Assert.True(battle.isGameRunning());
+
+            Assert.Equal(0, Player.ErrorCount);
+        }
+
+        [Fact]
+        public void APowerUpBoughtWithGemsRunsForItsDuration()
+        {
+            GameData data = StartGame();
+            GameManager battle = StartBattle("mPurchasePowerUpPanel");
+            PowerUpData autoTap = data.CurrentGameMode().getPowerUpById(ItemType.SpeedUp);
+            autoTap.Unlock(false);
+            data.currencyGroup.addGem(20);
+
+            UIControlHUD.instance.BtnPowerUp.onClick.Invoke();
+            Player.Step(0.1f);
+            UsePowerUpButton button = MainPanel.instance.PowerUpWidget.GetComponentsInChildren<UsePowerUpButton>()[ItemType.SpeedUp];
+            Field<Button>(button, "mBtnUse").onClick.Invoke();
+            Player.Step(0.1f);
+            PurchasePowerUpPanel panel = MainPanel.instance.PurchasePowerUpPanel;
+            Assert.Same(panel, MainPanel.instance.topPanel);
+            Assert.True(panel.btnBuy.enabledExt);
+            panel.btnBuy.onClick.Invoke();
+
+            Assert.Equal(5, data.currencyGroup.GetNumberValue(CurrencyId.GEM));
+            Assert.True(autoTap.IsRunning());
+            Assert.True(GameProperties.getInstance().isAutoTap());
+            // 15 gems: not enough for another
+            Assert.False(autoTap.CanBuyOrUse());
+
+            Player.Run(31f, 0.5f);
+            Assert.False(autoTap.IsRunning());
+            Assert.False(GameProperties.getInstance().isAutoTap());
+            Assert.Equal(0, Player.ErrorCount);
+        }
+    }
+}
