@@ -308,6 +308,47 @@ namespace BraleVex.Tests
         }
 
         [Fact]
+        public void AHeroChosenInTheSelectPanelJoinsTheLineUp()
+        {
+            GameData data = StartGame();
+            data.heroesGroup.getHero(1).unlock();
+            GameManager battle = StartBattle("mSelectCharacterPanel");
+            GameModeData mode = data.CurrentGameMode();
+            int changes = 0;
+            RGame.addListener<HeroEquipChangeEvent>(e => changes++);
+
+            // an empty slot of the battle's hero bar asks for a hero: the unlocked ones not in the line-up
+            MainPanel.instance.showSelectHeroPanel();
+            Player.Run(1f);
+            SelectCharacterPanel panel = Assert.IsType<SelectCharacterPanel>(MainPanel.instance.topPanel);
+            Assert.Equal(1, panel.selectHero.getId());
+            Field<Button>(panel, "mBtnSelect").onClick.Invoke();
+            Player.Run(1f);
+
+            Assert.Equal(new[] { 0, 1 }, new[] { mode.getEquippedHeroIdAt(0), mode.getEquippedHeroIdAt(1) });
+            Assert.Equal(1, changes);
+            Assert.Equal(1, battle.getAlliesEquipManager().getSlotByIndex(2).getData().getId());
+            Assert.Null(MainPanel.instance.topPanel);
+
+            // the king: any unlocked leader; a new king starts the battle again
+            data.leadersGroup.GetLeader(1).unlock();
+            int starts = 0;
+            RGame.addListener<BattleInitializedEvent>(e => starts++);
+            MainPanel.instance.showSelectKingPanel();
+            Player.Run(1f);
+            panel = Assert.IsType<SelectCharacterPanel>(MainPanel.instance.topPanel);
+            Field<Pool<HeroSlotItem>>(panel, "mCharSelectionPool").getAlives()[1].toggle.isOn = true;
+            Assert.Equal(1, panel.selectHero.getId());
+            Field<Button>(panel, "mBtnSelect").onClick.Invoke();
+            Player.Run(1f);
+
+            Assert.Equal(1, mode.getEquippedKingId());
+            Assert.Equal(1, starts);
+            Assert.Equal(1, battle.getAlliesEquipManager().getSlotByIndex(0).getData().getId());
+            Assert.Equal(0, Player.ErrorCount);
+        }
+
+        [Fact]
         public void APowerUpBoughtWithGemsRunsForItsDuration()
         {
             GameData data = StartGame();
@@ -336,6 +377,46 @@ namespace BraleVex.Tests
             Assert.False(autoTap.IsRunning());
             Assert.False(GameProperties.getInstance().isAutoTap());
             Assert.Equal(0, Player.ErrorCount);
+        }
+
+        [Fact]
+        public void TheCostDamageCritAndHolyDropRulesOfLogicGeneral()
+        {
+            GameData data = StartGame();
+            HeroData dryad = data.heroesGroup.getHero(0);
+            // gold to level up: ×1.8 a level, ×5 more at each tenth level
+            AssertNear(9, dryad.getLevelUpCost(11) / dryad.getLevelUpCost(10));
+            // damage (6 melee at level 1): ×1.6 a level, ×6 more at each tenth level, ×1.5 a rank
+            AssertNear(6, dryad.getDamageByLevelAndRank(true, 1, 1));
+            AssertNear(9.6, dryad.getDamageByLevelAndRank(true, 11, 1) / dryad.getDamageByLevelAndRank(true, 10, 1));
+            AssertNear(1.5, dryad.getDamageByLevelAndRank(true, 1, 2) / dryad.getDamageByLevelAndRank(true, 1, 1));
+            // a buff of +50 % and -100 %; no percentage of a value is nothing
+            AssertNear(150, LogicGeneral.calcBuffValue(BigNumberAlpha.Create(100), 50));
+            AssertNear(0, LogicGeneral.calcBuffValue(BigNumberAlpha.Create(100), -100));
+            AssertNear(0, LogicGeneral.calcPercentage(BigNumberAlpha.Create(100), 0f));
+
+            // crits: the dryad's 5 % chance (Data/Heroes), never for a goblin (none in Data/Enemies)
+            CharacterData hero = CharacterData.create(dryad);
+            CharacterData goblin = CharacterData.create(data.enemiesGroup.getEnemies()[0]);
+            int heroCrits = 0, goblinCrits = 0;
+            for (int i = 0; i < 4000; i++)
+            {
+                heroCrits += hero.rollCritChance() ? 1 : 0;
+                goblinCrits += goblin.rollCritChance() ? 1 : 0;
+            }
+            Assert.InRange(heroCrits, 100, 300);
+            Assert.Equal(0, goblinCrits);
+
+            // prestige's holy drops: 200 at stage 30, by the stage's power 1.5; none before a stage
+            Assert.Equal(200f * (float)Math.Pow(0.5, 1.5), LogicGeneral.calcResetHolyDrop(15), 3);
+            Assert.Equal(0f, LogicGeneral.calcResetHolyDrop(0));
+            // ten waves a stage, the tenth the boss's
+            Assert.Equal((5, true, false, 50), (LogicGeneral.calcStage(50), LogicGeneral.isBossWave(50), LogicGeneral.isBossWave(51), LogicGeneral.calcBossWave(43)));
+        }
+
+        private static void AssertNear(double pExpected, BigNumberAlpha pValue)
+        {
+            Assert.True(pValue.CompareTo(pExpected - 0.01) > 0 && pValue.CompareTo(pExpected + 0.01) < 0, pValue + " is not " + pExpected);
         }
     }
 }
