@@ -126,10 +126,14 @@ namespace BraleVex.Tests
             GameData data = StartGame();
             GameModeData mode = data.CurrentGameMode();
             mode.setCurrentWave(50);
+            int milestones = 0;
+            RGame.addListener<MilestoneAchievedEvent>(e => milestones++);
             GamePanel panel = Build<GamePanel>(DEPTH);
             panel.gameObject.SetActive(true);
             GameManager battle = StartBattle("mMileStonePopup");
             ButtonBossFightController button = panel.GetComponentInChildren<ButtonBossFightController>();
+            // the main panel hears the battle start: the milestones of the stages passed are looked at
+            Assert.Equal(1, milestones);
             Assert.True(battle.getCurrentEnemyWave().getSpawnsData().Exists(e => e.enemyId == 4));
             Assert.Equal("LEAVE", Field<object>(button, "mCurrentState").ToString());
 
@@ -288,6 +292,10 @@ namespace BraleVex.Tests
             Assert.Equal(0, dungeon.DungeonData.getId());
             Assert.True(battle.isGameRunning());
             Assert.Equal(1, dungeon.getCurrentWave());
+            // the floor's starting levels (10 × 10 levels), its own gold; the normal game's gold stays aside
+            Assert.Equal(91, data.heroesGroup.getHero(0).getLevel());
+            Assert.Equal(0, data.currencyGroup.GetValue(dungeon.getBaseCurrencyId()).ToInt());
+            Assert.Equal(1000, data.currencyGroup.GetValue(IDs.CURRENCY_GOLD).ToInt());
 
             // the dungeon's clock runs out on its first stage: lost, nothing collected
             Player.Run(dungeon.getGameModeDuration(), 0.5f);
@@ -304,6 +312,28 @@ namespace BraleVex.Tests
             Assert.Equal(tickets - 2, data.arenaGroup.GetTotalTicket(IDs.MODE_DUNGEON));
             Assert.True(battle.isGameRunning());
 
+            Assert.Equal(0, Player.ErrorCount);
+        }
+
+        [Fact]
+        public void AWonFloorsResultCollectsItsFirstTimeThenItsUsualRewards()
+        {
+            GameData data = StartGame();
+            data.arenaGroup.UnlockMode(IDs.MODE_DUNGEON);
+            StartBattle("mBattleResultPopup");
+            DungeonData floor = data.arenaGroup.GetDungeon(0);
+            int gems = data.currencyGroup.GetNumberValue(CurrencyId.GEM);
+            int crystals = data.currencyGroup.GetNumberValue(CurrencyId.CRYSTAL);
+
+            // as the battle shows it at the end of a floor (Data/DungeonRewards: 50 gems the first time, then 50 crystals)
+            MainPanel.instance.ShowBattleResultPopup(IDs.MODE_DUNGEON, floor, 1f, true);
+            Assert.Equal((gems + 50, crystals), (data.currencyGroup.GetNumberValue(CurrencyId.GEM), data.currencyGroup.GetNumberValue(CurrencyId.CRYSTAL)));
+            MainPanel.instance.ShowBattleResultPopup(IDs.MODE_DUNGEON, floor, 1f, false);
+            Assert.Equal((gems + 50, crystals + 50), (data.currencyGroup.GetNumberValue(CurrencyId.GEM), data.currencyGroup.GetNumberValue(CurrencyId.CRYSTAL)));
+            // two of three stages: lost, nothing
+            MainPanel.instance.ShowBattleResultPopup(IDs.MODE_DUNGEON, floor, 2 / 3f, false);
+            Assert.Equal((gems + 50, crystals + 50), (data.currencyGroup.GetNumberValue(CurrencyId.GEM), data.currencyGroup.GetNumberValue(CurrencyId.CRYSTAL)));
+            Player.Run(1f);
             Assert.Equal(0, Player.ErrorCount);
         }
 
