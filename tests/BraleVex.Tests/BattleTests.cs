@@ -160,7 +160,7 @@ namespace BraleVex.Tests
         }
 
         [Fact]
-        public void AHeroLevelledUpWithGoldPaysItsCost()
+        public void AHeroOrKingLevelledUpWithGoldPaysItsCost()
         {
             GameData data = StartGame();
             GameManager battle = StartBattle("mUpgradeSkillPanel");
@@ -169,7 +169,8 @@ namespace BraleVex.Tests
             MainPanel.instance.showUpgradePanel();
             Player.Step(0.1f);
             // the king first, then the heroes of the line-up
-            UpgradeHeroItem item = Field<List<UpgradeHeroItem>>(MainPanel.instance.UpgradeSkillPanel, "mUpgradeHeroItems")[1];
+            List<UpgradeHeroItem> items = Field<List<UpgradeHeroItem>>(MainPanel.instance.UpgradeSkillPanel, "mUpgradeHeroItems");
+            UpgradeHeroItem item = items[1];
             HeroData hero = data.heroesGroup.getHero(data.CurrentGameMode().getEquippedHeroIdAt(0));
             Assert.False(item.btnUpgrade.enabledExt);
 
@@ -188,6 +189,16 @@ namespace BraleVex.Tests
             Assert.Equal(2, hero.getLevel());
             Assert.Equal(15, data.currencyGroup.GetValue(IDs.CURRENCY_GOLD).ToInt());
             Assert.False(item.btnUpgrade.enabledExt);
+
+            // the king's button held: a level each moment while the gold lasts (18 + 32.4 of 65)
+            LeaderData king = data.leadersGroup.GetLeader(data.CurrentGameMode().getEquippedKingId());
+            data.currencyGroup.addCurrency(IDs.CURRENCY_GOLD, 50);
+            items[0].onPointerDown();
+            Player.Run(4f);
+            items[0].onPointerUp();
+            Assert.Equal(4, king.getLevel());
+            AssertNear(65 - 10 - 18 - 32.4, data.currencyGroup.GetValue(IDs.CURRENCY_GOLD));
+            Assert.Equal(new IHeroData[] { hero, king, king, king }, levelled);
             Assert.Equal(0, Player.ErrorCount);
         }
 
@@ -389,21 +400,26 @@ namespace BraleVex.Tests
 
             UIControlHUD.instance.BtnPowerUp.onClick.Invoke();
             Player.Step(0.1f);
-            UsePowerUpButton button = MainPanel.instance.PowerUpWidget.GetComponentsInChildren<UsePowerUpButton>()[ItemType.SpeedUp];
+            UsePowerUpButton[] buttons = MainPanel.instance.PowerUpWidget.GetComponentsInChildren<UsePowerUpButton>();
+            // a locked one can't be pressed
+            Assert.False(Field<Button>(Array.Find(buttons, b => b.Data.getId() == ItemType.LuckBoost), "mBtnUse").interactable);
+            UsePowerUpButton button = Array.Find(buttons, b => b.Data == autoTap);
             Field<Button>(button, "mBtnUse").onClick.Invoke();
             Player.Step(0.1f);
             PurchasePowerUpPanel panel = MainPanel.instance.PurchasePowerUpPanel;
             Assert.Same(panel, MainPanel.instance.topPanel);
             Assert.True(panel.btnBuy.enabledExt);
             panel.btnBuy.onClick.Invoke();
+            Player.Run(1f);
 
+            Assert.NotSame(panel, MainPanel.instance.topPanel);
             Assert.Equal(5, data.currencyGroup.GetNumberValue(CurrencyId.GEM));
             Assert.True(autoTap.IsRunning());
             Assert.True(GameProperties.getInstance().isAutoTap());
             // 15 gems: not enough for another
             Assert.False(autoTap.CanBuyOrUse());
 
-            Player.Run(31f, 0.5f);
+            Player.Run(30f, 0.5f);
             Assert.False(autoTap.IsRunning());
             Assert.False(GameProperties.getInstance().isAutoTap());
             Assert.Equal(0, Player.ErrorCount);
