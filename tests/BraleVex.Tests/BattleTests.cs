@@ -72,7 +72,7 @@ namespace BraleVex.Tests
         [Fact]
         public void TheBattleStartsOnTheSavedWaveWithItsWaveDataAndGold()
         {
-            GameData data = StartGame();
+            StartGame();
             List<WaveChangeEvent> waves = new List<WaveChangeEvent>();
             int initialized = 0;
             RGame.addListener<WaveChangeEvent>(waves.Add);
@@ -163,7 +163,7 @@ namespace BraleVex.Tests
         public void AHeroOrKingLevelledUpWithGoldPaysItsCost()
         {
             GameData data = StartGame();
-            GameManager battle = StartBattle("mUpgradeSkillPanel");
+            StartBattle("mUpgradeSkillPanel");
             List<IHeroData> levelled = new List<IHeroData>();
             RGame.addListener<CharacterLevelUpEvent>(e => levelled.Add(e.hero));
             MainPanel.instance.showUpgradePanel();
@@ -393,7 +393,7 @@ namespace BraleVex.Tests
         public void APowerUpBoughtWithGemsRunsForItsDuration()
         {
             GameData data = StartGame();
-            GameManager battle = StartBattle("mPurchasePowerUpPanel");
+            StartBattle("mPurchasePowerUpPanel");
             PowerUpData autoTap = data.CurrentGameMode().getPowerUpById(ItemType.SpeedUp);
             autoTap.Unlock(false);
             data.currencyGroup.addGem(20);
