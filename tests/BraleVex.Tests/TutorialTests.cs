@@ -14,34 +14,16 @@ namespace BraleVex.Tests
 {
     // A tutorial as the game runs it: TutorialsManager hears the event that opens a feature, queues the
     // tutorial, the tutorial points at the buttons the player presses, and TutFlowsGroup keeps it finished.
-    [Collection("PlayerPrefs")]
-    public class TutorialTests : IDisposable
+    public class TutorialTests : GameTest
     {
         // The panels this path opens; the other panels of the scene are left out.
         private static readonly string[] sPanels = { "mHintWidget", "mBattleGatePanel", "mBattleModePanel" };
         private const int DEPTH = 6;
 
-        private readonly string mDataDir;
-
-        public TutorialTests()
-        {
-            mDataDir = Path.Combine(Path.GetTempPath(), "bralevex-tutorials-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(mDataDir);
-            Environment.SetEnvironmentVariable(Application.DATA_DIR_VARIABLE, mDataDir);
-            Player.Reset();
-        }
-
-        public void Dispose()
-        {
-            Player.Reset();
-            Environment.SetEnvironmentVariable(Application.DATA_DIR_VARIABLE, null);
-            Directory.Delete(mDataDir, true);
-        }
-
         [Fact]
         public void DungeonTutorialRunsToItsEndAndIsNotShownAgainAfterAReload()
         {
-            GameData data = StartGame();
+            GameData data = StartData();
             List<int> shown = new List<int>();
             TutorialsManager tutorials = BuildScene();
             tutorials.onTutorialRun += shown.Add;
@@ -69,7 +51,7 @@ namespace BraleVex.Tests
             Environment.SetEnvironmentVariable(Application.DATA_DIR_VARIABLE, mDataDir + "-elsewhere");
             PlayerPrefs.GetInt("any", 0);
             Environment.SetEnvironmentVariable(Application.DATA_DIR_VARIABLE, mDataDir);
-            data = StartGame();
+            data = StartData();
             shown.Clear();
             tutorials = BuildScene();
             tutorials.onTutorialRun += shown.Add;
@@ -82,7 +64,8 @@ namespace BraleVex.Tests
             Assert.False(tutorials.IsShowing);
         }
 
-        private static GameData StartGame()
+        // the data as the start builds it; the scene below is at home, its Init chain run by the test
+        private static GameData StartData()
         {
             new RGame();
             return new GameData();
@@ -92,12 +75,12 @@ namespace BraleVex.Tests
         // the references its prefab would hold; then the Init chain the start runs.
         private static TutorialsManager BuildScene()
         {
-            TutorialsManager tutorials = (TutorialsManager)Build(typeof(TutorialsManager), null, DEPTH);
-            TransitionFXController fx = (TransitionFXController)Build(typeof(TransitionFXController), null, DEPTH);
+            TutorialsManager tutorials = Build<TutorialsManager>(DEPTH, sPanels);
+            TransitionFXController fx = Build<TransitionFXController>(DEPTH, sPanels);
             fx.imgFadeBg.gameObject.SetActive(false);
             fx.loadingLayer.SetActive(false);
-            UIControlHUD hud = (UIControlHUD)Build(typeof(UIControlHUD), null, DEPTH);
-            MainPanel main = (MainPanel)Build(typeof(MainPanel), null, DEPTH);
+            UIControlHUD hud = Build<UIControlHUD>(DEPTH, sPanels);
+            MainPanel main = Build<MainPanel>(DEPTH, sPanels);
             foreach (Component root in new Component[] { tutorials, fx, hud, main })
             {
                 root.gameObject.SetActive(true);
@@ -107,84 +90,6 @@ namespace BraleVex.Tests
             tutorials.Init();
             Player.Step(0.1f);
             return tutorials;
-        }
-
-        // A component on an object of its own under pParent (a root is built switched off, a panel stays off until
-        // it is pushed), the unset serialized references of its game classes (and of its PanelController part)
-        // filled with new objects pDepth levels down.
-        private static Component Build(Type pType, Transform pParent, int pDepth)
-        {
-            GameObject tObject = new GameObject(pType.Name, typeof(RectTransform));
-            tObject.SetActive(pParent != null && !typeof(PanelController).IsAssignableFrom(pType));
-            if (pParent != null)
-            {
-                tObject.transform.SetParent(pParent, false);
-            }
-            if (typeof(Selectable).IsAssignableFrom(pType))
-            {
-                tObject.AddComponent<Image>(); // a button made in the editor comes with its image
-            }
-            Component tComponent = tObject.AddComponent(pType);
-            for (Type tType = pType; tType != null && (tType.Assembly == typeof(GameData).Assembly || tType == typeof(PanelController)); tType = tType.BaseType)
-            {
-                foreach (FieldInfo tField in tType.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                {
-                    bool tSerialized = tField.IsPublic || tField.IsDefined(typeof(SerializeField), true);
-                    bool tOtherPanel = typeof(PanelController).IsAssignableFrom(tField.FieldType) && Array.IndexOf(sPanels, tField.Name) < 0;
-                    if (!tSerialized || tOtherPanel || tField.GetValue(tComponent) != null)
-                    {
-                        continue;
-                    }
-                    object tValue = Make(tField.FieldType, tObject.transform, pDepth - 1);
-                    if (tValue != null)
-                    {
-                        tField.SetValue(tComponent, tValue);
-                    }
-                }
-            }
-            return tComponent;
-        }
-
-        private static object Make(Type pType, Transform pParent, int pDepth)
-        {
-            if (pDepth < 0)
-            {
-                return null;
-            }
-            if (pType == typeof(GameObject) || pType == typeof(Transform) || pType == typeof(RectTransform))
-            {
-                GameObject tObject = new GameObject(pType.Name, typeof(RectTransform));
-                tObject.transform.SetParent(pParent, false);
-                return pType == typeof(GameObject) ? (object)tObject : tObject.transform;
-            }
-            if (typeof(Component).IsAssignableFrom(pType))
-            {
-                return pType.IsAbstract ? null : Build(pType, pParent, pDepth);
-            }
-            Type tItem = pType.IsArray ? pType.GetElementType()
-                : pType.IsGenericType && pType.GetGenericTypeDefinition() == typeof(List<>) ? pType.GetGenericArguments()[0] : null;
-            if (tItem != null && (typeof(Component).IsAssignableFrom(tItem) || tItem == typeof(GameObject)))
-            {
-                object tFirst = Make(tItem, pParent, pDepth);
-                IList tList = pType.IsArray ? (IList)Array.CreateInstance(tItem, 1) : (IList)Activator.CreateInstance(pType);
-                if (pType.IsArray)
-                {
-                    tList[0] = tFirst;
-                }
-                else
-                {
-                    tList.Add(tFirst);
-                }
-                return tList;
-            }
-            ConstructorInfo tOnObject = pType.GetConstructor(new[] { typeof(GameObject) });
-            if (tOnObject != null)
-            {
-                GameObject tObject = new GameObject(pType.Name, typeof(RectTransform));
-                tObject.transform.SetParent(pParent, false);
-                return tOnObject.Invoke(new object[] { tObject });
-            }
-            return null;
         }
     }
 }
