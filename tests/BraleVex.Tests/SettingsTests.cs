@@ -12,10 +12,8 @@ namespace BraleVex.Tests
 {
     // The settings panel as MainPanel opens it (Init, then pushed), its switches pressed as the player presses
     // them; a new run (Player.Reset) reads the settings again from the PlayerPrefs file.
-    [Collection("PlayerPrefs")]
-    public class SettingsTests : IDisposable
+    public class SettingsTests : GameTest
     {
-        private readonly string mDataDir;
         private readonly Dropdown mLanguage;
         private readonly Button mMusic;
         private readonly Button mSound;
@@ -23,10 +21,6 @@ namespace BraleVex.Tests
 
         public SettingsTests()
         {
-            mDataDir = Path.Combine(Path.GetTempPath(), "bralevex-settings-" + Guid.NewGuid().ToString("N"));
-            Environment.SetEnvironmentVariable(Application.DATA_DIR_VARIABLE, mDataDir);
-            Player.Reset();
-
             // The panel's prefab: its switches and language list, wired as the inspector would.
             SettingPanel panel = new GameObject("SettingPanel").AddComponent<SettingPanel>();
             mMusic = wire(panel, "mToggleMusic");
@@ -38,15 +32,10 @@ namespace BraleVex.Tests
             new GameObject("MainPanel").AddComponent<PanelController>().PushPanelToTop(panel);
         }
 
-        public void Dispose()
+        public override void Dispose()
         {
             Localization.currentLanguage = Localization.defaultLanguage;
-            Environment.SetEnvironmentVariable(Application.DATA_DIR_VARIABLE, null);
-            Player.Reset();
-            if (Directory.Exists(mDataDir))
-            {
-                Directory.Delete(mDataDir, true);
-            }
+            base.Dispose();
         }
 
         private static Button wire(SettingPanel pPanel, string pField)
