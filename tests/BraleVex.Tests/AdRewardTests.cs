@@ -1,56 +1,25 @@
 using System;
-using System.IO;
 using BraleVex.UI;
 using EasyMobile;
-using ralderix;
-using TMPro;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 namespace BraleVex.Tests
 {
     // The shop's free-gems item (ShopItemAds) on the game data built as the start builds it: its gems come only
     // from a rewarded ad watched to the end (AdsHelper on the EasyMobile stand-in).
-    [Collection("PlayerPrefs")]
-    public class AdRewardTests : IDisposable
+    public class AdRewardTests : GameTest
     {
-        private readonly string mDataDir;
-
-        public AdRewardTests()
-        {
-            mDataDir = Path.Combine(Path.GetTempPath(), "bralevex-ads-" + Guid.NewGuid().ToString("N"));
-            Environment.SetEnvironmentVariable(Application.DATA_DIR_VARIABLE, mDataDir);
-            Player.Reset();
-        }
-
-        public void Dispose()
-        {
-            Environment.SetEnvironmentVariable(Application.DATA_DIR_VARIABLE, null);
-            Player.Reset();
-            if (Directory.Exists(mDataDir))
-            {
-                Directory.Delete(mDataDir, true);
-            }
-        }
-
         [Fact]
         public void NoGemsWithoutAnAdWatchedToTheEnd()
         {
-            new RGame();
-            GameData data = new GameData();
+            GameData data = StartGame();
             int gems = data.currencyGroup.GetNumberValue(CurrencyId.GEM);
             int chances = data.shopItemGroup.RemainedAdRewards;
 
             // The item's prefab, wired as the inspector would, switched on in the shop.
-            GameObject item = new GameObject("ShopItemAds");
-            item.SetActive(false);
-            ShopItemAds ads = item.AddComponent<ShopItemAds>();
-            ads.mTxtName = new GameObject("Name").AddComponent<TextMeshProUGUI>();
-            ads.mTxtQuantity = new GameObject("Quantity").AddComponent<TextMeshProUGUI>();
-            ads.mImgIcon = new GameObject("Icon").AddComponent<Image>();
-            ads.mBtnWatchAds = new GameObject("WatchAds").AddComponent<ExtButton>();
-            item.SetActive(true);
+            ShopItemAds ads = Build<ShopItemAds>(2);
+            ads.gameObject.SetActive(true);
             Player.Step(0.1f);
 
             // No ad is ready: the button is off, and a press shows nothing.

@@ -29,6 +29,10 @@ namespace BraleVex
             addNumberCurrency(CurrencyId.CRYSTAL, 0, this);
             addNumberCurrency(CurrencyId.FOOD, 0, this);
             addNumberCurrency(CurrencyId.BRICK, 0, this);
+            for (int i = IDs.CURRENCY_NEW_YEAR; i <= IDs.CURRENCY_CHRISTMAS; i++)
+            {
+                addNumberCurrency(i, 0, this); // the event currencies (the HUD shows them, event deals are priced in them)
+            }
 
             // create another group for dashboard
             var lGroup = addData(new DataGroup(DataId.GROUP_DASHBOARD));
