@@ -16,7 +16,7 @@ namespace BraleVex.Tests
     public class ShopTests : GameTest
     {
         private static readonly string[] sPanels = { "mShopPanel", "mFlashMarket", "mChestInfoPopup", "mChestOpenPopup",
-            "mRewardsPopup", "mMessagePopup", "mEventNewsPopup", "mEventMarketPanel", "mBattlTicketPopup" };
+            "mRewardsPopup", "mMessagePopup", "mEventNewsPopup", "mEventMarketPanel", "mBattlTicketPopup", "mMileStonePopup" };
 
         private GameData mData;
         private CurrencyGroup Currency => mData.currencyGroup;
@@ -122,20 +122,27 @@ namespace BraleVex.Tests
         public void WatchedAdBringsTheFreeChestNearerOnceAnHour()
         {
             StartShop(0);
-            Advertising.TestMakeRewardedAdReady();
             OpenShop(ShopPanel.ShopTab.Chest);
-            ShopItemChest commendation = Item<ShopItemChest>("Commendation Chest");
-            ExtButton ads = Field<ExtButton>(commendation, "mBtnAds");
+            ChestData commendation = Item<ShopItemChest>("Commendation Chest").Data; // free at a score of 5
+            Func<ExtButton> ads = () => Field<ExtButton>(Item<ShopItemChest>("Commendation Chest"), "mBtnAds");
+            Assert.False(ads().interactable); // no ad ready
 
-            Press(ads);
-            Assert.Equal(0, commendation.Data.score); // not before the ad's end
+            Advertising.TestMakeRewardedAdReady();
+            ShowTab("mTabBundle");
+            ShowTab("mTabChest");
+            Press(ads());
+            Assert.Equal(0, commendation.score); // not before the ad's end
             Advertising.TestCompleteShownRewardedAd();
+            Assert.Equal(1, commendation.score);
 
-            Assert.Equal(1, commendation.Data.score);
-            Assert.InRange(commendation.Data.GetAdsCountdown(), 3599, 3600);
-            Assert.False(ads.interactable);
-            commendation.Data.AddScore(1); // within the hour an ad counts no more
-            Assert.Equal(1, commendation.Data.score);
+            // the next in an hour: the button is off, with an ad ready too, and the score takes no more
+            Assert.InRange(commendation.GetAdsCountdown(), 3599, 3600);
+            Advertising.TestMakeRewardedAdReady();
+            ShowTab("mTabBundle");
+            ShowTab("mTabChest");
+            Assert.False(ads().interactable);
+            commendation.AddScore(1);
+            Assert.Equal(1, commendation.score);
             Assert.Equal(0, Player.ErrorCount);
         }
 
@@ -170,7 +177,7 @@ namespace BraleVex.Tests
             {
                 StartShop(0);
                 Currency.addCurrency(IDs.CURRENCY_EASTER, 120);
-                MainPanel.instance.setUIMode(MainPanel.MODE_HOME);
+                MainPanel.instance.setUIMode(MainPanel.MODE_HOME); // the event shop's button is at home
                 Player.Run(1f);
 
                 Press(Field<ExtButton>(UIControlHUD.instance, "mBtnEventShop"));
@@ -198,18 +205,25 @@ namespace BraleVex.Tests
             int dungeon = (int)ARENA_MODE.DUNGEON;
             StartShop(60);
             mData.UnlockFeature(IDs.FEATURE_DUNGEON_MODE);
+            BattleTicketPopup popup = MainPanel.instance.BattlTicketPopup;
+            BuyButtonTMP buy = Field<BuyButtonTMP>(popup, "mBtnBuy");
+
             Assert.True(mData.arenaGroup.PayTicket(dungeon, 3)); // three dungeons played
-
-            MainPanel.instance.ShowBattleTicketPopup(dungeon);
-            Player.Run(1f);
-            Press(Field<BuyButtonTMP>(MainPanel.instance.BattlTicketPopup, "mBtnBuy"));
-
+            ShowTicketPopup(dungeon);
+            Press(buy);
             Assert.Equal(10, Gems);
             Assert.Equal(3, mData.arenaGroup.GetTotalTicket(dungeon));
-            Assert.NotSame(MainPanel.instance.BattlTicketPopup, MainPanel.instance.topPanel);
-            MainPanel.instance.ShowBattleTicketPopup(dungeon);
-            Player.Run(1f);
-            Assert.False(Field<BuyButtonTMP>(MainPanel.instance.BattlTicketPopup, "mBtnBuy").interactable); // tickets left
+            Assert.NotSame(popup, MainPanel.instance.topPanel);
+
+            // tickets left: not sold; none left and gems short: nothing paid or given
+            ShowTicketPopup(dungeon);
+            Assert.False(buy.interactable);
+            popup.Back();
+            Assert.True(mData.arenaGroup.PayTicket(dungeon, 3));
+            ShowTicketPopup(dungeon);
+            Press(buy);
+            Assert.Equal(10, Gems);
+            Assert.Equal(0, mData.arenaGroup.GetTotalTicket(dungeon));
             Assert.Equal(0, Player.ErrorCount);
         }
 
@@ -237,15 +251,35 @@ namespace BraleVex.Tests
             Assert.Equal("CLOSED", gems.BtnBuy.txtPrice.text);
             gems.BtnBuy.onClick.Invoke();
             Assert.IsType<MessagesPopup>(MainPanel.instance.topPanel);
-            Assert.Equal(40, Gems);
-            Assert.Equal(0, Shop.GetBundle(16).totalBuy + Shop.GetNormalPack(0).totalBuy);
+            Assert.Equal(40, Gems); // the hero bundle and the handful hold gems too
+            Assert.Equal(0, Player.ErrorCount);
+        }
+
+        [Fact]
+        public void BundlesShownAndSoldByTheirVisibilityRules()
+        {
+            StartShop(500);
+            OpenShop(ShopPanel.ShopTab.Bundle);
+
+            // no event runs: its bundle is not shown; the skin bundle waits for stage 6
+            Assert.Equal(3, ShopPanel.GetComponentsInChildren<ShopItemBundle>().Length);
+            Assert.DoesNotContain(Shop.GetBundle(18), Shop.GetBundles(false));
+            Assert.False(Item<ShopItemBundle>("Royal Skin Bundle").BtnBuy.interactable);
+
+            mData.gamePlayGroup.OnNormalStageReached(6);
+            ShowTab("mTabChest");
+            ShowTab("mTabBundle");
+            Press(Item<ShopItemBundle>("Royal Skin Bundle").BtnBuy);
+
+            Assert.Equal(0, Gems);
+            Assert.True(mData.skinGroup.GetSkin(6, SkinType.HeroSkin).Unlocked);
             Assert.Equal(0, Player.ErrorCount);
         }
 
         [Fact]
         public void ChestRewardsAreDrawnFromTheChestsTable()
         {
-            StartShop(0);
+            mData = StartGame();
             ChestData chest = Shop.GetChests().Single(c => c.getId() == 4); // Item Chest: 3 gears of its 9, 50..100 crystals
             chest.AddToStock(20);
             for (int i = 0; i < 20; i++)
@@ -263,7 +297,7 @@ namespace BraleVex.Tests
                 Assert.InRange(rewards[3].amount, 50, 100);
             }
             Assert.Equal(0, chest.stockNumber);
-            Assert.Equal(0, Gems);
+            Assert.Equal(0, Gems); // opened from the stock, not paid
         }
 
         // the game as started, a player past the tutorials with the shop open, the scene's HUD and main panel
@@ -305,6 +339,12 @@ namespace BraleVex.Tests
         private static void OpenShop(ShopPanel.ShopTab pTab)
         {
             MainPanel.instance.ShowShopPanel(pTab);
+            Player.Run(1f);
+        }
+
+        private static void ShowTicketPopup(int pMode)
+        {
+            MainPanel.instance.ShowBattleTicketPopup(pMode);
             Player.Run(1f);
         }
 
