@@ -503,7 +503,7 @@ namespace BraleVex
             gameData.currencyGroup.payCrystal(GetRankUpCost());
 
             int target = getNextTarget();
-            collectCard(-target);
+            mCollected.addValue(-target);
             SetCurrentRank(rank + 1);
             onRankChanged.Raise();
             RGame.raiseEvent(new CharacterRankUpEvent(this));

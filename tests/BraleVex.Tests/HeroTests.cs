@@ -1,0 +1,290 @@
+using System;
+using System.Collections;
+using System.Reflection;
+using BraleVex.UI;
+using ralderix;
+using Spine.Unity;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace BraleVex.Tests
+{
+    // The tavern's and the throne's jobs (heroes' gear, rank, rarity and skins; leaders' skins; pets) entered at the
+    // buttons the player presses, on the game as the start builds it.
+    public class HeroTests : GameTest
+    {
+        private const int DEPTH = 7;
+        private const int DRYAD = 0;
+
+        private int mErrors; // errors of the scene's start, before the job
+
+        [Fact]
+        public void UpgradeButtonLevelsTheSelectedGearPieceUpForCrystals()
+        {
+            GameData data = StartGame();
+            MainPanel main = BuildScene();
+            EquipmentData staff = data.equipmentGroup.GetEquipment(0);
+            data.currencyGroup.addCrystal(200);
+            main.ShowTavernPanel();
+            Player.Step(0.1f);
+
+            // the tavern opens on the first hero's gear, its first piece selected; the game hides this button at its
+            // Start, its handler is pressed as the button would
+            Assert.Same(data.heroesGroup.getHero(DRYAD), main.TavernPanel.selectedHero);
+            Get<BuyButtonTMP>(main.TavernPanel.ContentItem, "mBtnUpgrade").onClick.Invoke();
+
+            Assert.Equal(2, staff.Rank);
+            Assert.Equal(0, data.currencyGroup.GetNumberValue(CurrencyId.CRYSTAL));
+            Assert.Equal("Lv.2", Get<TMPro.TextMeshProUGUI>(Slot(main, 0), "mTxtLevel").text);
+            Assert.Equal(mErrors, Player.ErrorCount);
+        }
+
+        [Fact]
+        public void CraftPopupMakesAPieceOfTheNextRarityFromThreeBelow()
+        {
+            GameData data = StartGame();
+            MainPanel main = BuildScene();
+            Rank(data, DRYAD, 2);
+            Evolve(data, DRYAD);
+            EquipmentData staff = data.equipmentGroup.GetEquipment(0);
+            staff.Add(Rarity.SNOW, 2); // three uncommon staffs in all
+            data.currencyGroup.addCrystal(300);
+            main.ShowTavernPanel();
+            Player.Step(0.1f);
+
+            Press(Get<ExtButton>(Slot(main, 0), "mBtnCraft"));
+            Player.Step(0.1f);
+            UpgradeItemPopup popup = main.TavernPanel.ContentItem.CraftPopup;
+            Assert.Same(popup, main.TavernPanel.topPanel);
+            Press(popup.ButtonCraft);
+
+            Assert.Equal(1, staff.GetStockNumber(Rarity.FIRE));
+            Assert.Equal(0, staff.GetStockNumber(Rarity.SNOW));
+            Assert.Equal(0, data.currencyGroup.GetNumberValue(CurrencyId.CRYSTAL));
+            Assert.Equal(mErrors, Player.ErrorCount);
+        }
+
+        [Fact]
+        public void EquipHigherButtonPutsOnTheBestPieceTheHeroMayWear()
+        {
+            GameData data = StartGame();
+            MainPanel main = BuildScene();
+            HeroData dryad = data.heroesGroup.getHero(DRYAD);
+            EquipmentData staff = data.equipmentGroup.GetEquipment(0);
+            staff.Add(Rarity.SNOW, 1); // a piece from the blacksmith or a chest
+            main.ShowTavernPanel();
+            Player.Step(0.1f);
+
+            Press(Slot(main, 0).BtnEquipHigher);
+
+            Assert.Equal(Rarity.SNOW, staff.GetCurrentRarity());
+            Assert.Equal(5f, dryad.GetAttributeValue(203));
+            Assert.False(Slot(main, 0).BtnEquipHigher.gameObject.activeSelf);
+            Assert.Equal(mErrors, Player.ErrorCount);
+        }
+
+        [Fact]
+        public void EvolveButtonRaisesTheRarityWhenEveryGearIsOfIt()
+        {
+            GameData data = StartGame();
+            MainPanel main = BuildScene();
+            HeroData dryad = data.heroesGroup.getHero(DRYAD);
+            Wear(data, DRYAD, Rarity.SNOW);
+            data.currencyGroup.addCrystal(dryad.GetEvoleCost());
+            int raised = 0;
+            RGame.addListener<CharacterRarirtyChangedEvent>(e => raised++);
+            main.ShowTavernPanel();
+            Player.Step(0.1f);
+
+            Press(Get<BuyButtonTMP>(main.TavernPanel.ContentItem, "mBtnEnvole"));
+
+            Assert.Equal(1, dryad.rarity);
+            Assert.Equal(1, raised);
+            Assert.Equal(0, data.currencyGroup.GetNumberValue(CurrencyId.CRYSTAL));
+            Assert.Equal(mErrors, Player.ErrorCount);
+        }
+
+        [Fact]
+        public void RankUpButtonSpendsTheCardsAndCrystals()
+        {
+            GameData data = StartGame();
+            MainPanel main = BuildScene();
+            HeroData dryad = data.heroesGroup.getHero(DRYAD);
+            Raise(data, data.buildingGroup.tavernData);
+            dryad.collectCard(2);
+            data.currencyGroup.addCrystal(10);
+            int raised = 0;
+            RGame.addListener<CharacterRankUpEvent>(e => raised++);
+            main.ShowTavernPanel();
+            Player.Step(0.1f);
+            main.TavernPanel.TabRank.isOn = true;
+            Player.Step(0.1f);
+
+            Press(main.TavernPanel.TabRankContent.BtnRankUp);
+
+            Assert.Equal(2, dryad.rank);
+            Assert.Equal(0, dryad.collected);
+            Assert.Equal(1, raised);
+            Assert.Equal(0, data.currencyGroup.GetNumberValue(CurrencyId.CRYSTAL));
+            Assert.False(main.TavernPanel.TabRankContent.BtnRankUp.interactable);
+            Assert.Equal(mErrors, Player.ErrorCount);
+        }
+
+        // The scene the start finds (tutorials, transition overlay, HUD, main panel with the tavern and the throne's
+        // panels), filled as the prefabs are: every model has its Spine graphic and its art, the tavern shows a
+        // hero's three gear slots, its rank tab the three gears' previews and its skill tab a button per skill; a
+        // requirement's text sits in a box of its own.
+        private MainPanel BuildScene()
+        {
+            for (int tutorial = TutFlowsGroup.TUT_1_TAP; tutorial <= TutFlowsGroup.TUT_13_FREE_CHEST; tutorial += 10)
+            {
+                GameData.getInstance().tutFlowsGroup.Finish(tutorial); // a player past the tutorials
+            }
+            GeneralSetting setting = GeneralSetting.instance;
+            for (int i = 0; i < 8; i++)
+            {
+                setting.heroesDataAssets.Add((SkeletonDataAsset)ScriptableObject.CreateInstance(typeof(SkeletonDataAsset)));
+                setting.leadersDataAssets.Add((SkeletonDataAsset)ScriptableObject.CreateInstance(typeof(SkeletonDataAsset)));
+                setting.petsDataAssets.Add((SkeletonDataAsset)ScriptableObject.CreateInstance(typeof(SkeletonDataAsset)));
+            }
+            TutorialsManager tutorials = Build<TutorialsManager>(6);
+            TransitionFXController fx = Build<TransitionFXController>(6);
+            fx.imgFadeBg.gameObject.SetActive(false);
+            fx.loadingLayer.SetActive(false);
+            UIControlHUD hud = Build<UIControlHUD>(6);
+            UIFXManager effects = Build<UIFXManager>(3);
+            MainPanel main = Build<MainPanel>(DEPTH, "mHeroesPanel", "mKingsPanel", "mPopupItem", "mPetPopUpPrefab");
+            main.PowerUpWidget.gameObject.SetActive(false); // a prefab the panel spawns
+            TavernPanel tavern = main.TavernPanel;
+            LeaderPanel leaders = main.LeaderPanel;
+            foreach (object panel in new object[] { tavern, leaders })
+            {
+                Get<MySkeletonGraphic>(panel, "mModel").container.AddComponent<SkeletonGraphic>();
+                ToggleGroup tabs = ((Component)panel).gameObject.AddComponent<ToggleGroup>();
+                foreach (FieldInfo field in panel.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic))
+                {
+                    if (field.FieldType == typeof(Tab))
+                    {
+                        ((Tab)field.GetValue(panel)).group = tabs;
+                    }
+                }
+            }
+            Grow(tavern.ContentItem, "mGearSlots", 3);
+            Box(Get<Component>(tavern.ContentItem, "mTxtRequirement"));
+            Box(Get<Component>(tavern.TabRankContent, "mTxtMessage"));
+            Grow(tavern.TabRankContent, "mImgNewGearsRarityBg", 3);
+            Grow(tavern.TabRankContent, "mImgNewGearsIcon", 3);
+            TavernHeroSkill skills = Get<TavernHeroSkill>(tavern, "mContentSkill");
+            foreach (string field in new[] { "btnSkillsIcon", "imgLockIcons", "imgSkillBorders", "imgJoints" })
+            {
+                Grow(skills, field, 11);
+            }
+            foreach (Component root in new Component[] { tutorials, fx, hud, effects, main })
+            {
+                root.gameObject.SetActive(true);
+            }
+            Player.Step(0.1f);
+            mErrors = Player.ErrorCount;
+            return main;
+        }
+
+        private static EquipmentSlotDisplay Slot(MainPanel pMain, int pSlot)
+        {
+            return Get<EquipmentSlotDisplay[]>(pMain.TavernPanel.ContentItem, "mGearSlots")[pSlot];
+        }
+
+        // As the player does: a button that is shown and takes clicks.
+        private static void Press(Button pButton)
+        {
+            Assert.True(pButton.gameObject.activeInHierarchy, pButton.name + " is hidden");
+            Assert.True(pButton.interactable, pButton.name + " takes no clicks");
+            pButton.onClick.Invoke();
+        }
+
+        // A building's next rank, paid in bricks and finished at once for gems.
+        private static void Raise(GameData pData, BuildingData pBuilding)
+        {
+            pData.currencyGroup.addBrick(pBuilding.GetUpgradeCost());
+            Assert.True(pBuilding.Upgrade());
+            pData.currencyGroup.addGem(pBuilding.GetInstantFinishCost());
+            Assert.True(pBuilding.InstantFinish());
+        }
+
+        // The hero ranked up to pRank with the cards and crystals it takes, the tavern (and the throne it needs)
+        // raised as far.
+        private static void Rank(GameData pData, int pHero, int pRank)
+        {
+            HeroData hero = pData.heroesGroup.getHero(pHero);
+            BuildingGroup buildings = pData.buildingGroup;
+            while (hero.rank < pRank)
+            {
+                if (buildings.castleData.rank < hero.rank)
+                {
+                    Raise(pData, buildings.castleData);
+                }
+                if (buildings.tavernData.rank <= hero.rank)
+                {
+                    Raise(pData, buildings.tavernData);
+                }
+                hero.collectCard(hero.getNextTarget());
+                pData.currencyGroup.addCrystal(hero.GetRankUpCost());
+                Assert.True(hero.RankUp());
+            }
+        }
+
+        // Every gear of the hero at pRarity, as the blacksmith or a chest gives it, and worn.
+        private static void Wear(GameData pData, int pHero, int pRarity)
+        {
+            HeroData hero = pData.heroesGroup.getHero(pHero);
+            foreach (EquipmentData gear in hero.GetAllGears())
+            {
+                gear.Add(pRarity, 1);
+                hero.EquipHighestGear(gear);
+            }
+        }
+
+        // The hero's next rarity, with the gear and crystals it takes.
+        private static void Evolve(GameData pData, int pHero)
+        {
+            HeroData hero = pData.heroesGroup.getHero(pHero);
+            Wear(pData, pHero, hero.rarity + 1);
+            pData.currencyGroup.addCrystal(hero.GetEvoleCost());
+            Assert.True(hero.Evolve());
+        }
+
+        private static void Box(Component pText)
+        {
+            GameObject box = new GameObject("Box", typeof(RectTransform));
+            box.transform.SetParent(pText.transform.parent, false);
+            pText.transform.SetParent(box.transform, false);
+        }
+
+        private static T Get<T>(object pOwner, string pField)
+        {
+            return (T)pOwner.GetType().GetField(pField, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(pOwner);
+        }
+
+        // An array or list of scene objects of pCount items, copies of the one Build made.
+        private static void Grow(object pOwner, string pField, int pCount)
+        {
+            FieldInfo field = pOwner.GetType().GetField(pField, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            IList items = (IList)field.GetValue(pOwner);
+            Component first = (Component)items[0];
+            IList grown = field.FieldType.IsArray ? Array.CreateInstance(field.FieldType.GetElementType(), pCount) : (IList)Activator.CreateInstance(field.FieldType);
+            for (int i = 0; i < pCount; i++)
+            {
+                object item = i == 0 ? first : UnityEngine.Object.Instantiate(first, first.transform.parent);
+                if (field.FieldType.IsArray)
+                {
+                    grown[i] = item;
+                }
+                else
+                {
+                    grown.Add(item);
+                }
+            }
+            field.SetValue(pOwner, grown);
+        }
+    }
+}
