@@ -16,6 +16,8 @@ namespace BraleVex.Tests
     {
         private const int DEPTH = 7;
         private const int DRYAD = 0;
+        private const int MUSKETEER = 1;
+        private const int FROG = 0;
 
         private int mErrors; // errors of the scene's start, before the job
 
@@ -131,10 +133,124 @@ namespace BraleVex.Tests
             Assert.Equal(mErrors, Player.ErrorCount);
         }
 
+        [Fact]
+        public void SkinEquipButtonBuysAHeroSkinForGemsAndPutsItOn()
+        {
+            GameData data = StartGame();
+            MainPanel main = BuildScene();
+            HeroData musketeer = data.heroesGroup.getHero(MUSKETEER);
+            musketeer.collectCard(1);
+            SkinData gold = data.skinGroup.GetHeroSkin(MUSKETEER, 4);
+            data.currencyGroup.addGem(gold.GetCost());
+            int unlocked = 0;
+            RGame.addListener<UnlockSkinEvent>(e => unlocked++);
+            main.ShowTavernPanel();
+            Player.Step(0.1f);
+            Press(HeroSlot(main, musketeer).GetButton());
+            Get<Tab>(main.TavernPanel, "mTabSkin").isOn = true;
+            Player.Step(0.1f);
+            TavernHeroSkin tab = main.TavernPanel.GetSkinTabContent();
+            BuyButtonTMP equip = Get<BuyButtonTMP>(tab, "mBtnEquip");
+
+            Press(SkinSlot(tab, gold).GetSelectButton());
+            Assert.Equal("300", equip.txtPrice.text);
+            Press(equip);
+
+            Assert.Equal(300, gold.GetCost());
+            Assert.Equal(0, data.currencyGroup.GetNumberValue(CurrencyId.GEM));
+            Assert.Equal(1, unlocked);
+            Assert.Same(gold, musketeer.GetEquipedSkin());
+            Assert.False(equip.interactable);
+
+            // the skin it had on is put on again for nothing
+            SkinData common = data.skinGroup.GetHeroSkin(MUSKETEER, 3);
+            Press(SkinSlot(tab, common).GetSelectButton());
+            Press(equip);
+            Assert.Same(common, musketeer.GetEquipedSkin());
+            Assert.Equal(mErrors, Player.ErrorCount);
+        }
+
+        [Fact]
+        public void LeaderSkinEquipButtonBuysTheKingsGoldenSkin()
+        {
+            GameData data = StartGame();
+            MainPanel main = BuildScene();
+            LeaderData king = data.leadersGroup.GetLeaders()[0];
+            SkinData gold = data.skinGroup.GetLeaderSkin(0, 3);
+            data.currencyGroup.addGem(500);
+            main.ShowCastlePanel();
+            Player.Step(0.1f);
+            Get<Tab>(main.LeaderPanel, "mTabSkin").isOn = true;
+            Player.Step(0.1f);
+            LeaderPanelSkin tab = Get<LeaderPanelSkin>(main.LeaderPanel, "mContentSkin");
+
+            Press(SkinSlot(tab, gold).GetSelectButton());
+            Press(Get<BuyButtonTMP>(tab, "mBtnEquip"));
+
+            Assert.True(gold.Unlocked);
+            Assert.Same(gold, king.GetEquipedSkin());
+            Assert.Equal(0, data.currencyGroup.GetNumberValue(CurrencyId.GEM));
+            Assert.Equal(mErrors, Player.ErrorCount);
+        }
+
+        [Fact]
+        public void PetUseButtonUnlocksThenEquipsThenTakesOffThePet()
+        {
+            GameData data = StartGame();
+            MainPanel main = BuildScene();
+            data.UnlockFeature(IDs.FEATURE_PET);
+            PetData frog = data.petsGroup.GetPet(FROG);
+            LeaderData king = frog.leaderData;
+            frog.Collect(frog.baseData.totalPieces);
+            int changes = 0;
+            RGame.addListener<PetEquipChange>(e => changes++);
+            PetPopUp popup = OpenPet(main, frog);
+            ExtButton use = Get<ExtButton>(popup, "mButtonUse");
+
+            Press(use);
+            Assert.True(frog.IsUnlocked());
+            Assert.Equal(-1, king.getEquippedPetId());
+            Press(use);
+            Assert.Equal(FROG, king.getEquippedPetId());
+            Assert.True(king.GetAttributeValue(167) > 0);
+            Press(use);
+            Assert.Equal(-1, king.getEquippedPetId());
+            Assert.Equal(2, changes);
+            Assert.Equal(mErrors, Player.ErrorCount);
+        }
+
+        [Fact]
+        public void PetFeedButtonSpendsFoodAndRanksThePetUpOnEnough()
+        {
+            GameData data = StartGame();
+            MainPanel main = BuildScene();
+            data.UnlockFeature(IDs.FEATURE_PET);
+            PetData frog = data.petsGroup.GetPet(FROG);
+            frog.Unlock();
+            data.currencyGroup.addFood(250);
+            int ranked = 0;
+            RGame.addListener<PetRankUpEvent>(e => ranked++);
+            PetPopUp popup = OpenPet(main, frog);
+            BuyButtonTMP feed = Get<BuyButtonTMP>(popup, "mButtonFeed");
+
+            Press(feed);
+            Press(feed);
+            Assert.Equal(1, frog.rank);
+            Assert.Equal(200, frog.totalFeedingValue);
+            Assert.Equal("2", feed.txtPrice.text); // what is left to the next rank
+            Press(feed);
+
+            Assert.Equal(2, frog.rank);
+            Assert.Equal(0, frog.totalFeedingValue);
+            Assert.Equal(48, data.currencyGroup.food);
+            Assert.Equal(1, ranked);
+            Assert.Equal(mErrors, Player.ErrorCount);
+        }
+
         // The scene the start finds (tutorials, transition overlay, HUD, main panel with the tavern and the throne's
         // panels), filled as the prefabs are: every model has its Spine graphic and its art, the tavern shows a
         // hero's three gear slots, its rank tab the three gears' previews and its skill tab a button per skill; a
-        // requirement's text sits in a box of its own.
+        // requirement's text sits in a box of its own, a list's items in its content.
         private MainPanel BuildScene()
         {
             for (int tutorial = TutFlowsGroup.TUT_1_TAP; tutorial <= TutFlowsGroup.TUT_13_FREE_CHEST; tutorial += 10)
@@ -180,6 +296,11 @@ namespace BraleVex.Tests
             {
                 Grow(skills, field, 11);
             }
+            foreach (ScrollRect list in main.GetComponentsInChildren<ScrollRect>(true))
+            {
+                list.content = (RectTransform)new GameObject("Content", typeof(RectTransform)).transform;
+                list.content.SetParent(list.transform, false);
+            }
             foreach (Component root in new Component[] { tutorials, fx, hud, effects, main })
             {
                 root.gameObject.SetActive(true);
@@ -192,6 +313,42 @@ namespace BraleVex.Tests
         private static EquipmentSlotDisplay Slot(MainPanel pMain, int pSlot)
         {
             return Get<EquipmentSlotDisplay[]>(pMain.TavernPanel.ContentItem, "mGearSlots")[pSlot];
+        }
+
+        private static HeroSlotDisplay HeroSlot(MainPanel pMain, HeroData pHero)
+        {
+            return pMain.TavernPanel.GetHeroSlot(pHero);
+        }
+
+        // The button of a skin in a skins tab's rows.
+        private static SkinSlotDisplay SkinSlot(Component pTab, SkinData pSkin)
+        {
+            foreach (SkinSlotDisplay slot in pTab.GetComponentsInChildren<SkinSlotDisplay>())
+            {
+                if (Get<SkinData>(slot, "mSkinData") == pSkin)
+                {
+                    return slot;
+                }
+            }
+            return null;
+        }
+
+        // The throne's panel, its pet tab, and the pet's slot pressed.
+        private static PetPopUp OpenPet(MainPanel pMain, PetData pPet)
+        {
+            pMain.ShowCastlePanel();
+            Player.Step(0.1f);
+            foreach (PetSlotDisplay slot in pMain.LeaderPanel.GetComponentsInChildren<PetSlotDisplay>())
+            {
+                if (slot.petData == pPet)
+                {
+                    Press(slot.mBtnSelect);
+                }
+            }
+            Player.Step(0.1f);
+            PetPopUp popup = pMain.LeaderPanel.topPanel as PetPopUp;
+            Assert.NotNull(popup);
+            return popup;
         }
 
         // As the player does: a button that is shown and takes clicks.
