@@ -247,6 +247,218 @@ namespace BraleVex.Tests
             Assert.Equal(mErrors, Player.ErrorCount);
         }
 
+        [Fact]
+        public void TavernShowsAHerosStatsAndSkillsAndALockedHeroLocked()
+        {
+            GameData data = StartGame();
+            MainPanel main = BuildScene();
+            main.ShowTavernPanel();
+            Player.Step(0.1f);
+            TavernPanel tavern = main.TavernPanel;
+            Assert.Equal("TAVERN (LV.1)", Get<TMPro.TextMeshProUGUI>(tavern, "mTxtPanelTitle").text);
+
+            Get<Tab>(tavern, "mTabStat").isOn = true;
+            Assert.NotEmpty(Get<TavernHeroStat>(tavern, "mContentStat").GetComponentsInChildren<StatLine>());
+            Get<Tab>(tavern, "mTabSkill").isOn = true;
+            Press(Get<TavernHeroSkill>(tavern, "mContentSkill").btnSkillsIcon[0]);
+            Player.Step(0.1f);
+            SkillDetailPopup detail = tavern.topPanel as SkillDetailPopup;
+            Assert.NotNull(detail);
+            Assert.Equal("HEALING FAIRIES", Get<TMPro.TextMeshProUGUI>(detail, "mTxtName").text);
+
+            // a hero not met yet: its name, its tabs shut
+            HeroData witch = data.heroesGroup.getHero(2);
+            Press(HeroSlot(main, witch).GetButton());
+            Assert.Same(witch, tavern.selectedHero);
+            Assert.Equal("Witch", Get<TMPro.TextMeshProUGUI>(tavern, "mTxtHeroName").text);
+            Assert.True(Get<GameObject>(tavern, "mLockLayer").activeSelf);
+            Assert.False(tavern.TabRank.enabled);
+            Assert.Equal(mErrors, Player.ErrorCount);
+        }
+
+        [Fact]
+        public void ThroneShowsTheLeadersTheirPetsAndStats()
+        {
+            GameData data = StartGame();
+            MainPanel main = BuildScene();
+            main.ShowCastlePanel();
+            Player.Step(0.1f);
+            LeaderPanel leaders = main.LeaderPanel;
+            Assert.Equal("King", leaders.selectedLeader.getName());
+            Assert.Equal(2, Get<ScrollRect>(leaders, "mPetsScrollView").content.GetComponentsInChildren<PetSlotDisplay>().Length); // frog, bird
+            Assert.True(Get<GameObject>(leaders, "mLockFeatureLayer").activeSelf); // pets come with a feature
+
+            Get<Tab>(leaders, "mTabStat").isOn = true;
+            Assert.NotEmpty(Get<LeaderPanelStat>(leaders, "mContentStat").GetComponentsInChildren<StatLine>());
+            foreach (LeaderSlotDisplay slot in Get<ScrollRect>(leaders, "mKingsScrollView").content.GetComponentsInChildren<LeaderSlotDisplay>())
+            {
+                if (slot.data.getId() == 1)
+                {
+                    Press(slot.GetSelectButton());
+                }
+            }
+            Assert.Equal("Queen", leaders.selectedLeader.getName());
+            Assert.True(Get<GameObject>(leaders, "mLockCharacterLayer").activeSelf);
+            Assert.Equal(mErrors, Player.ErrorCount);
+        }
+
+        [Fact]
+        public void GearCostsCrystalsByRankAndCraftingTakesThreePiecesBelow()
+        {
+            GameData data = StartGame();
+            EquipmentData staff = data.equipmentGroup.GetEquipment(0);
+            Assert.Equal(200, staff.GetUpgradeCost());
+            data.currencyGroup.addCrystal(499);
+            Assert.True(staff.Upgrade());
+            Assert.Equal(300, staff.GetUpgradeCost());
+            Assert.False(staff.Upgrade()); // 299 crystals left
+            Assert.Equal(2, staff.Rank);
+
+            // crafting an uncommon-to-rare piece costs 300 crystals and three uncommon pieces
+            staff.Add(Rarity.SNOW, 2);
+            Assert.Equal(300, staff.GetCraftFromPiecesCost(Rarity.FIRE));
+            Assert.False(staff.CanCraftFromPiecesDirectly(Rarity.FIRE));
+            staff.Add(Rarity.SNOW, 1);
+            Assert.False(staff.CanCraftFromPiecesDirectly(Rarity.FIRE)); // one crystal short
+            data.currencyGroup.addCrystal(1);
+            Assert.True(staff.CraftFromPieces(Rarity.FIRE));
+            Assert.Equal(0, data.currencyGroup.GetNumberValue(CurrencyId.CRYSTAL));
+
+            // a rare piece is worn from the hero's second rank and first evolution on
+            Rank(data, DRYAD, 2);
+            Assert.Equal(Rarity.COMMON, staff.GetHighestRarity(true));
+            Evolve(data, DRYAD);
+            Assert.Equal(Rarity.FIRE, staff.GetHighestRarity(true));
+        }
+
+        [Fact]
+        public void RankUpTakesCardsCrystalsAndATavernAboveTheHero()
+        {
+            GameData data = StartGame();
+            HeroData dryad = data.heroesGroup.getHero(DRYAD);
+            Assert.Equal(new[] { 2, 3, 4 }, new[] { dryad.getNextTargetOfRank(1), dryad.getNextTargetOfRank(2), dryad.getNextTargetOfRank(3) });
+            Assert.Equal(10, dryad.GetRankUpCost());
+            dryad.collectCard(2);
+            data.currencyGroup.addCrystal(10);
+            Assert.False(dryad.RankUp()); // the tavern is at rank 1
+            Raise(data, data.buildingGroup.tavernData);
+            dryad.collectCard(-1);
+            Assert.True(dryad.RankUp());
+            Assert.Equal(2, dryad.rank);
+
+            dryad.collectCard(3);
+            Raise(data, data.buildingGroup.castleData);
+            Raise(data, data.buildingGroup.tavernData);
+            Assert.Equal(15, dryad.GetRankUpCost());
+            Assert.False(dryad.RankUp()); // no crystals
+            data.currencyGroup.addCrystal(14);
+            Assert.False(dryad.RankUp());
+            Assert.Equal(2, dryad.rank);
+            Assert.Equal(3, dryad.collected);
+            Assert.Equal(14, data.currencyGroup.GetNumberValue(CurrencyId.CRYSTAL));
+        }
+
+        [Fact]
+        public void EvolvingTakesEveryGearOfTheNextRarityAndCrystals()
+        {
+            GameData data = StartGame();
+            HeroData dryad = data.heroesGroup.getHero(DRYAD);
+            Assert.Equal(15, dryad.GetEvoleCost());
+            data.currencyGroup.addCrystal(15);
+            EquipmentData staff = dryad.GetGear(0);
+            staff.Add(Rarity.SNOW, 1);
+            dryad.EquipHighestGear(staff);
+            Assert.False(dryad.Evolve()); // the armour and the charm are common
+            Wear(data, DRYAD, Rarity.SNOW);
+            data.currencyGroup.addCrystal(-1);
+            Assert.False(dryad.Evolve()); // a crystal short
+            data.currencyGroup.addCrystal(1);
+            Assert.True(dryad.Evolve());
+            Assert.Equal(1, dryad.rarity);
+            Assert.Equal(22, dryad.GetEvoleCost());
+        }
+
+        [Fact]
+        public void DryadsSkinsComeWithTheSecondRarityAndTheThirdRank()
+        {
+            GameData data = StartGame();
+            HeroData dryad = data.heroesGroup.getHero(DRYAD);
+            SkinData forest = data.skinGroup.GetHeroSkin(DRYAD, 1);
+            SkinData elder = data.skinGroup.GetHeroSkin(DRYAD, 2);
+            Rank(data, DRYAD, 2);
+            Evolve(data, DRYAD);
+            Assert.False(forest.Unlocked);
+            Evolve(data, DRYAD);
+            Assert.True(forest.Unlocked);
+            Assert.Same(forest, dryad.GetEquipedSkin());
+            Assert.False(elder.Unlocked);
+            Rank(data, DRYAD, 3);
+            Assert.True(elder.Unlocked);
+            Assert.Same(elder, dryad.GetEquipedSkin());
+            Assert.False(forest.Buy()); // won by playing, never sold
+        }
+
+        [Fact]
+        public void SkinsForSaleAreRefusedWhenShortAndThoseWonByPlayingAreNotSold()
+        {
+            GameData data = StartGame();
+            MainPanel main = BuildScene();
+            HeroData dryad = data.heroesGroup.getHero(DRYAD);
+            data.currencyGroup.addGem(299);
+            main.ShowTavernPanel();
+            Player.Step(0.1f);
+            Get<Tab>(main.TavernPanel, "mTabSkin").isOn = true;
+            TavernHeroSkin tab = main.TavernPanel.GetSkinTabContent();
+            BuyButtonTMP equip = Get<BuyButtonTMP>(tab, "mBtnEquip");
+            Press(SkinSlot(tab, data.skinGroup.GetHeroSkin(DRYAD, 2)).GetSelectButton());
+            Assert.False(equip.interactable); // the third rank's skin
+
+            HeroData musketeer = data.heroesGroup.getHero(MUSKETEER);
+            musketeer.collectCard(1);
+            Press(HeroSlot(main, musketeer).GetButton());
+            SkinData gold = data.skinGroup.GetHeroSkin(MUSKETEER, 4);
+            Press(SkinSlot(tab, gold).GetSelectButton());
+            Assert.False(equip.interactable); // 299 of 300 gems
+            Assert.False(gold.Buy());
+            data.currencyGroup.addGem(1);
+            Assert.True(equip.interactable);
+
+            // a pet's skin is sold the same way; the pet puts it on
+            PetData frog = data.petsGroup.GetPet(FROG);
+            SkinData prince = data.skinGroup.GetPetSkin(FROG, 4);
+            Assert.True(prince.Buy());
+            frog.EquipSkin(prince.getId());
+            Assert.Same(prince, frog.GetEquipedSkin());
+            Assert.False(gold.Buy());
+            Assert.Equal(mErrors, Player.ErrorCount);
+        }
+
+        [Fact]
+        public void PetsUnlockWithAllTheirCardsAndRankUpOnGrowingMeals()
+        {
+            GameData data = StartGame();
+            MainPanel main = BuildScene();
+            data.UnlockFeature(IDs.FEATURE_PET);
+            PetData frog = data.petsGroup.GetPet(FROG);
+            frog.Collect(9);
+            PetPopUp popup = OpenPet(main, frog);
+            Assert.False(Get<ExtButton>(popup, "mButtonUse").interactable); // 9 of 10 cards
+            frog.Collect(5);
+            Assert.Equal(10, frog.totalCollectedCard);
+            Assert.True(frog.CanUnlock());
+
+            frog.Unlock();
+            Assert.Equal(new[] { 202, 304 }, new[] { LogicGeneral.CalcFoodToUpgradePet(2), LogicGeneral.CalcFoodToUpgradePet(3) });
+            Assert.Equal(202, frog.GetNextRequiredFood());
+            Assert.False(frog.Feed(1)); // no food
+            data.currencyGroup.addFood(506);
+            Assert.True(frog.Feed(506));
+            Assert.Equal(2, frog.rank); // a meal ranks up once; what is over counts toward the next
+            Assert.Equal(304, frog.totalFeedingValue);
+            Assert.True(frog.CanRankUp());
+            Assert.Equal(mErrors, Player.ErrorCount);
+        }
+
         // The scene the start finds (tutorials, transition overlay, HUD, main panel with the tavern and the throne's
         // panels), filled as the prefabs are: every model has its Spine graphic and its art, the tavern shows a
         // hero's three gear slots, its rank tab the three gears' previews and its skill tab a button per skill; a
@@ -270,7 +482,7 @@ namespace BraleVex.Tests
             fx.loadingLayer.SetActive(false);
             UIControlHUD hud = Build<UIControlHUD>(6);
             UIFXManager effects = Build<UIFXManager>(3);
-            MainPanel main = Build<MainPanel>(DEPTH, "mHeroesPanel", "mKingsPanel", "mPopupItem", "mPetPopUpPrefab");
+            MainPanel main = Build<MainPanel>(DEPTH, "mHeroesPanel", "mKingsPanel", "mPopupItem", "mPetPopUpPrefab", "skillDetailPopup");
             main.PowerUpWidget.gameObject.SetActive(false); // a prefab the panel spawns
             TavernPanel tavern = main.TavernPanel;
             LeaderPanel leaders = main.LeaderPanel;
