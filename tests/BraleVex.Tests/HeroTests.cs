@@ -194,6 +194,32 @@ namespace BraleVex.Tests
         }
 
         [Fact]
+        public void LeaderSkinBoundToAShownBundleOpensTheShopInstead()
+        {
+            GameData data = StartGame();
+            MainPanel main = BuildScene();
+            data.UnlockFeature(IDs.FEATURE_SHOP);
+            SkinData royal = data.skinGroup.GetLeaderSkin(0, 4);
+            data.currencyGroup.addGem(royal.GetCost());
+            main.ShowCastlePanel();
+            Player.Step(0.1f);
+            Get<Tab>(main.LeaderPanel, "mTabSkin").isOn = true;
+            Player.Step(0.1f);
+            LeaderPanelSkin tab = Get<LeaderPanelSkin>(main.LeaderPanel, "mContentSkin");
+            BuyButtonTMP equip = Get<BuyButtonTMP>(tab, "mBtnEquip");
+
+            Press(SkinSlot(tab, royal).GetSelectButton());
+            Assert.Equal("SHOP", equip.txtPrice.text);
+            Press(equip);
+            Player.Step(0.1f);
+
+            Assert.IsType<ShopPanel>(main.topPanel);
+            Assert.False(royal.Unlocked);
+            Assert.Equal(1000, data.currencyGroup.GetNumberValue(CurrencyId.GEM));
+            Assert.Equal(mErrors, Player.ErrorCount);
+        }
+
+        [Fact]
         public void PetUseButtonUnlocksThenEquipsThenTakesOffThePet()
         {
             GameData data = StartGame();
@@ -482,7 +508,7 @@ namespace BraleVex.Tests
             fx.loadingLayer.SetActive(false);
             UIControlHUD hud = Build<UIControlHUD>(6);
             UIFXManager effects = Build<UIFXManager>(3);
-            MainPanel main = Build<MainPanel>(DEPTH, "mHeroesPanel", "mKingsPanel", "mPopupItem", "mPetPopUpPrefab", "skillDetailPopup");
+            MainPanel main = Build<MainPanel>(DEPTH, "mHeroesPanel", "mKingsPanel", "mPopupItem", "mPetPopUpPrefab", "skillDetailPopup", "mShopPanel", "mFlashMarket");
             main.PowerUpWidget.gameObject.SetActive(false); // a prefab the panel spawns
             TavernPanel tavern = main.TavernPanel;
             LeaderPanel leaders = main.LeaderPanel;
