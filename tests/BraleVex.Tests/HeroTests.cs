@@ -253,11 +253,12 @@ namespace BraleVex.Tests
             data.UnlockFeature(IDs.FEATURE_PET);
             PetData frog = data.petsGroup.GetPet(FROG);
             frog.Unlock();
-            data.currencyGroup.addFood(250);
             int ranked = 0;
             RGame.addListener<PetRankUpEvent>(e => ranked++);
             PetPopUp popup = OpenPet(main, frog);
             BuyButtonTMP feed = Get<BuyButtonTMP>(popup, "mButtonFeed");
+            Assert.False(feed.interactable); // no food
+            data.currencyGroup.addFood(250); // the mine's food comes in while the popup is open
 
             Press(feed);
             Press(feed);

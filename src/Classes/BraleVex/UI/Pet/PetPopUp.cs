@@ -251,7 +251,7 @@ namespace BraleVex.UI
         {
             if (e.currencyId == CurrencyId.FOOD)
             {
-                mButtonFeed.enabledExt = mPetData.CanRankUp();
+                mButtonFeed.enabledExt = gameData.currencyGroup.canPayFood(1);
 
                 if (mPetData.IsUnlocked())
                 {
