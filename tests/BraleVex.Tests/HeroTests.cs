@@ -21,6 +21,15 @@ namespace BraleVex.Tests
 
         private int mErrors; // errors of the scene's start, before the job
 
+        // The settings outlive a run: the art a scene gave them goes (the shipped settings list none).
+        public override void Dispose()
+        {
+            GeneralSetting.instance.heroesDataAssets.Clear();
+            GeneralSetting.instance.leadersDataAssets.Clear();
+            GeneralSetting.instance.petsDataAssets.Clear();
+            base.Dispose();
+        }
+
         [Fact]
         public void UpgradeButtonLevelsTheSelectedGearPieceUpForCrystals()
         {
