@@ -509,6 +509,7 @@ namespace BraleVex
 			}
 
 			refreshAttributes();
+			mGameData.artifactGroup.updateBonusInfo();
 
 			onChanged.Raise();
 		}
