@@ -90,7 +90,7 @@ namespace BraleVex.Tests
         public void RollingAnArtifactPaysHolyDropsAndAddsItsBonus()
         {
             GameData data = StartGame();
-            ArtifactPanel panel = OpenMagicRoom(data, 0);
+            ArtifactPanel panel = OpenMagicRoom(data, 1);
             data.currencyGroup.addHoly(new ralderix.BigNumberAlpha(150));
             ArtifactSlotDisplay first = Slots(panel).First(s => s.data != null && s.data.getId() == 0);
 
@@ -104,8 +104,10 @@ namespace BraleVex.Tests
             Assert.True(attack > 0);
             Assert.Equal(attack, data.artifactGroup.getHeroArtifactBonus().getAttribute(ATT_ATTACK));
 
-            // back in the panel, its statistics tab lists the bonus
+            // back in the panel the next artifact is the one to roll, and the statistics tab lists the bonus
             Click(panel.BuyArtifactPopup.btnBack);
+            Assert.True(Slots(panel).Single(s => s.data != null && s.data.getId() == 1).BtnRoll.gameObject.activeSelf);
+            Assert.False(first.BtnRoll.gameObject.activeSelf);
             ((Toggle)typeof(ArtifactPanel).GetField("mBtnTabTotal", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(panel)).isOn = true;
             Player.Step(0.1f);
             Assert.Contains(panel.GetComponentsInChildren<AttributeStatDisplay>(), l => l.text.text.EndsWith(ralderix.Utils.formatUnit(attack, 3) + " Attack %"));
@@ -119,7 +121,7 @@ namespace BraleVex.Tests
         public void RerollingKeepsTheResultThePlayerChooses()
         {
             GameData data = StartGame();
-            ArtifactPanel panel = OpenMagicRoom(data, 0);
+            ArtifactPanel panel = OpenMagicRoom(data, 1);
             data.currencyGroup.addHoly(new ralderix.BigNumberAlpha(1000));
             ArtifactSlotDisplay first = Slots(panel).First(s => s.data != null && s.data.getId() == 0);
             ArtifactData artifact = first.data;
@@ -230,7 +232,7 @@ namespace BraleVex.Tests
         {
             GameData data = StartGame();
             data.currencyGroup.addHoly(new ralderix.BigNumberAlpha(99));
-            ArtifactPanel panel = OpenMagicRoom(data, 0);
+            ArtifactPanel panel = OpenMagicRoom(data, 1);
             ArtifactSlotDisplay first = Slots(panel).First(s => s.data != null && s.data.getId() == 0);
 
             Assert.Equal(100f, first.data.GetRollCost());
@@ -269,13 +271,13 @@ namespace BraleVex.Tests
             return main.ArtifactPanel;
         }
 
-        // The magic lab built up to pRank as the player does it (the castle and the tavern it needs first), each
-        // upgrade finished at once with gems.
+        // The magic lab (its room opens from rank 1) built up to pRank as the player does it (the castle and the
+        // tavern it needs first), each upgrade finished at once with gems.
         private static void UpgradeMagicLab(GameData pData, int pRank)
         {
             BuildingData lab = pData.buildingGroup.magicLabData;
             BuildingData castle = pData.buildingGroup.castleData;
-            foreach (BuildingData building in new[] { castle, pData.buildingGroup.tavernData, castle, lab, lab }.Take(pRank == 0 ? 0 : 3 + pRank))
+            foreach (BuildingData building in new[] { castle, pData.buildingGroup.tavernData, castle, lab, lab }.Take(3 + pRank))
             {
                 pData.currencyGroup.addBrick(building.GetUpgradeCost());
                 Assert.True(building.Upgrade());
