@@ -191,6 +191,7 @@ namespace BraleVex.Tests
             Open(mPanel.GetBlacksmithView(), "mBtnBlacksmith", "mBlackSmithPanel");
             Open(mPanel.GetMineView(), "mBtnInfo", "mBuildingInfoPopup");
             Assert.Same(mPanel.GetMineView(), mMain.BuildingInfoPopup.BuildingView);
+            Assert.Equal(0, Player.ErrorCount);
         }
 
         // An upgrade is refused while bricks are short, while the next rank's requirements are not met, for a building
@@ -352,12 +353,9 @@ namespace BraleVex.Tests
             mPanel.buildingViews = new List<BuildingView>();
             foreach (Type view in views)
             {
-                BuildingView building = (BuildingView)typeof(GameTest).GetMethod("Build", BindingFlags.Static | BindingFlags.NonPublic, null, new[] { typeof(int), typeof(string[]) }, null)
-                    .MakeGenericMethod(view).Invoke(null, new object[] { DEPTH, new string[0] });
+                BuildingView building = (BuildingView)Build(view, mPanel.transform, DEPTH);
                 building.upgradesHighlight = new List<BuildingView.UpgradeHighlight>();
                 building.highlighPoints = new List<BuildingView.HighLight>();
-                building.transform.SetParent(mPanel.transform, false);
-                building.gameObject.SetActive(true);
                 mPanel.buildingViews.Add(building);
             }
             // the castle's flag: a Spine model with a tap area
@@ -385,7 +383,8 @@ namespace BraleVex.Tests
         }
 
         // What the prefabs hold beyond the references the generic build fills: a Spine model's skeleton, a scroll
-        // view's content and viewport, a miner for each of the mine's three resources.
+        // view's content and viewport, a tab's group, a miner for each of the mine's three resources, a hero's three
+        // gear slots.
         private static void Complete(GameObject pRoot)
         {
             foreach (MonoBehaviour behaviour in pRoot.GetComponentsInChildren<MonoBehaviour>(true))
@@ -396,6 +395,11 @@ namespace BraleVex.Tests
                     scroll.content = New<RectTransform>(scroll.transform);
                     scroll.viewport = New<RectTransform>(scroll.transform);
                 }
+                Toggle tab = behaviour as Toggle;
+                if (tab != null && tab.group == null)
+                {
+                    tab.group = New<ToggleGroup>(tab.transform);
+                }
                 for (Type type = behaviour.GetType(); type != typeof(MonoBehaviour); type = type.BaseType)
                 {
                     foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
@@ -405,19 +409,29 @@ namespace BraleVex.Tests
                         {
                             model.container.AddComponent<SkeletonGraphic>();
                         }
-                        if (type == typeof(MineView) && field.FieldType.IsArray && typeof(Component).IsAssignableFrom(field.FieldType.GetElementType()))
+                        if ((type == typeof(MineView) || type == typeof(TavernHeroItem)) && field.FieldType.IsArray && typeof(Component).IsAssignableFrom(field.FieldType.GetElementType()))
                         {
                             Type item = field.FieldType.GetElementType();
-                            Array miners = Array.CreateInstance(item, BuildingMineData.MINE_TYPES.Length);
+                            Array miners = Array.CreateInstance(item, 3);
                             for (int i = 0; i < miners.Length; i++)
                             {
-                                miners.SetValue(New(item, behaviour.transform), i);
+                                miners.SetValue(item.Assembly == typeof(GameData).Assembly ? Build(item, behaviour.transform, 3) : New(item, behaviour.transform), i);
                             }
                             field.SetValue(behaviour, miners);
                         }
                     }
                 }
             }
+        }
+
+        // A game component built as GameTest.Build does, under pParent.
+        private static Component Build(Type pType, Transform pParent, int pDepth)
+        {
+            Component built = (Component)typeof(GameTest).GetMethod("Build", BindingFlags.Static | BindingFlags.NonPublic, null, new[] { typeof(int), typeof(string[]) }, null)
+                .MakeGenericMethod(pType).Invoke(null, new object[] { pDepth, new string[0] });
+            built.transform.SetParent(pParent, false);
+            built.gameObject.SetActive(true);
+            return built;
         }
 
         private static T New<T>(Transform pParent) where T : Component
