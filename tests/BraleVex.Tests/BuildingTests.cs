@@ -83,6 +83,8 @@ namespace BraleVex.Tests
             Player.Step(0.1f);
 
             Assert.Equal(new[] { 1 }, rankedUp);
+            Player.Run(1f); // the completion FX
+            Assert.Equal(0, Player.ErrorCount);
             Assert.Equal(2, Restart().buildingGroup.castleData.rank);
         }
 
@@ -291,10 +293,15 @@ namespace BraleVex.Tests
             Assert.False(mine.CanCollect(4)); // started at rank 2: 4 minutes
         }
 
-        // The mine is unlocked for its price (no bricks) and built in its 10 seconds while the game is closed.
+        // The mine is unlocked from its info popup for its price (no bricks), built in its 10 seconds while the game
+        // is closed.
         private void UnlockMine()
         {
-            Assert.True(mData.buildingGroup.mineData.Upgrade());
+            mPanel.OnSnap(mPanel.buildingViews.IndexOf(mPanel.GetMineView()));
+            mPanel.BtnInfo.onClick.Invoke();
+            Player.Step(0.1f);
+            mMain.BuildingInfoPopup.BtnUprade.onClick.Invoke();
+            Assert.True(mData.buildingGroup.mineData.isUpgrading);
             CloseFor(10);
         }
 
@@ -331,7 +338,7 @@ namespace BraleVex.Tests
             foreach (JProperty value in save.Properties())
             {
                 long seconds;
-                if (value.Value.Type == JTokenType.String && long.TryParse((string)value.Value, out seconds) && seconds > 1000000000L)
+                if (value.Value.Type == JTokenType.String && long.TryParse((string)value.Value, out seconds) && seconds > 1000000000L && seconds < 10000000000L)
                 {
                     value.Value = (seconds - pSeconds).ToString();
                 }
@@ -412,12 +419,12 @@ namespace BraleVex.Tests
                         if ((type == typeof(MineView) || type == typeof(TavernHeroItem)) && field.FieldType.IsArray && typeof(Component).IsAssignableFrom(field.FieldType.GetElementType()))
                         {
                             Type item = field.FieldType.GetElementType();
-                            Array miners = Array.CreateInstance(item, 3);
-                            for (int i = 0; i < miners.Length; i++)
+                            Array slots = Array.CreateInstance(item, 3);
+                            for (int i = 0; i < slots.Length; i++)
                             {
-                                miners.SetValue(item.Assembly == typeof(GameData).Assembly ? Build(item, behaviour.transform, 3) : New(item, behaviour.transform), i);
+                                slots.SetValue(item.Assembly == typeof(GameData).Assembly ? Build(item, behaviour.transform, 3) : New(item, behaviour.transform), i);
                             }
-                            field.SetValue(behaviour, miners);
+                            field.SetValue(behaviour, slots);
                         }
                     }
                 }
