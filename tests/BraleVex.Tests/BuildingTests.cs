@@ -127,7 +127,10 @@ namespace BraleVex.Tests
             mPanel.BtnInfo.onClick.Invoke();
             Player.Step(0.1f);
             BuildingInfoPanel info = mMain.BuildingInfoPopup;
+            ExtButton adButton = (ExtButton)typeof(BuildingInfoPanel).GetField("mBtnSpeedUp", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(info);
 
+            Player.Run(1f);
+            Assert.False(adButton.enabledExt);
             Press(info, "mBtnSpeedUp");
             Advertising.TestMakeRewardedAdReady();
             Press(mPanel, "mBtnSpeedUpByAds");
@@ -136,6 +139,8 @@ namespace BraleVex.Tests
             Assert.InRange(castle.GetUpgradeRemainSeconds(), 59, 60);
 
             Advertising.TestMakeRewardedAdReady();
+            Player.Run(1f);
+            Assert.True(adButton.enabledExt);
             Press(info, "mBtnSpeedUp");
             Advertising.TestCompleteShownRewardedAd();
             Player.Step(0.1f);
