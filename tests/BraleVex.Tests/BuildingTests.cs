@@ -25,13 +25,6 @@ namespace BraleVex.Tests
         private BuildingPanel mPanel;
         private BuildingStuffView mStuff;
 
-        // The HUD of a run listens to the UI mode for the whole run (a static event): a new test is a new run.
-        public override void Dispose()
-        {
-            MainPanel.onUIModeChanged = null;
-            base.Dispose();
-        }
-
         // Job 1: the castle upgraded from its info popup pays its bricks and builds for a minute, saved as it starts;
         // when the minute has passed (the game closed meanwhile) it is rank 2.
         [Fact]
@@ -51,8 +44,7 @@ namespace BraleVex.Tests
             Assert.InRange(castle.GetUpgradeRemainSeconds(), 59, 60);
 
             // the game is killed at once (no quit, so the start saves nothing)
-            Player.Reset();
-            MainPanel.onUIModeChanged = null;
+            NewRun();
             StartKingdom();
             Assert.True(mData.buildingGroup.castleData.isUpgrading);
             Assert.Equal(10, Bricks);
@@ -337,7 +329,6 @@ namespace BraleVex.Tests
         private void CloseFor(long pSeconds)
         {
             Player.Quit();
-            MainPanel.onUIModeChanged = null;
             string file = Path.Combine(Application.persistentDataPath, "playerprefs.json");
             JObject save = JObject.Parse(File.ReadAllText(file));
             foreach (JProperty value in save.Properties())
@@ -349,7 +340,7 @@ namespace BraleVex.Tests
                 }
             }
             File.WriteAllText(file, save.ToString());
-            Player.Reset();
+            NewRun();
             StartKingdom();
         }
 

@@ -304,8 +304,6 @@ namespace BraleVex.Tests
         // built as their prefabs, and the gems the player has
         private void StartShop(int pGems)
         {
-            MainPanel.onUIModeChanged = null; // a new run: nothing of an earlier one listens
-            ServerManager.onInitialized = null;
             mData = StartGame();
             for (int tut = TutFlowsGroup.TUT_1_TAP; tut <= TutFlowsGroup.TUT_13_FREE_CHEST; tut += 10)
             {
