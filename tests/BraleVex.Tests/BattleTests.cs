@@ -17,13 +17,6 @@ namespace BraleVex.Tests
     {
         private const int DEPTH = 6;
 
-        // the game never destroys its HUD: the static listener its scene left goes with the test
-        public override void Dispose()
-        {
-            MainPanel.onUIModeChanged = null;
-            base.Dispose();
-        }
-
         // The scene: the battle (its camera), the tutorials, the HUD and the main panel with the panels named, as
         // their prefabs hold them; then the start's Init/Ready chain, which starts the normal battle.
         private static GameManager StartBattle(params string[] pPanels)

@@ -94,6 +94,9 @@ namespace BraleVex.Tests
             fx.canvasFxs = new List<InGameFx>();
             scene.SetActive(true);
             Player.Step(0.1f);
+            // the battle starts on the next frame (GameBattleInit, as after a scene load), its heroes start on the one after
+            Player.Step(0.1f);
+            Player.Step(0.1f);
             return battle;
         }
 
