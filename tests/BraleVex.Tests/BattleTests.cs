@@ -11,13 +11,22 @@ using Xunit;
 namespace BraleVex.Tests
 {
     // The battle as the player runs it: the start's chain starts the normal battle in the scene's GameManager,
-    // and the player presses the battle's buttons. Characters come from prefabs, which are not shipped: no
-    // character is spawned, a wave spawns nothing and so never ends; the rest of each path runs.
+    // and the player presses the battle's buttons. Characters come from prefabs, which are not shipped: without
+    // them no character is spawned and a wave never ends; the rest of each path runs. The hit test gives the
+    // collection a goblin's prefab (a view with its skeleton) to run the damage rules and a wave's end.
     public class BattleTests : GameTest
     {
         private const int DEPTH = 6;
 
-        // The scene: the battle (its camera), the tutorials, the HUD and the main panel with the panels named, as
+        private readonly List<GameCharacterInfoPrefab> mEnemyPrefabs = PrefabCollection.instance.enemies;
+
+        public override void Dispose()
+        {
+            PrefabCollection.instance.enemies = mEnemyPrefabs;
+            base.Dispose();
+        }
+
+        // The scene: the battle (its camera), the UI camera, the tutorials, the HUD and the main panel with the panels named, as
         // their prefabs hold them; then the start's Init/Ready chain, which starts the normal battle.
         private static GameManager StartBattle(params string[] pPanels)
         {
@@ -30,7 +39,8 @@ namespace BraleVex.Tests
             hud.UpgradeNotification.gameObject.AddComponent<Image>();
             MainPanel main = Build<MainPanel>(DEPTH, pPanels);
             main.PowerUpWidget.gameObject.SetActive(false); // a prefab, shown when asked
-            Component[] roots = { battle.cameraFollower, Build<TutorialsManager>(DEPTH), fx, hud, main };
+            UICamera uiCamera = new GameObject("UICamera", typeof(Camera)).AddComponent<UICamera>();
+            Component[] roots = { battle.cameraFollower, uiCamera, Build<TutorialsManager>(DEPTH), fx, hud, main };
             foreach (Component root in roots)
             {
                 AddSkeletons(root);
@@ -415,6 +425,60 @@ namespace BraleVex.Tests
             Player.Run(30f, 0.5f);
             Assert.False(autoTap.IsRunning());
             Assert.False(GameProperties.getInstance().isAutoTap());
+            Assert.Equal(0, Player.ErrorCount);
+        }
+
+        [Fact]
+        public void AHitOnAnEnemyIsCutByItsArmourAndItsDeathPaysItsBountyAndEndsTheWave()
+        {
+            GameData data = StartGame();
+            // a goblin's prefab (its view with its skeleton), as the collection lists it by enemy id; the battle's
+            // gift field and fx layer (no fx prefabs: no floating texts)
+            GameObject prefab = new GameObject("E0");
+            prefab.SetActive(false);
+            GameCharacterInfo info = prefab.AddComponent<GameCharacterInfo>();
+            GameObject view = new GameObject("view");
+            view.transform.SetParent(prefab.transform, false);
+            info.characterView = view.AddComponent<MeshRenderer>();
+            view.AddComponent<SkeletonAnimation>().skeletonDataAsset = (SkeletonDataAsset)ScriptableObject.CreateInstance(typeof(SkeletonDataAsset));
+            PrefabCollection.instance.enemies = new List<GameCharacterInfoPrefab> { new GameCharacterInfoPrefab { id = 0, prefab = info } };
+            Build<GiftManager>(DEPTH).gameObject.SetActive(true);
+            InGameFxManager fx = new GameObject("Fx").AddComponent<InGameFxManager>();
+            fx.canvasLayer = new GameObject("Canvas", typeof(RectTransform), typeof(Canvas)).GetComponent<RectTransform>();
+            fx.fxs = new List<InGameFx>();
+            fx.canvasFxs = new List<InGameFx>();
+            GameManager battle = StartBattle();
+
+            GameCharacterController goblin = Assert.Single(battle.getAliveEnemies());
+            HealthController health = goblin.getHealthController();
+            AssertNear(30, health.getHp()); // Data/Enemies, level 1
+            // it waits ahead of the camera: out of view, no hit lands
+            goblin.getHit(new AttackInfo { damage = BigNumberAlpha.Create(10) });
+            AssertNear(30, health.getHp());
+
+            battle.cameraFollower.viewCamera.transform.position = new Vector3(goblin.transform.position.x, 0, -10);
+            Player.Step(0.1f);
+            goblin.getHit(new AttackInfo { damage = BigNumberAlpha.Create(10) });
+            AssertNear(20, health.getHp());
+            // 20 armour (an effect) divides a hit by 1 + 20 × 5 %
+            goblin.addEffect(this, EffectType.ARMOR, 10f, 20f);
+            goblin.getHit(new AttackInfo { damage = BigNumberAlpha.Create(10) });
+            AssertNear(15, health.getHp());
+            // a hit that ignores 20 armour lands whole
+            goblin.getHit(new AttackInfo { damage = BigNumberAlpha.Create(10) }.SetAttribuleValue(AttributeType.ARMOR, 20));
+            AssertNear(5, health.getHp());
+
+            // killed: its bounty (5 gold) drops and is picked up; the wave is won and the next one comes
+            int killed = 0;
+            RGame.addListener<EnemyKilledEvent>(e => killed++);
+            goblin.getHit(new AttackInfo { damage = BigNumberAlpha.Create(100) });
+            Assert.Equal(1, killed);
+            // the dead take no more hits
+            goblin.getHit(new AttackInfo { damage = BigNumberAlpha.Create(10) });
+            Assert.Equal(1, killed);
+            Player.Run(30f);
+            AssertNear(5, data.currencyGroup.GetValue(IDs.CURRENCY_GOLD));
+            Assert.Equal(2, data.CurrentGameMode().getCurrentWave());
             Assert.Equal(0, Player.ErrorCount);
         }
 
