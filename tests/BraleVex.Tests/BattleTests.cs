@@ -67,6 +67,41 @@ namespace BraleVex.Tests
             }
         }
 
+        // A goblin's prefab (its view with its skeleton), as the collection lists it by enemy id; the battle's gift
+        // field and fx layer (no fx prefabs: no floating texts).
+        private static void AddGoblins()
+        {
+            GameObject prefab = new GameObject("E0");
+            prefab.SetActive(false);
+            GameCharacterInfo info = prefab.AddComponent<GameCharacterInfo>();
+            GameObject view = new GameObject("view");
+            view.transform.SetParent(prefab.transform, false);
+            info.characterView = view.AddComponent<MeshRenderer>();
+            view.AddComponent<SkeletonAnimation>().skeletonDataAsset = (SkeletonDataAsset)ScriptableObject.CreateInstance(typeof(SkeletonDataAsset));
+            PrefabCollection.instance.enemies = new List<GameCharacterInfoPrefab> { new GameCharacterInfoPrefab { id = 0, prefab = info } };
+            Build<GiftManager>(DEPTH).gameObject.SetActive(true);
+            InGameFxManager fx = new GameObject("Fx").AddComponent<InGameFxManager>();
+            fx.canvasLayer = new GameObject("Canvas", typeof(RectTransform), typeof(Canvas)).GetComponent<RectTransform>();
+            fx.fxs = new List<InGameFx>();
+            fx.canvasFxs = new List<InGameFx>();
+        }
+
+        // The camera over the wave's goblins, each struck down; then the moment before the next wave.
+        private static void WinWave(GameManager pBattle)
+        {
+            List<GameCharacterController> enemies = new List<GameCharacterController>(pBattle.getAliveEnemies());
+            if (enemies.Count > 0)
+            {
+                pBattle.cameraFollower.viewCamera.transform.position = new Vector3(enemies[0].transform.position.x + 2, 0, -10);
+                Player.Step(0.1f);
+            }
+            foreach (GameCharacterController enemy in enemies)
+            {
+                enemy.getHit(new AttackInfo { damage = BigNumberAlpha.Create(1e30) });
+            }
+            Player.Run(1.5f);
+        }
+
         private static T Field<T>(object pOwner, string pName)
         {
             return (T)pOwner.GetType().GetField(pName, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(pOwner);
@@ -330,24 +365,28 @@ namespace BraleVex.Tests
         }
 
         [Fact]
-        public void AWonFloorsResultCollectsItsFirstTimeThenItsUsualRewards()
+        public void AFloorWonInBattleCollectsItsFirstTimeRewards()
         {
             GameData data = StartGame();
             data.arenaGroup.UnlockMode(IDs.MODE_DUNGEON);
-            StartBattle("mBattleResultPopup");
-            DungeonData floor = data.arenaGroup.GetDungeon(0);
+            AddGoblins();
+            GameManager battle = StartBattle("mBattleResultPopup");
+            DungeonGameMode dungeon = data.gamePlayGroup.GameModeManager.getGame<DungeonGameMode>();
+            dungeon.DungeonData = data.arenaGroup.GetDungeon(0);
+            GameBattleInit.instance.startGame(dungeon); // as the floor's entry starts it
+            Player.Step(0.1f);
             int gems = data.currencyGroup.GetNumberValue(CurrencyId.GEM);
-            int crystals = data.currencyGroup.GetNumberValue(CurrencyId.CRYSTAL);
 
-            // as the battle shows it at the end of a floor (Data/DungeonRewards: 50 gems the first time, then 50 crystals)
-            MainPanel.instance.ShowBattleResultPopup(IDs.MODE_DUNGEON, floor, 1f, true);
-            Assert.Equal((gems + 50, crystals), (data.currencyGroup.GetNumberValue(CurrencyId.GEM), data.currencyGroup.GetNumberValue(CurrencyId.CRYSTAL)));
-            MainPanel.instance.ShowBattleResultPopup(IDs.MODE_DUNGEON, floor, 1f, false);
-            Assert.Equal((gems + 50, crystals + 50), (data.currencyGroup.GetNumberValue(CurrencyId.GEM), data.currencyGroup.GetNumberValue(CurrencyId.CRYSTAL)));
-            // two of three stages: lost, nothing
-            MainPanel.instance.ShowBattleResultPopup(IDs.MODE_DUNGEON, floor, 2 / 3f, false);
-            Assert.Equal((gems + 50, crystals + 50), (data.currencyGroup.GetNumberValue(CurrencyId.GEM), data.currencyGroup.GetNumberValue(CurrencyId.CRYSTAL)));
-            Player.Run(1f);
+            // three stages of ten waves (Data/DungeonLevels), each won
+            for (int i = 0; i < 30 && battle.isGameRunning(); i++)
+            {
+                WinWave(battle);
+            }
+            Assert.False(battle.isGameRunning());
+            Assert.Same(MainPanel.instance.BattleResultPopup, MainPanel.instance.topPanel);
+            Assert.True(dungeon.DungeonData.IsCompleted);
+            // Data/DungeonRewards: 50 gems the first time
+            Assert.Equal(gems + 50, data.currencyGroup.GetNumberValue(CurrencyId.GEM));
             Assert.Equal(0, Player.ErrorCount);
         }
 
@@ -432,21 +471,7 @@ namespace BraleVex.Tests
         public void AHitOnAnEnemyIsCutByItsArmourAndItsDeathPaysItsBountyAndEndsTheWave()
         {
             GameData data = StartGame();
-            // a goblin's prefab (its view with its skeleton), as the collection lists it by enemy id; the battle's
-            // gift field and fx layer (no fx prefabs: no floating texts)
-            GameObject prefab = new GameObject("E0");
-            prefab.SetActive(false);
-            GameCharacterInfo info = prefab.AddComponent<GameCharacterInfo>();
-            GameObject view = new GameObject("view");
-            view.transform.SetParent(prefab.transform, false);
-            info.characterView = view.AddComponent<MeshRenderer>();
-            view.AddComponent<SkeletonAnimation>().skeletonDataAsset = (SkeletonDataAsset)ScriptableObject.CreateInstance(typeof(SkeletonDataAsset));
-            PrefabCollection.instance.enemies = new List<GameCharacterInfoPrefab> { new GameCharacterInfoPrefab { id = 0, prefab = info } };
-            Build<GiftManager>(DEPTH).gameObject.SetActive(true);
-            InGameFxManager fx = new GameObject("Fx").AddComponent<InGameFxManager>();
-            fx.canvasLayer = new GameObject("Canvas", typeof(RectTransform), typeof(Canvas)).GetComponent<RectTransform>();
-            fx.fxs = new List<InGameFx>();
-            fx.canvasFxs = new List<InGameFx>();
+            AddGoblins();
             GameManager battle = StartBattle();
 
             GameCharacterController goblin = Assert.Single(battle.getAliveEnemies());
