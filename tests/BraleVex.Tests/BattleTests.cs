@@ -12,8 +12,8 @@ namespace BraleVex.Tests
 {
     // The battle as the player runs it: the start's chain starts the normal battle in the scene's GameManager,
     // and the player presses the battle's buttons. Characters come from prefabs, which are not shipped: without
-    // them no character is spawned and a wave never ends; the rest of each path runs. The hit test gives the
-    // collection a goblin's prefab (a view with its skeleton) to run the damage rules and a wave's end.
+    // them no character is spawned and a wave never ends; the rest of each path runs. The hit and floor tests
+    // give the collection a goblin's prefab (a view with its skeleton) to run the damage rules and waves' ends.
     public class BattleTests : GameTest
     {
         private const int DEPTH = 6;
@@ -26,8 +26,8 @@ namespace BraleVex.Tests
             base.Dispose();
         }
 
-        // The scene: the battle (its camera), the UI camera, the tutorials, the HUD and the main panel with the panels named, as
-        // their prefabs hold them; then the start's Init/Ready chain, which starts the normal battle.
+        // The scene: the battle (its camera), the UI camera, the tutorials, the HUD and the main panel with the
+        // panels named, as their prefabs hold them; then the start's Init/Ready chain, which starts the normal battle.
         private static GameManager StartBattle(params string[] pPanels)
         {
             GameManager battle = new GameObject("GameManager").AddComponent<GameManager>();
