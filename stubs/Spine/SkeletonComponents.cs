@@ -31,6 +31,8 @@ namespace Spine.Unity
         }
     }
 
+    // The mesh it would draw into comes with it (RouletteController, Courier, CourierEgg sort by that renderer).
+    [RequireComponent(typeof(MeshRenderer))]
     public class SkeletonRenderer : MonoBehaviour
     {
         public SkeletonDataAsset skeletonDataAsset;

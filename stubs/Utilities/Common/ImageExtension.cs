@@ -8,8 +8,13 @@ namespace Utilities.Common
 {
     public static class ImageExtension
     {
+        // No art ships: a sprite that isn't there measures nothing.
         public static Vector2 NativeSize(this Sprite pSprite)
         {
+            if (pSprite == null)
+            {
+                return Vector2.zero;
+            }
             Rect tRect = pSprite.rect;
             return new Vector2(tRect.width, tRect.height);
         }

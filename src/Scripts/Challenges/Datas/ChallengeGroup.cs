@@ -451,6 +451,10 @@ namespace BraleVex
                 return;
             }
 
+            foreach (QuestData q in mQuests)
+            {
+                q.Active(false, q.currentDiff);
+            }
             mActivatedQuests = new List<QuestData>();
             List<QuestData> listClone = mQuests;
             var rnd = new System.Random();
