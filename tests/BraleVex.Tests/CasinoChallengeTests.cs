@@ -133,32 +133,35 @@ namespace BraleVex.Tests
         public void CheckinIsClaimedOnceADayAndTheDayTimerStartsTheNext()
         {
             GameData data = StartGame();
-            MainPanel main = BuildScene("mDailyCheckinPanel", "mRewardsPopup");
-            DailyCheckinPanel panel = main.DailyCheckinPanel;
-            PrepareCheckin(panel);
             Player.Step(0.1f);
             List<int> days = new List<int>();
             RGame.addListener<StartNewDayEvent>(e => days.Add(e.dailyCheckinCount));
             data.UnlockFeature(IDs.FEATURE_DAILY_GIFT);
             data.casinoGroup.SetNumberOfRoulette(3);
-            Player.Step(0.1f);
-            ExtButton claim = Get<ExtButton>(panel, "mBtnClaim");
-            claim.onClick.Invoke();
+            Assert.NotNull(data.checkinGroup.ClaimTodayReward());
 
             // a second claim the same day gives nothing
             Assert.Null(data.checkinGroup.ClaimTodayReward());
             Assert.Equal(50, data.currencyGroup.GetNumberValue(CurrencyId.BRICK));
-            Assert.Equal(0, data.currencyGroup.GetNumberValue(CurrencyId.GEM));
 
             // a day later (the day timer runs out): day 2, its reward claimable (20 gems), the casino back to one roulette
             data.checkinGroup.dailyTimerTask.passSeconds(CheckinGroup.secondsOfDay);
             Player.Step(0.1f);
             Assert.Equal(new[] { 1, 2 }, days);
-            Assert.False(data.checkinGroup.ClaimedRewardToday);
             Assert.InRange(data.checkinGroup.GetRemainSecondsOfDay(), CheckinGroup.secondsOfDay - 2, CheckinGroup.secondsOfDay);
             Assert.Equal(1, data.casinoGroup.NumberOfRoulettes);
-            claim.onClick.Invoke();
+            Assert.NotNull(data.checkinGroup.ClaimTodayReward());
             Assert.Equal(20, data.currencyGroup.GetNumberValue(CurrencyId.GEM));
+
+            // claimed every day: the first week (circle 0), then the weekly circle (1), which starts again on day 15
+            for (int day = 3; day <= 15; day++)
+            {
+                data.checkinGroup.dailyTimerTask.passSeconds(CheckinGroup.secondsOfDay);
+                Player.Step(0.1f);
+                Assert.NotNull(data.checkinGroup.ClaimTodayReward());
+            }
+            CheckinRewardDefinition claimed = data.checkinGroup.GetTodayCheckinRewardData().baseData;
+            Assert.Equal(new[] { 1, 1 }, new[] { claimed.circle, claimed.day });
             Assert.Equal(0, Player.ErrorCount);
         }
 

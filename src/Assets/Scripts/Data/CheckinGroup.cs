@@ -192,7 +192,7 @@ namespace BraleVex
         }
 
         private void StartNewDay(bool pBreakChain) {
-            if (pBreakChain && DailyCheckinCount > 7) {
+            if ((pBreakChain || GetNextCheckinReward() == null) && DailyCheckinCount > 7) {
                 ResetCheckinCircle(1);
             }
             mDailyCheckinCount.addValue(1);
