@@ -201,9 +201,9 @@ namespace BraleVex.Tests
             Player.Step(0.1f);
             data.UnlockFeature(IDs.FEATURE_DAILY_QUEST);
 
-            // the courier's or the chests' quest (one of the two is drawn): its count reached by the events it counts
+            // the courier's or the king's ultimate's quest (one at least is drawn): its count reached by the events it counts
             List<QuestData> quests = data.challengeGroup.GetActivatedQuests();
-            int index = quests.FindIndex(q => q.baseData.countType == IDs.COUNT_CHICKEN_CATCHED || q.baseData.countType == IDs.COUNT_CHEST_OPEN);
+            int index = quests.FindIndex(IsCourierOrUltimateQuest);
             QuestData quest = quests[index];
             for (int i = 0; i < quest.currentNeed; i++)
             {
@@ -236,9 +236,9 @@ namespace BraleVex.Tests
             List<QuestData> quests = data.challengeGroup.GetActivatedQuests();
             Assert.Equal(new[] { 2, 2, 2 }, new[] { QuestData.Difficulty.Easy, QuestData.Difficulty.Normal, QuestData.Difficulty.Hard }.Select(d => quests.Count(q => q.currentDiff == d)));
 
-            QuestData quest = quests.First(q => q.baseData.countType == IDs.COUNT_CHICKEN_CATCHED || q.baseData.countType == IDs.COUNT_CHEST_OPEN);
-            int other = quest.baseData.countType == IDs.COUNT_CHEST_OPEN ? IDs.COUNT_CHICKEN_CATCHED : IDs.COUNT_CHEST_OPEN;
-            RaiseCountedEvent(other);
+            // it counts its own events only (not the heroes' ultimates, say)
+            QuestData quest = quests.First(IsCourierOrUltimateQuest);
+            RaiseCountedEvent(IDs.COUNT_HERO_ULTIMATE);
             Assert.Equal(0, quest.currentCount);
             for (int i = 1; i < quest.currentNeed; i++)
             {
@@ -260,11 +260,19 @@ namespace BraleVex.Tests
             Assert.Equal(quests, data.challengeGroup.GetActivatedQuests());
             Assert.Equal(0, data.challengeGroup.changeQuestCount);
 
-            // a new day draws six quests afresh, counting from zero, and the save keeps those six only
+            // a new day draws six quests afresh, counting from zero and telling again when one is done; the save keeps those six only
             RGame.raiseEvent(new StartNewDayEvent(2, false));
             Assert.Equal(6, data.challengeGroup.GetActivatedQuests().Count);
             Assert.All(data.challengeGroup.GetActivatedQuests(), q => Assert.Equal(0, q.currentCount));
             Assert.DoesNotContain(data.challengeGroup.GetActivatedQuests(), q => q.finished);
+            List<QuestData> nextDay = data.challengeGroup.GetActivatedQuests();
+            quest = nextDay.Contains(quest) ? quest : nextDay.First(IsCourierOrUltimateQuest);
+            for (int i = 0; i < quest.currentNeed; i++)
+            {
+                RaiseCountedEvent(quest.baseData.countType);
+            }
+            Assert.True(quest.CanClaim());
+            Assert.Equal(2, claimable);
             data = Restart();
             Assert.Equal(6, data.challengeGroup.GetActivatedQuests().Count);
         }
@@ -322,9 +330,26 @@ namespace BraleVex.Tests
             Assert.Equal(6, data.challengeGroup.GetActivatedQuests().Count);
         }
 
+        // Quests whose events no achievement counts.
+        private static bool IsCourierOrUltimateQuest(QuestData pQuest)
+        {
+            return pQuest.baseData.countType == IDs.COUNT_CHICKEN_CATCHED || pQuest.baseData.countType == IDs.COUNT_KING_ULTIMATE;
+        }
+
         private static void RaiseCountedEvent(int pCountType)
         {
-            RGame.raiseEvent(pCountType == IDs.COUNT_CHEST_OPEN ? (GameEvent)new OpenChestEvent(1) : new CourierCatchedEvent());
+            switch (pCountType)
+            {
+                case IDs.COUNT_CHICKEN_CATCHED:
+                    RGame.raiseEvent(new CourierCatchedEvent());
+                    break;
+                case IDs.COUNT_KING_ULTIMATE:
+                    RGame.raiseEvent(new UseSpecialAttackEvent());
+                    break;
+                case IDs.COUNT_HERO_ULTIMATE:
+                    RGame.raiseEvent(new CharacterUseSkillEvent());
+                    break;
+            }
         }
 
         // The scene the start finds: the tutorials, the focus overlay, the HUD, the main panel with the panels

@@ -189,6 +189,8 @@ namespace BraleVex
             }
             mCounterData.SetCount(0);
             mFinished.setValue(false);
+            mCounterData.onProgressChanged -= OnCounterUpdated;
+            mCounterData.onProgressChanged += OnCounterUpdated;
         }
 
         public override RewardInfo Claim(int alternativeId = -1)
