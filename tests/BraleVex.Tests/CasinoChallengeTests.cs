@@ -18,6 +18,13 @@ namespace BraleVex.Tests
     {
         private const int DEPTH = 6;
 
+        // The HUD of a run listens to the UI mode for the whole run (a static event): a new test is a new run.
+        public override void Dispose()
+        {
+            MainPanel.onUIModeChanged = null;
+            base.Dispose();
+        }
+
         [Fact]
         public void RollPaysGemsAndSpinsTheOpenRoulette()
         {
@@ -353,7 +360,7 @@ namespace BraleVex.Tests
         }
 
         // The scene the start finds: the tutorials, the focus overlay, the HUD, the main panel with the panels
-        // named, the currency effects; a camera. A new run of the program: the last run's HUD no longer listens to the UI mode.
+        // named, the currency effects; a camera.
         private static MainPanel BuildScene(params string[] pPanels)
         {
             MainPanel.onUIModeChanged = null;
