@@ -38,7 +38,8 @@ namespace BraleVex.Tests
             Get<BuyButtonTMP>(casino, "mBtnRoll").onClick.Invoke();
             Player.Run(5f);
 
-            // one roulette open: 50 gems, one spin; the first wheel turns, and a second press while it does pays nothing
+            // one roulette open: 50 gems, one spin; the first wheel turns (and turns on, see the rules test below), and a second
+            // press while it does pays nothing
             Assert.Equal(30, data.currencyGroup.GetNumberValue(CurrencyId.GEM));
             Assert.Equal(1, data.casinoGroup.UsageCount);
             Assert.Equal(new[] { true, false, false, false }, Roulettes(casino).Select(r => r.isRolling));
@@ -216,7 +217,7 @@ namespace BraleVex.Tests
             {
                 RaiseCountedEvent(quest.baseData.countType);
             }
-            main.ShowChallengePanel();
+            Get<ExtButton>(UIControlHUD.instance, "mBtnObjectivePanel").onClick.Invoke();
             Get<Tab>(panel, "mTabDailyQuest").isOn = true;
             Player.Step(0.1f);
             Get<ExtButton>(Row(panel, index), "mBtnClaim").onClick.Invoke();
