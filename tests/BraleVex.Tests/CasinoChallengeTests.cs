@@ -421,16 +421,19 @@ namespace BraleVex.Tests
             }
         }
 
-        // The prefab's list: a scroll rect whose content holds the row the list copies.
+        // The prefab's list: a scroll rect whose content holds the row the list copies (260 high, as the panel scrolls
+        // by), in a view that shows every row of a tab.
         private static void PrepareChallenges(ChallengePanel pPanel)
         {
             OptimizedVerticalScrollView view = Get<OptimizedVerticalScrollView>(pPanel, "mScrollView");
             ScrollRect scroll = view.gameObject.AddComponent<ScrollRect>();
             scroll.viewport = (RectTransform)view.transform;
+            scroll.viewport.sizeDelta = new Vector2(1000, 4000);
             scroll.content = (RectTransform)new GameObject("Content", typeof(RectTransform)).transform;
             scroll.content.SetParent(view.transform, false);
             ChallengeInfo row = Build<ChallengeInfo>(DEPTH);
             row.transform.SetParent(scroll.content, false);
+            ((RectTransform)row.transform).sizeDelta = new Vector2(1000, 260);
             row.gameObject.SetActive(true);
         }
 
