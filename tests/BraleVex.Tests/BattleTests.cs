@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 using BraleVex.UI;
 using ralderix;
 using Spine.Unity;
@@ -32,58 +31,42 @@ namespace BraleVex.Tests
         {
             GameManager battle = new GameObject("GameManager").AddComponent<GameManager>();
             battle.cameraFollower = Build<CameraFollower>(DEPTH);
-            TransitionFXController fx = Build<TransitionFXController>(DEPTH);
-            fx.imgFadeBg.gameObject.SetActive(false);
-            fx.loadingLayer.SetActive(false);
-            UIControlHUD hud = Build<UIControlHUD>(DEPTH);
-            hud.UpgradeNotification.gameObject.AddComponent<Image>();
-            MainPanel main = Build<MainPanel>(DEPTH, pPanels);
-            main.PowerUpWidget.gameObject.SetActive(false); // a prefab, shown when asked
             UICamera uiCamera = new GameObject("UICamera", typeof(Camera)).AddComponent<UICamera>();
-            Component[] roots = { battle.cameraFollower, uiCamera, Build<TutorialsManager>(DEPTH), fx, hud, main };
-            foreach (Component root in roots)
+            foreach (Component root in new Component[] { battle.cameraFollower, uiCamera })
             {
-                AddSkeletons(root);
                 root.gameObject.AddComponent<Canvas>();
                 root.gameObject.SetActive(true);
             }
+            BuildScene(DEPTH, pPanels, root =>
+            {
+                if (root is UIControlHUD hud)
+                {
+                    hud.UpgradeNotification.gameObject.AddComponent<Image>();
+                }
+                if (root is MainPanel main)
+                {
+                    main.PowerUpWidget.gameObject.SetActive(false); // a prefab, shown when asked
+                }
+                AddSkeletons(root);
+                if (root.GetComponent<Canvas>() == null)
+                {
+                    root.gameObject.AddComponent<Canvas>();
+                }
+            });
             Player.Step(0.1f);
             Player.Step(0.1f);
             return battle;
-        }
-
-        // Each Spine model of the UI holds its skeleton in its container.
-        private static void AddSkeletons(Component pRoot)
-        {
-            foreach (MonoBehaviour behaviour in pRoot.GetComponentsInChildren<MonoBehaviour>(true))
-            {
-                foreach (FieldInfo field in behaviour.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
-                {
-                    if (field.FieldType == typeof(MySkeletonGraphic) && field.GetValue(behaviour) is MySkeletonGraphic model)
-                    {
-                        model.container.AddComponent<SkeletonGraphic>();
-                    }
-                }
-            }
         }
 
         // A goblin's prefab (its view with its skeleton), as the collection lists it by enemy id; the battle's gift
         // field and fx layer (no fx prefabs: no floating texts).
         private static void AddGoblins()
         {
-            GameObject prefab = new GameObject("E0");
-            prefab.SetActive(false);
-            GameCharacterInfo info = prefab.AddComponent<GameCharacterInfo>();
-            GameObject view = new GameObject("view");
-            view.transform.SetParent(prefab.transform, false);
-            info.characterView = view.AddComponent<MeshRenderer>();
-            view.AddComponent<SkeletonAnimation>().skeletonDataAsset = (SkeletonDataAsset)ScriptableObject.CreateInstance(typeof(SkeletonDataAsset));
+            GameCharacterInfo info = BuildCharacterPrefab("E0");
+            info.characterView.GetComponent<SkeletonAnimation>().skeletonDataAsset = (SkeletonDataAsset)ScriptableObject.CreateInstance(typeof(SkeletonDataAsset));
             PrefabCollection.instance.enemies = new List<GameCharacterInfoPrefab> { new GameCharacterInfoPrefab { id = 0, prefab = info } };
             Build<GiftManager>(DEPTH).gameObject.SetActive(true);
-            InGameFxManager fx = new GameObject("Fx").AddComponent<InGameFxManager>();
-            fx.canvasLayer = new GameObject("Canvas", typeof(RectTransform), typeof(Canvas)).GetComponent<RectTransform>();
-            fx.fxs = new List<InGameFx>();
-            fx.canvasFxs = new List<InGameFx>();
+            AddFxManager(new GameObject("Fx"));
         }
 
         // The camera over the wave's goblins, each struck down; then the moment before the next wave.
@@ -100,11 +83,6 @@ namespace BraleVex.Tests
                 enemy.getHit(new AttackInfo { damage = BigNumberAlpha.Create(1e30) });
             }
             Player.Run(1.5f);
-        }
-
-        private static T Field<T>(object pOwner, string pName)
-        {
-            return (T)pOwner.GetType().GetField(pName, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(pOwner);
         }
 
         [Fact]
@@ -292,7 +270,7 @@ namespace BraleVex.Tests
             gifts.gameObject.SetActive(true);
             GameManager battle = StartBattle("mGoHomePanel", "mMileStonePopup");
             GoHomePanel panel = MainPanel.instance.GoHomePanel;
-            panel.milestoneScrollView.content = new GameObject("Content", typeof(RectTransform)).GetComponent<RectTransform>();
+            panel.milestoneScrollView.content = NewChild(panel.milestoneScrollView.transform, "Content");
             MainPanel.instance.showGoHomePanel();
             Player.Run(1f);
 

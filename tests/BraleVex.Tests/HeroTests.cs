@@ -43,11 +43,11 @@ namespace BraleVex.Tests
             // the tavern opens on the first hero's gear, its first piece selected; the game hides this button at its
             // Start, its handler is pressed as the button would
             Assert.Same(data.heroesGroup.getHero(DRYAD), main.TavernPanel.selectedHero);
-            Get<BuyButtonTMP>(main.TavernPanel.ContentItem, "mBtnUpgrade").onClick.Invoke();
+            Field<BuyButtonTMP>(main.TavernPanel.ContentItem, "mBtnUpgrade").onClick.Invoke();
 
             Assert.Equal(2, staff.Rank);
             Assert.Equal(0, data.currencyGroup.GetNumberValue(CurrencyId.CRYSTAL));
-            Assert.Equal("Lv.2", Get<TMPro.TextMeshProUGUI>(Slot(main, 0), "mTxtLevel").text);
+            Assert.Equal("Lv.2", Field<TMPro.TextMeshProUGUI>(Slot(main, 0), "mTxtLevel").text);
             Assert.Equal(mErrors, Player.ErrorCount);
         }
 
@@ -64,7 +64,7 @@ namespace BraleVex.Tests
             main.ShowTavernPanel();
             Player.Step(0.1f);
 
-            Press(Get<ExtButton>(Slot(main, 0), "mBtnCraft"));
+            Press(Field<ExtButton>(Slot(main, 0), "mBtnCraft"));
             Player.Step(0.1f);
             UpgradeItemPopup popup = main.TavernPanel.ContentItem.CraftPopup;
             Assert.Same(popup, main.TavernPanel.topPanel);
@@ -108,7 +108,7 @@ namespace BraleVex.Tests
             main.ShowTavernPanel();
             Player.Step(0.1f);
 
-            Press(Get<BuyButtonTMP>(main.TavernPanel.ContentItem, "mBtnEnvole"));
+            Press(Field<BuyButtonTMP>(main.TavernPanel.ContentItem, "mBtnEnvole"));
 
             Assert.Equal(1, dryad.rarity);
             Assert.Equal(1, raised);
@@ -156,10 +156,10 @@ namespace BraleVex.Tests
             main.ShowTavernPanel();
             Player.Step(0.1f);
             Press(HeroSlot(main, musketeer).GetButton());
-            Get<Tab>(main.TavernPanel, "mTabSkin").isOn = true;
+            Field<Tab>(main.TavernPanel, "mTabSkin").isOn = true;
             Player.Step(0.1f);
             TavernHeroSkin tab = main.TavernPanel.GetSkinTabContent();
-            BuyButtonTMP equip = Get<BuyButtonTMP>(tab, "mBtnEquip");
+            BuyButtonTMP equip = Field<BuyButtonTMP>(tab, "mBtnEquip");
 
             Press(SkinSlot(tab, gold).GetSelectButton());
             Assert.Equal("300", equip.txtPrice.text);
@@ -180,51 +180,38 @@ namespace BraleVex.Tests
         }
 
         [Fact]
-        public void LeaderSkinEquipButtonBuysTheKingsGoldenSkin()
-        {
-            GameData data = StartGame();
-            MainPanel main = BuildScene();
-            LeaderData king = data.leadersGroup.GetLeaders()[0];
-            SkinData gold = data.skinGroup.GetLeaderSkin(0, 3);
-            data.currencyGroup.addGem(500);
-            main.ShowCastlePanel();
-            Player.Step(0.1f);
-            Get<Tab>(main.LeaderPanel, "mTabSkin").isOn = true;
-            Player.Step(0.1f);
-            LeaderPanelSkin tab = Get<LeaderPanelSkin>(main.LeaderPanel, "mContentSkin");
-
-            Press(SkinSlot(tab, gold).GetSelectButton());
-            Press(Get<BuyButtonTMP>(tab, "mBtnEquip"));
-
-            Assert.True(gold.Unlocked);
-            Assert.Same(gold, king.GetEquipedSkin());
-            Assert.Equal(0, data.currencyGroup.GetNumberValue(CurrencyId.GEM));
-            Assert.Equal(mErrors, Player.ErrorCount);
-        }
-
-        [Fact]
-        public void LeaderSkinBoundToAShownBundleOpensTheShopInstead()
+        public void LeaderSkinEquipButtonOpensTheShopForABundlesSkinAndBuysTheGoldenOne()
         {
             GameData data = StartGame();
             MainPanel main = BuildScene();
             data.UnlockFeature(IDs.FEATURE_SHOP);
+            LeaderData king = data.leadersGroup.GetLeaders()[0];
+            SkinData gold = data.skinGroup.GetLeaderSkin(0, 3);
             SkinData royal = data.skinGroup.GetLeaderSkin(0, 4);
-            data.currencyGroup.addGem(royal.GetCost());
+            data.currencyGroup.addGem(500 + royal.GetCost());
             main.ShowCastlePanel();
             Player.Step(0.1f);
-            Get<Tab>(main.LeaderPanel, "mTabSkin").isOn = true;
+            Field<Tab>(main.LeaderPanel, "mTabSkin").isOn = true;
             Player.Step(0.1f);
-            LeaderPanelSkin tab = Get<LeaderPanelSkin>(main.LeaderPanel, "mContentSkin");
-            BuyButtonTMP equip = Get<BuyButtonTMP>(tab, "mBtnEquip");
+            LeaderPanelSkin tab = Field<LeaderPanelSkin>(main.LeaderPanel, "mContentSkin");
+            BuyButtonTMP equip = Field<BuyButtonTMP>(tab, "mBtnEquip");
 
+            // the royal skin is sold in a shown bundle: the shop opens instead, nothing is paid
             Press(SkinSlot(tab, royal).GetSelectButton());
             Assert.Equal("SHOP", equip.txtPrice.text);
             Press(equip);
             Player.Step(0.1f);
-
             Assert.IsType<ShopPanel>(main.topPanel);
             Assert.False(royal.Unlocked);
-            Assert.Equal(1000, data.currencyGroup.GetNumberValue(CurrencyId.GEM));
+            Assert.Equal(500 + royal.GetCost(), data.currencyGroup.GetNumberValue(CurrencyId.GEM));
+
+            main.topPanel.Back();
+            Player.Step(0.1f);
+            Press(SkinSlot(tab, gold).GetSelectButton());
+            Press(equip);
+            Assert.True(gold.Unlocked);
+            Assert.Same(gold, king.GetEquipedSkin());
+            Assert.Equal(royal.GetCost(), data.currencyGroup.GetNumberValue(CurrencyId.GEM));
             Assert.Equal(mErrors, Player.ErrorCount);
         }
 
@@ -240,7 +227,7 @@ namespace BraleVex.Tests
             int changes = 0;
             RGame.addListener<PetEquipChange>(e => changes++);
             PetPopUp popup = OpenPet(main, frog);
-            ExtButton use = Get<ExtButton>(popup, "mButtonUse");
+            ExtButton use = Field<ExtButton>(popup, "mButtonUse");
 
             Press(use);
             Assert.True(frog.IsUnlocked());
@@ -265,7 +252,7 @@ namespace BraleVex.Tests
             int ranked = 0;
             RGame.addListener<PetRankUpEvent>(e => ranked++);
             PetPopUp popup = OpenPet(main, frog);
-            BuyButtonTMP feed = Get<BuyButtonTMP>(popup, "mButtonFeed");
+            BuyButtonTMP feed = Field<BuyButtonTMP>(popup, "mButtonFeed");
             Assert.False(feed.interactable); // no food
             data.currencyGroup.addFood(250); // the mine's food comes in while the popup is open
 
@@ -291,23 +278,23 @@ namespace BraleVex.Tests
             main.ShowTavernPanel();
             Player.Step(0.1f);
             TavernPanel tavern = main.TavernPanel;
-            Assert.Equal("TAVERN (LV.1)", Get<TMPro.TextMeshProUGUI>(tavern, "mTxtPanelTitle").text);
+            Assert.Equal("TAVERN (LV.1)", Field<TMPro.TextMeshProUGUI>(tavern, "mTxtPanelTitle").text);
 
-            Get<Tab>(tavern, "mTabStat").isOn = true;
-            Assert.NotEmpty(Get<TavernHeroStat>(tavern, "mContentStat").GetComponentsInChildren<StatLine>());
-            Get<Tab>(tavern, "mTabSkill").isOn = true;
-            Press(Get<TavernHeroSkill>(tavern, "mContentSkill").btnSkillsIcon[0]);
+            Field<Tab>(tavern, "mTabStat").isOn = true;
+            Assert.NotEmpty(Field<TavernHeroStat>(tavern, "mContentStat").GetComponentsInChildren<StatLine>());
+            Field<Tab>(tavern, "mTabSkill").isOn = true;
+            Press(Field<TavernHeroSkill>(tavern, "mContentSkill").btnSkillsIcon[0]);
             Player.Step(0.1f);
             SkillDetailPopup detail = tavern.topPanel as SkillDetailPopup;
             Assert.NotNull(detail);
-            Assert.Equal("HEALING FAIRIES", Get<TMPro.TextMeshProUGUI>(detail, "mTxtName").text);
+            Assert.Equal("HEALING FAIRIES", Field<TMPro.TextMeshProUGUI>(detail, "mTxtName").text);
 
             // a hero not met yet: its name, its tabs shut
             HeroData witch = data.heroesGroup.getHero(2);
             Press(HeroSlot(main, witch).GetButton());
             Assert.Same(witch, tavern.selectedHero);
-            Assert.Equal("Witch", Get<TMPro.TextMeshProUGUI>(tavern, "mTxtHeroName").text);
-            Assert.True(Get<GameObject>(tavern, "mLockLayer").activeSelf);
+            Assert.Equal("Witch", Field<TMPro.TextMeshProUGUI>(tavern, "mTxtHeroName").text);
+            Assert.True(Field<GameObject>(tavern, "mLockLayer").activeSelf);
             Assert.False(tavern.TabRank.enabled);
             Assert.Equal(mErrors, Player.ErrorCount);
         }
@@ -321,12 +308,12 @@ namespace BraleVex.Tests
             Player.Step(0.1f);
             LeaderPanel leaders = main.LeaderPanel;
             Assert.Equal("King", leaders.selectedLeader.getName());
-            Assert.Equal(2, Get<ScrollRect>(leaders, "mPetsScrollView").content.GetComponentsInChildren<PetSlotDisplay>().Length); // frog, bird
-            Assert.True(Get<GameObject>(leaders, "mLockFeatureLayer").activeSelf); // pets come with a feature
+            Assert.Equal(2, Field<ScrollRect>(leaders, "mPetsScrollView").content.GetComponentsInChildren<PetSlotDisplay>().Length); // frog, bird
+            Assert.True(Field<GameObject>(leaders, "mLockFeatureLayer").activeSelf); // pets come with a feature
 
-            Get<Tab>(leaders, "mTabStat").isOn = true;
-            Assert.NotEmpty(Get<LeaderPanelStat>(leaders, "mContentStat").GetComponentsInChildren<StatLine>());
-            foreach (LeaderSlotDisplay slot in Get<ScrollRect>(leaders, "mKingsScrollView").content.GetComponentsInChildren<LeaderSlotDisplay>())
+            Field<Tab>(leaders, "mTabStat").isOn = true;
+            Assert.NotEmpty(Field<LeaderPanelStat>(leaders, "mContentStat").GetComponentsInChildren<StatLine>());
+            foreach (LeaderSlotDisplay slot in Field<ScrollRect>(leaders, "mKingsScrollView").content.GetComponentsInChildren<LeaderSlotDisplay>())
             {
                 if (slot.data.getId() == 1)
                 {
@@ -334,7 +321,7 @@ namespace BraleVex.Tests
                 }
             }
             Assert.Equal("Queen", leaders.selectedLeader.getName());
-            Assert.True(Get<GameObject>(leaders, "mLockCharacterLayer").activeSelf);
+            Assert.True(Field<GameObject>(leaders, "mLockCharacterLayer").activeSelf);
             Assert.Equal(mErrors, Player.ErrorCount);
         }
 
@@ -443,9 +430,9 @@ namespace BraleVex.Tests
             data.currencyGroup.addGem(299);
             main.ShowTavernPanel();
             Player.Step(0.1f);
-            Get<Tab>(main.TavernPanel, "mTabSkin").isOn = true;
+            Field<Tab>(main.TavernPanel, "mTabSkin").isOn = true;
             TavernHeroSkin tab = main.TavernPanel.GetSkinTabContent();
-            BuyButtonTMP equip = Get<BuyButtonTMP>(tab, "mBtnEquip");
+            BuyButtonTMP equip = Field<BuyButtonTMP>(tab, "mBtnEquip");
             Press(SkinSlot(tab, data.skinGroup.GetHeroSkin(DRYAD, 2)).GetSelectButton());
             Assert.False(equip.interactable); // the third rank's skin
 
@@ -478,7 +465,7 @@ namespace BraleVex.Tests
             PetData frog = data.petsGroup.GetPet(FROG);
             frog.Collect(9);
             PetPopUp popup = OpenPet(main, frog);
-            Assert.False(Get<ExtButton>(popup, "mButtonUse").interactable); // 9 of 10 cards
+            Assert.False(Field<ExtButton>(popup, "mButtonUse").interactable); // 9 of 10 cards
             frog.Collect(5);
             Assert.Equal(10, frog.totalCollectedCard);
             Assert.True(frog.CanUnlock());
@@ -501,10 +488,7 @@ namespace BraleVex.Tests
         // requirement's text sits in a box of its own, a list's items in its content.
         private MainPanel BuildScene()
         {
-            for (int tutorial = TutFlowsGroup.TUT_1_TAP; tutorial <= TutFlowsGroup.TUT_13_FREE_CHEST; tutorial += 10)
-            {
-                GameData.getInstance().tutFlowsGroup.Finish(tutorial); // a player past the tutorials
-            }
+            FinishTutorials(GameData.getInstance());
             GeneralSetting setting = GeneralSetting.instance;
             for (int i = 0; i < 8; i++)
             {
@@ -512,20 +496,26 @@ namespace BraleVex.Tests
                 setting.leadersDataAssets.Add((SkeletonDataAsset)ScriptableObject.CreateInstance(typeof(SkeletonDataAsset)));
                 setting.petsDataAssets.Add((SkeletonDataAsset)ScriptableObject.CreateInstance(typeof(SkeletonDataAsset)));
             }
-            TutorialsManager tutorials = Build<TutorialsManager>(6);
-            TransitionFXController fx = Build<TransitionFXController>(6);
-            fx.imgFadeBg.gameObject.SetActive(false);
-            fx.loadingLayer.SetActive(false);
-            UIControlHUD hud = Build<UIControlHUD>(6);
-            UIFXManager effects = Build<UIFXManager>(3);
-            MainPanel main = Build<MainPanel>(DEPTH, "mHeroesPanel", "mKingsPanel", "mPopupItem", "mPetPopUpPrefab", "skillDetailPopup", "mShopPanel", "mFlashMarket");
-            main.PowerUpWidget.gameObject.SetActive(false); // a prefab the panel spawns
-            TavernPanel tavern = main.TavernPanel;
-            LeaderPanel leaders = main.LeaderPanel;
-            foreach (object panel in new object[] { tavern, leaders })
+            MainPanel main = BuildScene(DEPTH, new[] { "mHeroesPanel", "mKingsPanel", "mPopupItem", "mPetPopUpPrefab", "skillDetailPopup", "mShopPanel", "mFlashMarket" }, root =>
             {
-                Get<MySkeletonGraphic>(panel, "mModel").container.AddComponent<SkeletonGraphic>();
-                ToggleGroup tabs = ((Component)panel).gameObject.AddComponent<ToggleGroup>();
+                if (root is MainPanel prefab)
+                {
+                    FinishMainPanel(prefab);
+                }
+            });
+            Player.Step(0.1f);
+            mErrors = Player.ErrorCount;
+            return main;
+        }
+
+        private static void FinishMainPanel(MainPanel pMain)
+        {
+            pMain.PowerUpWidget.gameObject.SetActive(false); // a prefab the panel spawns
+            TavernPanel tavern = pMain.TavernPanel;
+            AddSkeletons(pMain);
+            foreach (Component panel in new Component[] { tavern, pMain.LeaderPanel })
+            {
+                ToggleGroup tabs = panel.gameObject.AddComponent<ToggleGroup>();
                 foreach (FieldInfo field in panel.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic))
                 {
                     if (field.FieldType == typeof(Tab))
@@ -535,32 +525,21 @@ namespace BraleVex.Tests
                 }
             }
             Grow(tavern.ContentItem, "mGearSlots", 3);
-            Box(Get<Component>(tavern.ContentItem, "mTxtRequirement"));
-            Box(Get<Component>(tavern.TabRankContent, "mTxtMessage"));
+            Box(Field<Component>(tavern.ContentItem, "mTxtRequirement"));
+            Box(Field<Component>(tavern.TabRankContent, "mTxtMessage"));
             Grow(tavern.TabRankContent, "mImgNewGearsRarityBg", 3);
             Grow(tavern.TabRankContent, "mImgNewGearsIcon", 3);
-            TavernHeroSkill skills = Get<TavernHeroSkill>(tavern, "mContentSkill");
+            TavernHeroSkill skills = Field<TavernHeroSkill>(tavern, "mContentSkill");
             foreach (string field in new[] { "btnSkillsIcon", "imgLockIcons", "imgSkillBorders", "imgJoints" })
             {
                 Grow(skills, field, 11);
             }
-            foreach (ScrollRect list in main.GetComponentsInChildren<ScrollRect>(true))
-            {
-                list.content = (RectTransform)new GameObject("Content", typeof(RectTransform)).transform;
-                list.content.SetParent(list.transform, false);
-            }
-            foreach (Component root in new Component[] { tutorials, fx, hud, effects, main })
-            {
-                root.gameObject.SetActive(true);
-            }
-            Player.Step(0.1f);
-            mErrors = Player.ErrorCount;
-            return main;
+            AddScrollContents(pMain);
         }
 
         private static EquipmentSlotDisplay Slot(MainPanel pMain, int pSlot)
         {
-            return Get<EquipmentSlotDisplay[]>(pMain.TavernPanel.ContentItem, "mGearSlots")[pSlot];
+            return Field<EquipmentSlotDisplay[]>(pMain.TavernPanel.ContentItem, "mGearSlots")[pSlot];
         }
 
         private static HeroSlotDisplay HeroSlot(MainPanel pMain, HeroData pHero)
@@ -573,7 +552,7 @@ namespace BraleVex.Tests
         {
             foreach (SkinSlotDisplay slot in pTab.GetComponentsInChildren<SkinSlotDisplay>())
             {
-                if (Get<SkinData>(slot, "mSkinData") == pSkin)
+                if (Field<SkinData>(slot, "mSkinData") == pSkin)
                 {
                     return slot;
                 }
@@ -597,14 +576,6 @@ namespace BraleVex.Tests
             PetPopUp popup = pMain.LeaderPanel.topPanel as PetPopUp;
             Assert.NotNull(popup);
             return popup;
-        }
-
-        // As the player does: a button that is shown and takes clicks.
-        private static void Press(Button pButton)
-        {
-            Assert.True(pButton.gameObject.activeInHierarchy, pButton.name + " is hidden");
-            Assert.True(pButton.interactable, pButton.name + " takes no clicks");
-            pButton.onClick.Invoke();
         }
 
         // A building's next rank, paid in bricks and finished at once for gems.
@@ -663,11 +634,6 @@ namespace BraleVex.Tests
             GameObject box = new GameObject("Box", typeof(RectTransform));
             box.transform.SetParent(pText.transform.parent, false);
             pText.transform.SetParent(box.transform, false);
-        }
-
-        private static T Get<T>(object pOwner, string pField)
-        {
-            return (T)pOwner.GetType().GetField(pField, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(pOwner);
         }
 
         // An array or list of scene objects of pCount items, copies of the one Build made.

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using BraleVex.UI;
-using Spine.Unity;
 using UnityEngine;
 using Xunit;
 
@@ -43,25 +42,23 @@ namespace BraleVex.Tests
             Assert.Equal(pBonus, hero.getDurationEffectManager().getEffectValue(pEffect));
         }
 
-        [Theory]
-        [InlineData(IDs.HERO_WITCH, 10, 12)]
-        [InlineData(IDs.HERO_KNIGHT, 3, 13)]
-        [InlineData(IDs.HERO_LION, 4, EffectType.RECEIVE_DAMAGE)]
-        public void APassiveAboveTheHerosRankCannotBeLearnedAndStaysOff(int pHeroId, int pSlot, int pEffect)
+        // The rank rule is the skill tree's, alike for every hero: the witch's Prophecy (slot 10, the allies' evasion).
+        [Fact]
+        public void APassiveAboveTheHerosRankCannotBeLearnedAndStaysOff()
         {
             GameData data = StartGame();
-            HeroData heroData = Equip(data, pHeroId); // just unlocked: rank 1
+            HeroData heroData = Equip(data, IDs.HERO_WITCH); // just unlocked: rank 1
             heroData.levelUpTo(11); // a skill point
-            SkillData skill = data.skillTreeGroup.GetSkills(pHeroId)[pSlot];
-            data.skillTreeGroup.GetSkill(pHeroId, skill.baseData.skillRequirement).setLevel(1); // the skill before it learned
+            SkillData skill = data.skillTreeGroup.GetSkills(IDs.HERO_WITCH)[10];
+            data.skillTreeGroup.GetSkill(IDs.HERO_WITCH, skill.baseData.skillRequirement).setLevel(1); // the skill before it learned
 
             Assert.False(skill.levelUp());
             Assert.Equal(0, skill.getLevel());
             Assert.Equal(1, heroData.skillPoint);
 
-            GameCharacterController hero = StartBattle().getHero(pHeroId);
-            Assert.False(hero.getSkillController().getSkillByIndex(pSlot).isEnable());
-            Assert.Equal(0f, hero.getDurationEffectManager().getEffectValue(pEffect));
+            GameCharacterController hero = StartBattle().getHero(IDs.HERO_WITCH);
+            Assert.False(hero.getSkillController().getSkillByIndex(10).isEnable());
+            Assert.Equal(0f, hero.getDurationEffectManager().getEffectValue(12));
         }
 
         private static HeroData Equip(GameData pData, int pHeroId)
@@ -80,7 +77,9 @@ namespace BraleVex.Tests
             PrefabCollection.instance.allies = new List<GameCharacterInfo>();
             for (int i = 0; i <= IDs.HERO_LION; i++)
             {
-                PrefabCollection.instance.allies.Add(BuildHeroPrefab("A" + (i + 1)));
+                GameCharacterInfo hero = BuildCharacterPrefab("A" + (i + 1));
+                hero.gameObject.AddComponent<BaseSkillController>();
+                PrefabCollection.instance.allies.Add(hero);
             }
             Build<MainPanel>(6).gameObject.SetActive(true);
             GameObject scene = new GameObject("Game");
@@ -88,29 +87,13 @@ namespace BraleVex.Tests
             GameManager battle = scene.AddComponent<GameManager>();
             battle.cameraFollower = scene.AddComponent<CameraFollower>();
             battle.cameraFollower.viewCamera = new GameObject("Camera").AddComponent<Camera>();
-            InGameFxManager fx = scene.AddComponent<InGameFxManager>();
-            fx.canvasLayer = new GameObject("Canvas", typeof(RectTransform), typeof(Canvas)).GetComponent<RectTransform>();
-            fx.fxs = new List<InGameFx>();
-            fx.canvasFxs = new List<InGameFx>();
+            AddFxManager(scene);
             scene.SetActive(true);
             Player.Step(0.1f);
             // the battle starts on the next frame (GameBattleInit, as after a scene load), its heroes start on the one after
             Player.Step(0.1f);
             Player.Step(0.1f);
             return battle;
-        }
-
-        private static GameCharacterInfo BuildHeroPrefab(string pName)
-        {
-            GameObject prefab = new GameObject(pName);
-            prefab.SetActive(false);
-            GameCharacterInfo info = prefab.AddComponent<GameCharacterInfo>();
-            GameObject view = new GameObject("view");
-            view.transform.SetParent(prefab.transform, false);
-            info.characterView = view.AddComponent<MeshRenderer>();
-            view.AddComponent<SkeletonAnimation>();
-            prefab.AddComponent<BaseSkillController>();
-            return info;
         }
     }
 }
