@@ -18,13 +18,6 @@ namespace BraleVex.Tests
     {
         private const int DEPTH = 6;
 
-        // The HUD of a run listens to the UI mode for the whole run (a static event): a new test is a new run.
-        public override void Dispose()
-        {
-            MainPanel.onUIModeChanged = null;
-            base.Dispose();
-        }
-
         [Fact]
         public void RollPaysGemsAndSpinsTheOpenRoulette()
         {
@@ -35,7 +28,7 @@ namespace BraleVex.Tests
             data.currencyGroup.addGem(80);
 
             CasinoPanel casino = OpenCasino(main);
-            Get<BuyButtonTMP>(casino, "mBtnRoll").onClick.Invoke();
+            Field<BuyButtonTMP>(casino, "mBtnRoll").onClick.Invoke();
             Player.Run(5f);
 
             // one roulette open: 50 gems, one spin; the first wheel turns (and turns on, see the rules test below), and a second
@@ -43,37 +36,18 @@ namespace BraleVex.Tests
             Assert.Equal(30, data.currencyGroup.GetNumberValue(CurrencyId.GEM));
             Assert.Equal(1, data.casinoGroup.UsageCount);
             Assert.Equal(new[] { true, false, false, false }, Roulettes(casino).Select(r => r.isRolling));
-            Assert.False(Get<BuyButtonTMP>(casino, "mBtnRoll").enabledExt);
-            Get<BuyButtonTMP>(casino, "mBtnRoll").onClick.Invoke();
+            Assert.False(Field<BuyButtonTMP>(casino, "mBtnRoll").enabledExt);
+            Field<BuyButtonTMP>(casino, "mBtnRoll").onClick.Invoke();
             Assert.Equal(30, data.currencyGroup.GetNumberValue(CurrencyId.GEM));
             Assert.Equal(1, data.casinoGroup.UsageCount);
             Assert.Equal(0, Player.ErrorCount);
         }
 
-        [Fact]
-        public void DetailShowsEachRoundsOddsInPercent()
-        {
-            GameData data = StartGame();
-            MainPanel main = BuildScene("mCasinoPanel", "mRatiosPopupPrefab");
-            Player.Step(0.1f);
-            data.UnlockFeature(IDs.FEATURE_CASINO);
-
-            CasinoPanel casino = OpenCasino(main);
-            Get<Button>(casino, "mBtnDetail").onClick.Invoke();
-            Player.Step(0.1f);
-
-            CasinoRatioDetailPopup popup = Assert.IsType<CasinoRatioDetailPopup>(casino.topPanel);
-            RouletteRatiosUIGroup[] rounds = popup.GetComponentsInChildren<RouletteRatiosUIGroup>();
-            Assert.Equal(new[] { "ROUND 1", "ROUND 2", "ROUND 3", "ROUND 4" }, rounds.Select(g => Get<TextMeshProUGUI>(g, "mTxtGroup").text));
-            IEnumerable<string> firstRound = rounds[0].GetComponentsInChildren<RouletteRewardRatio>().Select(r => Get<TextMeshProUGUI>(r, "mTxtRatio").text);
-            Assert.Equal(new[] { "5(20%)", "30(20%)", "20(15%)", "30(15%)", "1(10%)", "2(10%)", "1(6%)", "1(4%)" }, firstRound);
-            Assert.Equal(0, Player.ErrorCount);
-        }
-
         // The wheel stops where the Spine events c1..c8 of its animation leave it; the stand-in has no Spine data, so
-        // no event comes and the reward is never handed out. Underneath: the refusals, the price, the draw by ratio.
+        // no event comes and the reward is never handed out. Underneath: the refusals, the price, the draw by ratio and
+        // the odds the detail popup shows.
         [Fact]
-        public void CasinoPricesEachOpenRouletteAndDrawsByRatio()
+        public void CasinoPricesEachOpenRouletteDrawsByRatioAndShowsTheOdds()
         {
             GameData data = StartGame();
             MainPanel main = BuildScene("mCasinoPanel", "mRatiosPopupPrefab");
@@ -81,12 +55,12 @@ namespace BraleVex.Tests
             CasinoGroup casinoGroup = data.casinoGroup;
 
             // locked, the casino doesn't open; open, a roll the gems don't cover does nothing
-            Get<ExtButton>(UIControlHUD.instance, "mBtnFreeSpinNotification").onClick.Invoke();
+            Field<ExtButton>(UIControlHUD.instance, "mBtnFreeSpinNotification").onClick.Invoke();
             Assert.Null(main.topPanel);
             data.UnlockFeature(IDs.FEATURE_CASINO);
             data.currencyGroup.addGem(49);
             CasinoPanel casino = OpenCasino(main);
-            Get<BuyButtonTMP>(casino, "mBtnRoll").onClick.Invoke();
+            Field<BuyButtonTMP>(casino, "mBtnRoll").onClick.Invoke();
             Assert.Equal(49, data.currencyGroup.GetNumberValue(CurrencyId.GEM));
             Assert.Equal(0, casinoGroup.UsageCount);
             Assert.DoesNotContain(Roulettes(casino), r => r.isRolling);
@@ -110,6 +84,15 @@ namespace BraleVex.Tests
             {
                 Assert.InRange(drawn[i] / 20000f, round[i].ratio / total - 0.015f, round[i].ratio / total + 0.015f);
             }
+
+            // the detail button shows each round's odds in percent
+            Field<Button>(casino, "mBtnDetail").onClick.Invoke();
+            Player.Step(0.1f);
+            CasinoRatioDetailPopup popup = Assert.IsType<CasinoRatioDetailPopup>(casino.topPanel);
+            RouletteRatiosUIGroup[] rounds = popup.GetComponentsInChildren<RouletteRatiosUIGroup>();
+            Assert.Equal(new[] { "ROUND 1", "ROUND 2", "ROUND 3", "ROUND 4" }, rounds.Select(g => Field<TextMeshProUGUI>(g, "mTxtGroup").text));
+            IEnumerable<string> firstRound = rounds[0].GetComponentsInChildren<RouletteRewardRatio>().Select(r => Field<TextMeshProUGUI>(r, "mTxtRatio").text);
+            Assert.Equal(new[] { "5(20%)", "30(20%)", "20(15%)", "30(15%)", "1(10%)", "2(10%)", "1(6%)", "1(4%)" }, firstRound);
             Assert.Equal(0, Player.ErrorCount);
         }
 
@@ -126,14 +109,14 @@ namespace BraleVex.Tests
             data.UnlockFeature(IDs.FEATURE_DAILY_GIFT);
             Player.Step(0.1f);
             Assert.Same(panel, main.topPanel);
-            Get<ExtButton>(panel, "mBtnClaim").onClick.Invoke();
+            Field<ExtButton>(panel, "mBtnClaim").onClick.Invoke();
             Player.Step(0.1f);
 
             // day 1 of the first week: 50 bricks
             Assert.Equal(50, data.currencyGroup.GetNumberValue(CurrencyId.BRICK));
             Assert.True(data.checkinGroup.ClaimedRewardToday);
             Assert.IsType<RewardsPopup>(main.topPanel);
-            Assert.False(Get<ExtButton>(panel, "mBtnClaim").gameObject.activeSelf);
+            Assert.False(Field<ExtButton>(panel, "mBtnClaim").gameObject.activeSelf);
             Assert.Equal(0, Player.ErrorCount);
         }
 
@@ -183,11 +166,11 @@ namespace BraleVex.Tests
 
             // "go home" once (prestige): the achievement counting it reaches its first target
             RGame.raiseEvent(new GoHomeEvent());
-            Get<ExtButton>(UIControlHUD.instance, "mBtnObjectivePanel").onClick.Invoke();
+            Field<ExtButton>(UIControlHUD.instance, "mBtnObjectivePanel").onClick.Invoke();
             Player.Step(0.1f);
             Assert.Same(main.ChallengePanel, main.topPanel);
             AchievementData achievement = data.challengeGroup.GetAchievement(2);
-            ExtButton claim = Get<ExtButton>(Row(main.ChallengePanel, 2), "mBtnClaim");
+            ExtButton claim = Field<ExtButton>(Row(main.ChallengePanel, 2), "mBtnClaim");
             Assert.True(claim.enabledExt);
             claim.onClick.Invoke();
             Player.Step(0.1f);
@@ -217,10 +200,10 @@ namespace BraleVex.Tests
             {
                 RaiseCountedEvent(quest.baseData.countType);
             }
-            Get<ExtButton>(UIControlHUD.instance, "mBtnObjectivePanel").onClick.Invoke();
-            Get<Tab>(panel, "mTabDailyQuest").isOn = true;
+            Field<ExtButton>(UIControlHUD.instance, "mBtnObjectivePanel").onClick.Invoke();
+            Field<Tab>(panel, "mTabDailyQuest").isOn = true;
             Player.Step(0.1f);
-            Get<ExtButton>(Row(panel, index), "mBtnClaim").onClick.Invoke();
+            Field<ExtButton>(Row(panel, index), "mBtnClaim").onClick.Invoke();
             Player.Step(0.1f);
 
             // the reward grows with the difficulty drawn: x1, x2, x3
@@ -299,10 +282,10 @@ namespace BraleVex.Tests
             Player.Step(0.1f);
             MilestonePopup popup = main.MileStonePopup;
             Assert.Same(popup, main.topPanel);
-            Assert.Equal("3", Get<TextMeshProUGUI>(popup, "mTxtStage").text);
-            Get<Button>(popup, "mBtnClaim").onClick.Invoke();
-            Assert.Equal("5", Get<TextMeshProUGUI>(popup, "mTxtStage").text);
-            Get<Button>(popup, "mBtnClaim").onClick.Invoke();
+            Assert.Equal("3", Field<TextMeshProUGUI>(popup, "mTxtStage").text);
+            Field<Button>(popup, "mBtnClaim").onClick.Invoke();
+            Assert.Equal("5", Field<TextMeshProUGUI>(popup, "mTxtStage").text);
+            Field<Button>(popup, "mBtnClaim").onClick.Invoke();
             Player.Step(0.5f);
 
             Assert.True(data.shopItemGroup.Unlocked);
@@ -360,25 +343,11 @@ namespace BraleVex.Tests
             }
         }
 
-        // The scene the start finds: the tutorials, the focus overlay, the HUD, the main panel with the panels
-        // named, the currency effects; a camera.
+        // The scene the start finds (GameTest.BuildScene) with the panels named, and a camera.
         private static MainPanel BuildScene(params string[] pPanels)
         {
-            MainPanel.onUIModeChanged = null;
             new GameObject("Main Camera").AddComponent<Camera>();
-            TutorialsManager tutorials = Build<TutorialsManager>(DEPTH);
-            TransitionFXController fx = Build<TransitionFXController>(DEPTH);
-            fx.imgFadeBg.gameObject.SetActive(false);
-            fx.loadingLayer.SetActive(false);
-            UIControlHUD hud = Build<UIControlHUD>(DEPTH);
-            hud.gameObject.AddComponent<Canvas>();
-            MainPanel main = Build<MainPanel>(DEPTH, pPanels);
-            UIFXManager currencyFX = Build<UIFXManager>(DEPTH);
-            foreach (Component root in new Component[] { tutorials, fx, hud, main, currencyFX })
-            {
-                root.gameObject.SetActive(true);
-            }
-            return main;
+            return BuildScene(DEPTH, pPanels);
         }
 
         // As the casino's prefab holds them: four roulettes, each following its wheel (a prefab with the roulette
@@ -395,12 +364,12 @@ namespace BraleVex.Tests
                 Set(followers[i], typeof(UIFollower), "mNonUIFollowerPrefab", Build<RouletteController>(DEPTH).gameObject);
             }
             Set(casino, typeof(CasinoPanel), "mRoulleteAttachers", followers);
-            List<RouletteRatiosUIGroup> rounds = Get<List<RouletteRatiosUIGroup>>(Get<CasinoRatioDetailPopup>(casino, "mRatiosPopupPrefab"), "mRouletteGroups");
+            List<RouletteRatiosUIGroup> rounds = Field<List<RouletteRatiosUIGroup>>(Field<CasinoRatioDetailPopup>(casino, "mRatiosPopupPrefab"), "mRouletteGroups");
             while (rounds.Count < 4)
             {
                 rounds.Add(UnityEngine.Object.Instantiate(rounds[0], rounds[0].transform.parent));
             }
-            Get<ExtButton>(UIControlHUD.instance, "mBtnFreeSpinNotification").onClick.Invoke();
+            Field<ExtButton>(UIControlHUD.instance, "mBtnFreeSpinNotification").onClick.Invoke();
             Player.Step(0.1f);
             Assert.Same(casino, pMain.topPanel);
             return casino;
@@ -408,13 +377,13 @@ namespace BraleVex.Tests
 
         private static IEnumerable<RouletteController> Roulettes(CasinoPanel pCasino)
         {
-            return Get<RouletteFollower[]>(pCasino, "mRoulleteAttachers").Select(f => Get<RouletteController>(f, "rouletteController"));
+            return Field<RouletteFollower[]>(pCasino, "mRoulleteAttachers").Select(f => Field<RouletteController>(f, "rouletteController"));
         }
 
         // The prefab's seven day cards (six in the week row).
         private static void PrepareCheckin(DailyCheckinPanel pPanel)
         {
-            List<DailyCheckinCard> cards = Get<List<DailyCheckinCard>>(pPanel, "mWeekDaysCard");
+            List<DailyCheckinCard> cards = Field<List<DailyCheckinCard>>(pPanel, "mWeekDaysCard");
             while (cards.Count < 6)
             {
                 cards.Add(UnityEngine.Object.Instantiate(cards[0], cards[0].transform.parent));
@@ -425,12 +394,11 @@ namespace BraleVex.Tests
         // by), in a view that shows every row of a tab.
         private static void PrepareChallenges(ChallengePanel pPanel)
         {
-            OptimizedVerticalScrollView view = Get<OptimizedVerticalScrollView>(pPanel, "mScrollView");
+            OptimizedVerticalScrollView view = Field<OptimizedVerticalScrollView>(pPanel, "mScrollView");
             ScrollRect scroll = view.gameObject.AddComponent<ScrollRect>();
             scroll.viewport = (RectTransform)view.transform;
             scroll.viewport.sizeDelta = new Vector2(1000, 4000);
-            scroll.content = (RectTransform)new GameObject("Content", typeof(RectTransform)).transform;
-            scroll.content.SetParent(view.transform, false);
+            scroll.content = NewChild(view.transform, "Content");
             ChallengeInfo row = Build<ChallengeInfo>(DEPTH);
             row.transform.SetParent(scroll.content, false);
             ((RectTransform)row.transform).sizeDelta = new Vector2(1000, 260);
@@ -439,20 +407,7 @@ namespace BraleVex.Tests
 
         private static ChallengeInfo Row(ChallengePanel pPanel, int pIndex)
         {
-            return Get<OptimizedVerticalScrollView>(pPanel, "mScrollView").GetListItem().Cast<ChallengeInfo>().Single(r => r.GetIndex() == pIndex);
-        }
-
-        private static T Get<T>(object pOwner, string pField)
-        {
-            for (Type tType = pOwner.GetType(); tType != null; tType = tType.BaseType)
-            {
-                FieldInfo tField = tType.GetField(pField, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                if (tField != null)
-                {
-                    return (T)tField.GetValue(pOwner);
-                }
-            }
-            throw new MissingFieldException(pOwner.GetType().Name, pField);
+            return Field<OptimizedVerticalScrollView>(pPanel, "mScrollView").GetListItem().Cast<ChallengeInfo>().Single(r => r.GetIndex() == pIndex);
         }
 
         private static void Set(object pOwner, Type pType, string pField, object pValue)
