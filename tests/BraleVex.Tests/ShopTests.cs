@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using BraleVex.UI;
 using EasyMobile;
 using TMPro;
@@ -147,10 +146,24 @@ namespace BraleVex.Tests
         }
 
         [Fact]
-        public void WatchedAdsGiveTenGemsFiveTimesInTwoHours()
+        public void WatchedAdsGiveTenGemsFiveTimesInTwoHoursAndNoneWithoutAnAdWatchedToItsEnd()
         {
             StartShop(0);
             OpenShop(ShopPanel.ShopTab.Gem);
+            ExtButton watch = ShopPanel.ShopItemAds.mBtnWatchAds;
+            // no ad ready: the button is off, and a press shows nothing
+            Assert.False(watch.enabledExt);
+            watch.onClick.Invoke();
+            // an ad is ready and shown, but the player leaves it before its end
+            Advertising.TestMakeRewardedAdReady();
+            ShowTab("mTabBundle");
+            ShowTab("mTabGem");
+            Press(watch);
+            Assert.False(Advertising.IsRewardedAdReady());
+            Player.Run(2f);
+            Assert.Equal(0, Gems);
+            Assert.Equal(5, Shop.RemainedAdRewards);
+
             for (int ad = 1; ad <= 5; ad++)
             {
                 Advertising.TestMakeRewardedAdReady();
@@ -305,31 +318,18 @@ namespace BraleVex.Tests
         private void StartShop(int pGems)
         {
             mData = StartGame();
-            for (int tut = TutFlowsGroup.TUT_1_TAP; tut <= TutFlowsGroup.TUT_13_FREE_CHEST; tut += 10)
-            {
-                mData.tutFlowsGroup.Finish(tut);
-            }
+            FinishTutorials(mData);
             mData.UnlockFeature(IDs.FEATURE_SHOP);
-            Component[] roots =
+            BuildScene(6, sPanels, root =>
             {
-                Build<TutorialsManager>(6), Build<TransitionFXController>(6), Build<UIFXManager>(4),
-                Build<UIControlHUD>(6, sPanels), Build<MainPanel>(6, sPanels)
-            };
-            TransitionFXController fx = (TransitionFXController)roots[1];
-            fx.imgFadeBg.gameObject.SetActive(false);
-            fx.loadingLayer.SetActive(false);
-            // prefabs, not in the scene
-            Field<PowerUpWidget>(roots[4], "mPowerUpWidget").gameObject.SetActive(false);
-            Field<ShopItemFlash>(roots[4].GetComponentInChildren<FlashMarketPanel>(true), "mShopItemFlashPrefab").gameObject.SetActive(false);
-            foreach (ScrollRect scroll in roots[4].GetComponentsInChildren<ScrollRect>(true))
-            {
-                scroll.content = (RectTransform)new GameObject("Content", typeof(RectTransform)).transform;
-                scroll.content.SetParent(scroll.transform, false);
-            }
-            foreach (Component root in roots)
-            {
-                root.gameObject.SetActive(true);
-            }
+                if (root is MainPanel main)
+                {
+                    // prefabs, not in the scene
+                    main.PowerUpWidget.gameObject.SetActive(false);
+                    Field<ShopItemFlash>(main.GetComponentInChildren<FlashMarketPanel>(true), "mShopItemFlashPrefab").gameObject.SetActive(false);
+                    AddScrollContents(main);
+                }
+            });
             Player.Step(0.1f);
             Currency.addGem(pGems);
         }
@@ -366,14 +366,8 @@ namespace BraleVex.Tests
         // a player's tap: only on a shown button that takes clicks
         private static void Press(Button pButton, float pThen = 0.5f)
         {
-            Assert.True(pButton.gameObject.activeInHierarchy && pButton.interactable);
-            pButton.onClick.Invoke();
+            GameTest.Press(pButton);
             Player.Run(pThen);
-        }
-
-        private static T Field<T>(object pOwner, string pName)
-        {
-            return (T)pOwner.GetType().GetField(pName, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(pOwner);
         }
     }
 }
