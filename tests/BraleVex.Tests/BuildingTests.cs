@@ -119,7 +119,7 @@ namespace BraleVex.Tests
             mPanel.BtnInfo.onClick.Invoke();
             Player.Step(0.1f);
             BuildingInfoPanel info = mMain.BuildingInfoPopup;
-            ExtButton adButton = (ExtButton)typeof(BuildingInfoPanel).GetField("mBtnSpeedUp", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(info);
+            ExtButton adButton = Field<ExtButton>(info, "mBtnSpeedUp");
 
             Player.Run(1f);
             Assert.False(adButton.enabledExt);
@@ -141,26 +141,32 @@ namespace BraleVex.Tests
             Assert.Equal(0, Player.ErrorCount);
         }
 
-        // Job 4: the mine, once unlocked, sets its crystal miner to work; five minutes later its load is collected
-        // with the miner's button, and the miner starts again.
+        // Job 4: the mine, once unlocked, sets its crystal miner to work; it mines one load at its rank's rate and holds
+        // it until it is collected with the miner's button, and the miner starts again; a miner the rank has not opened
+        // yet gives nothing.
         [Fact]
-        public void CollectingTheMinersLoadPaysItAndRestartsTheMiner()
+        public void CollectingTheMinersHeldLoadPaysItAndRestartsTheMiner()
         {
             StartKingdom();
             UnlockMine();
-            CloseFor(300);
+            CloseFor(3 * 300);
             MineView mine = mPanel.GetMineView();
             mPanel.OnSnap(mPanel.buildingViews.IndexOf(mine));
+            BuildingMineData data = mData.buildingGroup.mineData;
+            Assert.Equal(5, data.GetMiningRate(3));
+            Assert.Equal(0, data.CollectMinedResource(4));
 
             Press(mine, "mBtnMiners", 0);
             Assert.Equal(5, mData.currencyGroup.GetNumberValue(CurrencyId.CRYSTAL));
-            Assert.InRange(mData.buildingGroup.mineData.GetMiningProgress(3), 0f, 0.01f);
+            Assert.InRange(data.GetMiningProgress(3), 0f, 0.01f);
+            Assert.Equal(0, data.CollectMinedResource(3));
             Assert.Equal(0, Player.ErrorCount);
         }
 
-        // Job 5: the building panel hides the gift in a decoration; a tap collects it and starts the cooldown.
+        // Job 5: the building panel hides the gift in a decoration; a tap collects it and starts the cooldown (at most
+        // 5 minutes) in which no other shows; then one shows again.
         [Fact]
-        public void TappingTheDecorationWithTheGiftCollectsIt()
+        public void TappingTheDecorationWithTheGiftCollectsItAndNoneShowsForTheCooldown()
         {
             StartKingdom();
             List<int> opened = new List<int>();
@@ -170,11 +176,20 @@ namespace BraleVex.Tests
             int before = Gems + Bricks + Crystals + Food;
 
             mStuff.btnTaps[0].onClick.Invoke();
-            Assert.True(Gems + Bricks + Crystals + Food > before);
+            int taken = Gems + Bricks + Crystals + Food;
+            Assert.True(taken > before);
             Assert.Equal(new[] { 1 }, opened);
             Assert.False(mPanel.hiddenObjectNoti.gameObject.activeSelf);
             Assert.False(mData.buildingGroup.HasGift());
             Assert.Equal(0, Player.ErrorCount);
+
+            Player.Run(1f);
+            mStuff.btnTaps[0].onClick.Invoke();
+            Assert.Equal(taken, Gems + Bricks + Crystals + Food);
+            Assert.False(mPanel.hiddenObjectNoti.gameObject.activeSelf);
+            CloseFor(300);
+            Player.Run(1f);
+            Assert.True(mPanel.hiddenObjectNoti.gameObject.activeSelf);
         }
 
         // Job 6: each building's button opens its screen.
@@ -235,39 +250,6 @@ namespace BraleVex.Tests
             Assert.Equal(25, group.tavernData.GetInstantFinishCost());
         }
 
-        // A miner mines one load at its rank's rate and holds it until it is collected; a miner the rank has not
-        // opened yet gives nothing.
-        [Fact]
-        public void AMinerHoldsOneLoadUntilCollected()
-        {
-            StartKingdom();
-            UnlockMine();
-            CloseFor(3 * 300);
-            BuildingMineData mine = mData.buildingGroup.mineData;
-            Assert.Equal(5, mine.GetMiningRate(3));
-            Assert.Equal(0, mine.CollectMinedResource(4));
-            Assert.Equal(5, mine.CollectMinedResource(3));
-            Assert.Equal(0, mine.CollectMinedResource(3));
-        }
-
-        // After a gift is taken no other shows for the cooldown (at most 5 minutes); then one shows again.
-        [Fact]
-        public void GiftCooldown()
-        {
-            StartKingdom();
-            Player.Run(1f);
-            mStuff.btnTaps[0].onClick.Invoke();
-            int taken = Gems + Bricks + Crystals + Food;
-            Player.Run(1f);
-            mStuff.btnTaps[0].onClick.Invoke();
-            Assert.Equal(taken, Gems + Bricks + Crystals + Food);
-            Assert.False(mPanel.hiddenObjectNoti.gameObject.activeSelf);
-
-            CloseFor(300);
-            Player.Run(1f);
-            Assert.True(mPanel.hiddenObjectNoti.gameObject.activeSelf);
-        }
-
         // While the mine upgrades its miners stop; when it is done they go on from where they were, mining rank 2's
         // larger loads, and the food miner opens.
         [Fact]
@@ -313,14 +295,14 @@ namespace BraleVex.Tests
             mPanel.OnSnap(mPanel.buildingViews.IndexOf(pBuilding));
             Press(mPanel, pButton);
             Player.Step(0.1f);
-            Assert.Same(typeof(MainPanel).GetField(pScreen, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(mMain), mMain.topPanel);
+            Assert.Same(Field<object>(mMain, pScreen), mMain.topPanel);
             mMain.btnBlackLayer.onClick.Invoke(); // back
         }
 
         // A press on a button of the prefab (a serialized field; of an array, the one at pIndex).
         private static void Press(Component pOwner, string pField, int pIndex = 0)
         {
-            object button = pOwner.GetType().GetField(pField, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(pOwner);
+            object button = Field<object>(pOwner, pField);
             ((Button)(button is Array ? ((Array)button).GetValue(pIndex) : button)).onClick.Invoke();
         }
 
@@ -349,20 +331,36 @@ namespace BraleVex.Tests
         private void StartKingdom()
         {
             mData = StartGame();
-            mMain = Build<MainPanel>(DEPTH, sPanels);
+            mMain = BuildScene(DEPTH, sPanels, root =>
+            {
+                if (root is MainPanel main)
+                {
+                    FinishKingdom(main);
+                }
+            });
             mPanel = mMain.buildingPanel;
+            Player.Step(0.1f);
+            UIControlHUD.instance.BtnMenu.onClick.Invoke(); // home, from the battle the start opens
+            Player.Step(0.1f);
+            Assert.Same(mPanel, mMain.topPanel);
+        }
+
+        // The building panel's views are the six buildings (by id), the castle with a decoration that can hide a gift.
+        private void FinishKingdom(MainPanel pMain)
+        {
+            BuildingPanel panel = pMain.buildingPanel;
             Type[] views = { typeof(RooftopView), typeof(CastleView), typeof(TavernView), typeof(BlacksmithView), typeof(MagicLabView), typeof(MineView) };
-            UnityEngine.Object.Destroy(mPanel.buildingViews[0].gameObject);
-            mPanel.buildingViews = new List<BuildingView>();
+            UnityEngine.Object.Destroy(panel.buildingViews[0].gameObject);
+            panel.buildingViews = new List<BuildingView>();
             foreach (Type view in views)
             {
-                BuildingView building = (BuildingView)Build(view, mPanel.transform, DEPTH);
+                BuildingView building = (BuildingView)Build(view, panel.transform, DEPTH);
                 building.upgradesHighlight = new List<BuildingView.UpgradeHighlight>();
                 building.highlighPoints = new List<BuildingView.HighLight>();
-                mPanel.buildingViews.Add(building);
+                panel.buildingViews.Add(building);
             }
             // the castle's flag: a Spine model with a tap area
-            mStuff = New<BuildingStuffView>(mPanel.buildingViews[1].transform);
+            mStuff = New<BuildingStuffView>(panel.buildingViews[1].transform);
             mStuff.gameObject.AddComponent<SkeletonGraphic>();
             New<Button>(mStuff.transform);
             mStuff.animIdleNames = new[] { "idle" };
@@ -370,58 +368,39 @@ namespace BraleVex.Tests
             mStuff.animTap = "tap";
             mStuff.animReady = "ready";
             mStuff.toRank = 5;
-            Complete(mMain.gameObject);
-            TutorialsManager tutorials = Build<TutorialsManager>(DEPTH);
-            UIControlHUD hud = Build<UIControlHUD>(DEPTH);
-            hud.gameObject.AddComponent<Canvas>(); // the HUD is a canvas of its own
-            UIFXManager fx = Build<UIFXManager>(DEPTH);
-            foreach (Component root in new Component[] { tutorials, hud, fx, mMain })
-            {
-                root.gameObject.SetActive(true);
-            }
-            Player.Step(0.1f);
-            hud.BtnMenu.onClick.Invoke(); // home, from the battle the start opens
-            Player.Step(0.1f);
-            Assert.Same(mPanel, mMain.topPanel);
+            Complete(pMain);
         }
 
         // What the prefabs hold beyond the references the generic build fills: a Spine model's skeleton, a scroll
         // view's content and viewport, a tab's group, a miner for each of the mine's three resources, a hero's three
         // gear slots.
-        private static void Complete(GameObject pRoot)
+        private static void Complete(MainPanel pMain)
         {
-            foreach (MonoBehaviour behaviour in pRoot.GetComponentsInChildren<MonoBehaviour>(true))
+            AddSkeletons(pMain);
+            AddScrollContents(pMain);
+            foreach (MonoBehaviour behaviour in pMain.GetComponentsInChildren<MonoBehaviour>(true))
             {
-                ScrollRect scroll = behaviour as ScrollRect;
-                if (scroll != null)
-                {
-                    scroll.content = New<RectTransform>(scroll.transform);
-                    scroll.viewport = New<RectTransform>(scroll.transform);
-                }
                 Toggle tab = behaviour as Toggle;
                 if (tab != null && tab.group == null)
                 {
                     tab.group = New<ToggleGroup>(tab.transform);
                 }
-                for (Type type = behaviour.GetType(); type != typeof(MonoBehaviour); type = type.BaseType)
+                Type type = behaviour.GetType();
+                if (type != typeof(MineView) && type != typeof(TavernHeroItem))
                 {
-                    foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    continue;
+                }
+                foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (field.FieldType.IsArray && typeof(Component).IsAssignableFrom(field.FieldType.GetElementType()))
                     {
-                        MySkeletonGraphic model = field.GetValue(behaviour) as MySkeletonGraphic;
-                        if (model != null && model.container.GetComponentInChildren<SkeletonGraphic>(true) == null)
+                        Type item = field.FieldType.GetElementType();
+                        Array slots = Array.CreateInstance(item, 3);
+                        for (int i = 0; i < slots.Length; i++)
                         {
-                            model.container.AddComponent<SkeletonGraphic>();
+                            slots.SetValue(item.Assembly == typeof(GameData).Assembly ? Build(item, behaviour.transform, 3) : New(item, behaviour.transform), i);
                         }
-                        if ((type == typeof(MineView) || type == typeof(TavernHeroItem)) && field.FieldType.IsArray && typeof(Component).IsAssignableFrom(field.FieldType.GetElementType()))
-                        {
-                            Type item = field.FieldType.GetElementType();
-                            Array slots = Array.CreateInstance(item, 3);
-                            for (int i = 0; i < slots.Length; i++)
-                            {
-                                slots.SetValue(item.Assembly == typeof(GameData).Assembly ? Build(item, behaviour.transform, 3) : New(item, behaviour.transform), i);
-                            }
-                            field.SetValue(behaviour, slots);
-                        }
+                        field.SetValue(behaviour, slots);
                     }
                 }
             }
@@ -430,8 +409,7 @@ namespace BraleVex.Tests
         // A game component built as GameTest.Build does, under pParent.
         private static Component Build(Type pType, Transform pParent, int pDepth)
         {
-            Component built = (Component)typeof(GameTest).GetMethod("Build", BindingFlags.Static | BindingFlags.NonPublic, null, new[] { typeof(int), typeof(string[]) }, null)
-                .MakeGenericMethod(pType).Invoke(null, new object[] { pDepth, new string[0] });
+            Component built = Build(pType, pDepth);
             built.transform.SetParent(pParent, false);
             built.gameObject.SetActive(true);
             return built;
