@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using BraleVex.UI;
 using UnityEngine;
 using UnityEngine.UI;
@@ -34,10 +33,10 @@ namespace BraleVex.Tests
             panel.TabBreak.isOn = true;
             // the blacksmith of rank 1 has two slots: the third piece chosen stays out
             MaterialGearSlot gear = panel.GetMaterialGearSlot(0);
-            Click(gear.BtnSelect);
-            Click(gear.BtnSelect);
-            Click(gear.BtnSelect);
-            Click(panel.BtnBreak);
+            Press(gear.BtnSelect);
+            Press(gear.BtnSelect);
+            Press(gear.BtnSelect);
+            Press(panel.BtnBreak);
 
             Assert.Equal(100 - 2 * 20, data.currencyGroup.GetNumberValue(CRYSTAL));
             Assert.Equal(1, staff.GetStockNumber(2));
@@ -56,8 +55,8 @@ namespace BraleVex.Tests
 
             // one uncommon element is worth an uncommon gear and no more
             MaterialElementSlot uncommon = panel.GetMaterialElementSlots().First(s => s.gameObject.activeSelf && s.rarity == 1);
-            Click(uncommon.BtnSelect);
-            Click(panel.BtnCraft);
+            Press(uncommon.BtnSelect);
+            Press(panel.BtnCraft);
 
             Assert.Equal(30 - 10, data.currencyGroup.GetNumberValue(CRYSTAL));
             Assert.Equal(0, blacksmith.GetElementQuantity(1));
@@ -75,7 +74,7 @@ namespace BraleVex.Tests
             data.currencyGroup.addGem(50);
             ArtifactSlotDisplay buyable = Slots(panel).Single(s => s.buyableSlot);
 
-            Click(buyable.BtnBuySlot);
+            Press(buyable.BtnBuySlot);
 
             Assert.Equal(0, data.currencyGroup.GetNumberValue(1));
             Assert.Equal(3, data.artifactGroup.GetNormalArtifacts().Count);
@@ -94,7 +93,7 @@ namespace BraleVex.Tests
             data.currencyGroup.addHoly(new ralderix.BigNumberAlpha(150));
             ArtifactSlotDisplay first = Slots(panel).First(s => s.data != null && s.data.getId() == 0);
 
-            Click(first.BtnRoll);
+            Press(first.BtnRoll);
             Player.Run(1f);
 
             Assert.Same(panel.BuyArtifactPopup, panel.topPanel);
@@ -105,10 +104,10 @@ namespace BraleVex.Tests
             Assert.Equal(attack, data.artifactGroup.getHeroArtifactBonus().getAttribute(ATT_ATTACK));
 
             // back in the panel the next artifact is the one to roll, and the statistics tab lists the bonus
-            Click(panel.BuyArtifactPopup.btnBack);
+            Press(panel.BuyArtifactPopup.btnBack);
             Assert.True(Slots(panel).Single(s => s.data != null && s.data.getId() == 1).BtnRoll.gameObject.activeSelf);
             Assert.False(first.BtnRoll.gameObject.activeSelf);
-            ((Toggle)typeof(ArtifactPanel).GetField("mBtnTabTotal", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(panel)).isOn = true;
+            Field<Toggle>(panel, "mBtnTabTotal").isOn = true;
             Player.Step(0.1f);
             Assert.Contains(panel.GetComponentsInChildren<AttributeStatDisplay>(), l => l.text.text.EndsWith(ralderix.Utils.formatUnit(attack, 3) + " Attack %"));
             Assert.Equal(mErrors, Player.ErrorCount);
@@ -131,9 +130,9 @@ namespace BraleVex.Tests
 
             // the first re-roll of the first artifact offers attack and HP: the new result chosen, the artifact
             // and the heroes' bonus take it, the roll is paid
-            Click(first.BtnInfo);
+            Press(first.BtnInfo);
             Player.Step(0.1f);
-            Click(panel.InfoBoard.BtnReroll);
+            Press(panel.InfoBoard.BtnReroll);
             Player.Step(0.1f);
             RerollArtifactPopup popup = panel.RerollArtifactPopup;
             Assert.Same(popup, panel.topPanel);
@@ -149,7 +148,7 @@ namespace BraleVex.Tests
 
             // the next one paid and the old result kept: the artifact stays as it was
             float power = artifact.qualityPower;
-            Click(panel.InfoBoard.BtnReroll);
+            Press(panel.InfoBoard.BtnReroll);
             Player.Step(0.1f);
             Assert.NotSame(rolled, RollShown(popup));
             Press(popup, "mBtnSelectOld");
@@ -250,11 +249,7 @@ namespace BraleVex.Tests
         {
             MainPanel main = OpenScene("mArtifactPanel", "mBuyArtifactPopup", "mRerollArtifactPopup", "mCreateArtifactFXTempPanel");
             UpgradeMagicLab(pData, pRank);
-            foreach (ScrollRect scroll in main.ArtifactPanel.GetComponentsInChildren<ScrollRect>(true))
-            {
-                scroll.content = NewChild(scroll.transform, "Content");
-                scroll.viewport = NewChild(scroll.transform, "Viewport");
-            }
+            AddScrollContents(main.ArtifactPanel);
             // a row of the prefab holds four slots
             foreach (ArtifactRow row in main.ArtifactPanel.GetComponentsInChildren<ArtifactRow>(true))
             {
@@ -279,10 +274,7 @@ namespace BraleVex.Tests
             BuildingData castle = pData.buildingGroup.castleData;
             foreach (BuildingData building in new[] { castle, pData.buildingGroup.tavernData, castle, lab, lab }.Take(3 + pRank))
             {
-                pData.currencyGroup.addBrick(building.GetUpgradeCost());
-                Assert.True(building.Upgrade());
-                pData.currencyGroup.addGem(building.GetInstantFinishCost());
-                Assert.True(building.InstantFinish());
+                Raise(pData, building);
             }
             Assert.Equal(pRank, lab.rank);
         }
@@ -295,7 +287,7 @@ namespace BraleVex.Tests
             ScrollRect scroll = gears.gameObject.AddComponent<ScrollRect>();
             scroll.content = NewChild(gears.transform, "Content");
             Build<MaterialGearSlot>(DEPTH).transform.SetParent(scroll.content, false);
-            InBox(main.BlackSmithPanel, "mTxtMessage");
+            InBox(Field<Component>(main.BlackSmithPanel, "mTxtMessage"));
             pData.buildingGroup.blacksmithData.Unlock();
             main.ShowBlackSmithPanel();
             Player.Step(0.1f);
@@ -303,17 +295,10 @@ namespace BraleVex.Tests
             return main.BlackSmithPanel;
         }
 
-        // The home scene: the main panel (with the panels named), the HUD and the FX layer, then the start's
-        // Init/Ready chain.
+        // The home scene (GameTest.BuildScene) with the panels named, then the start's Init/Ready chain.
         private static MainPanel OpenScene(params string[] pPanels)
         {
-            MainPanel main = Build<MainPanel>(DEPTH, pPanels);
-            UIControlHUD hud = Build<UIControlHUD>(DEPTH);
-            UIFXManager fx = Build<UIFXManager>(DEPTH);
-            foreach (Component root in new Component[] { main, hud, fx })
-            {
-                root.gameObject.SetActive(true);
-            }
+            MainPanel main = BuildScene(DEPTH, pPanels);
             Player.Step(0.1f);
             return main;
         }
@@ -325,33 +310,12 @@ namespace BraleVex.Tests
 
         private static ArtifactData.RollResult RollShown(RerollArtifactPopup pPopup)
         {
-            return (ArtifactData.RollResult)typeof(RerollArtifactPopup).GetField("mRollResult", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(pPopup);
+            return Field<ArtifactData.RollResult>(pPopup, "mRollResult");
         }
 
         private static void Press(Component pOwner, string pButton)
         {
-            Click((Button)pOwner.GetType().GetField(pButton, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(pOwner));
-        }
-
-        // The player presses a button: only one that takes input.
-        private static void Click(Button pButton)
-        {
-            Assert.True(pButton.interactable && pButton.gameObject.activeInHierarchy);
-            pButton.onClick.Invoke();
-        }
-
-        private static RectTransform NewChild(Transform pParent, string pName)
-        {
-            RectTransform child = (RectTransform)new GameObject(pName, typeof(RectTransform)).transform;
-            child.SetParent(pParent, false);
-            return child;
-        }
-
-        // The prefab holds the component in a box of its own (the code switches the box on and off).
-        private static void InBox(Component pOwner, string pField)
-        {
-            Component part = (Component)pOwner.GetType().GetField(pField, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(pOwner);
-            part.transform.SetParent(NewChild(part.transform.parent, pField + "Box"), false);
+            Press(Field<Button>(pOwner, pButton));
         }
     }
 }

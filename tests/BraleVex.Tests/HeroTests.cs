@@ -525,8 +525,8 @@ namespace BraleVex.Tests
                 }
             }
             Grow(tavern.ContentItem, "mGearSlots", 3);
-            Box(Field<Component>(tavern.ContentItem, "mTxtRequirement"));
-            Box(Field<Component>(tavern.TabRankContent, "mTxtMessage"));
+            InBox(Field<Component>(tavern.ContentItem, "mTxtRequirement"));
+            InBox(Field<Component>(tavern.TabRankContent, "mTxtMessage"));
             Grow(tavern.TabRankContent, "mImgNewGearsRarityBg", 3);
             Grow(tavern.TabRankContent, "mImgNewGearsIcon", 3);
             TavernHeroSkill skills = Field<TavernHeroSkill>(tavern, "mContentSkill");
@@ -578,15 +578,6 @@ namespace BraleVex.Tests
             return popup;
         }
 
-        // A building's next rank, paid in bricks and finished at once for gems.
-        private static void Raise(GameData pData, BuildingData pBuilding)
-        {
-            pData.currencyGroup.addBrick(pBuilding.GetUpgradeCost());
-            Assert.True(pBuilding.Upgrade());
-            pData.currencyGroup.addGem(pBuilding.GetInstantFinishCost());
-            Assert.True(pBuilding.InstantFinish());
-        }
-
         // The hero ranked up to pRank with the cards and crystals it takes, the tavern (and the throne it needs)
         // raised as far.
         private static void Rank(GameData pData, int pHero, int pRank)
@@ -627,13 +618,6 @@ namespace BraleVex.Tests
             Wear(pData, pHero, hero.rarity + 1);
             pData.currencyGroup.addCrystal(hero.GetEvoleCost());
             Assert.True(hero.Evolve());
-        }
-
-        private static void Box(Component pText)
-        {
-            GameObject box = new GameObject("Box", typeof(RectTransform));
-            box.transform.SetParent(pText.transform.parent, false);
-            pText.transform.SetParent(box.transform, false);
         }
 
         // An array or list of scene objects of pCount items, copies of the one Build made.
