@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Threading;
 using BraleVex;
 using ralderix;
@@ -9,34 +8,17 @@ using Xunit;
 namespace BraleVex.Tests
 {
     // The ralderix framework as the game's data classes use it: the saved data tree, its timers, BigNumberAlpha.
-    // PlayerPrefs is process-wide, so these tests share one collection and each starts on an empty folder.
-    [Collection("PlayerPrefs")]
-    public class RalderixTests : IDisposable
+    public class RalderixTests : GameTest
     {
-        private readonly string mDataDir;
-
         public RalderixTests()
         {
-            mDataDir = Path.Combine(Path.GetTempPath(), "bralevex-ralderix-" + Guid.NewGuid().ToString("N"));
-            Environment.SetEnvironmentVariable(Application.DATA_DIR_VARIABLE, mDataDir);
             new RGame();
         }
 
-        public void Dispose()
-        {
-            Environment.SetEnvironmentVariable(Application.DATA_DIR_VARIABLE, null);
-            if (Directory.Exists(mDataDir))
-            {
-                Directory.Delete(mDataDir, true);
-            }
-        }
-
         // A new run of the game: a new RGame, and PlayerPrefs read again from the file on disk.
-        private void restart()
+        private static void restart()
         {
-            Environment.SetEnvironmentVariable(Application.DATA_DIR_VARIABLE, mDataDir + "-elsewhere");
-            PlayerPrefs.GetInt("any", 0);
-            Environment.SetEnvironmentVariable(Application.DATA_DIR_VARIABLE, mDataDir);
+            NewRun();
             new RGame();
         }
 

@@ -47,10 +47,7 @@ namespace BraleVex.Tests
             PlayerPrefs.Save();
 
             // a new run of the game, the save read again from the disk
-            Player.Reset();
-            Environment.SetEnvironmentVariable(Application.DATA_DIR_VARIABLE, mDataDir + "-elsewhere");
-            PlayerPrefs.GetInt("any", 0);
-            Environment.SetEnvironmentVariable(Application.DATA_DIR_VARIABLE, mDataDir);
+            NewRun();
             data = StartData();
             shown.Clear();
             tutorials = BuildScene();
@@ -71,25 +68,14 @@ namespace BraleVex.Tests
             return new GameData();
         }
 
-        // What the scene gives the start: the tutorials, the focus overlay, the HUD and the main panel, each with
-        // the references its prefab would hold; then the Init chain the start runs.
+        // What the scene gives the start (GameTest.BuildScene); then the Init chain the start runs.
         private static TutorialsManager BuildScene()
         {
-            TutorialsManager tutorials = Build<TutorialsManager>(DEPTH, sPanels);
-            TransitionFXController fx = Build<TransitionFXController>(DEPTH, sPanels);
-            fx.imgFadeBg.gameObject.SetActive(false);
-            fx.loadingLayer.SetActive(false);
-            UIControlHUD hud = Build<UIControlHUD>(DEPTH, sPanels);
-            MainPanel main = Build<MainPanel>(DEPTH, sPanels);
-            foreach (Component root in new Component[] { tutorials, fx, hud, main })
-            {
-                root.gameObject.SetActive(true);
-            }
-
+            MainPanel main = BuildScene(DEPTH, sPanels);
             typeof(MainPanel).GetMethod("Init", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(main, null);
-            tutorials.Init();
+            TutorialsManager.Instance.Init();
             Player.Step(0.1f);
-            return tutorials;
+            return TutorialsManager.Instance;
         }
     }
 }
