@@ -102,7 +102,7 @@ namespace BraleVex.Tests
             GameData data = StartGame();
             MainPanel main = BuildScene("mDailyCheckinPanel", "mRewardsPopup");
             DailyCheckinPanel panel = main.DailyCheckinPanel;
-            PrepareCheckin(panel);
+            Grow(panel, "mWeekDaysCard", 6); // the prefab's seven day cards (six in the week row)
             Player.Step(0.1f);
 
             // unlocked (a milestone's reward), the first day starts and its panel shows
@@ -364,11 +364,7 @@ namespace BraleVex.Tests
                 Set(followers[i], typeof(UIFollower), "mNonUIFollowerPrefab", Build<RouletteController>(DEPTH).gameObject);
             }
             Set(casino, typeof(CasinoPanel), "mRoulleteAttachers", followers);
-            List<RouletteRatiosUIGroup> rounds = Field<List<RouletteRatiosUIGroup>>(Field<CasinoRatioDetailPopup>(casino, "mRatiosPopupPrefab"), "mRouletteGroups");
-            while (rounds.Count < 4)
-            {
-                rounds.Add(UnityEngine.Object.Instantiate(rounds[0], rounds[0].transform.parent));
-            }
+            Grow(Field<CasinoRatioDetailPopup>(casino, "mRatiosPopupPrefab"), "mRouletteGroups", 4);
             Field<ExtButton>(UIControlHUD.instance, "mBtnFreeSpinNotification").onClick.Invoke();
             Player.Step(0.1f);
             Assert.Same(casino, pMain.topPanel);
@@ -378,16 +374,6 @@ namespace BraleVex.Tests
         private static IEnumerable<RouletteController> Roulettes(CasinoPanel pCasino)
         {
             return Field<RouletteFollower[]>(pCasino, "mRoulleteAttachers").Select(f => Field<RouletteController>(f, "rouletteController"));
-        }
-
-        // The prefab's seven day cards (six in the week row).
-        private static void PrepareCheckin(DailyCheckinPanel pPanel)
-        {
-            List<DailyCheckinCard> cards = Field<List<DailyCheckinCard>>(pPanel, "mWeekDaysCard");
-            while (cards.Count < 6)
-            {
-                cards.Add(UnityEngine.Object.Instantiate(cards[0], cards[0].transform.parent));
-            }
         }
 
         // The prefab's list: a scroll rect whose content holds the row the list copies (260 high, as the panel scrolls

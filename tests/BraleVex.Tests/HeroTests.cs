@@ -619,27 +619,5 @@ namespace BraleVex.Tests
             pData.currencyGroup.addCrystal(hero.GetEvoleCost());
             Assert.True(hero.Evolve());
         }
-
-        // An array or list of scene objects of pCount items, copies of the one Build made.
-        private static void Grow(object pOwner, string pField, int pCount)
-        {
-            FieldInfo field = pOwner.GetType().GetField(pField, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            IList items = (IList)field.GetValue(pOwner);
-            Component first = (Component)items[0];
-            IList grown = field.FieldType.IsArray ? Array.CreateInstance(field.FieldType.GetElementType(), pCount) : (IList)Activator.CreateInstance(field.FieldType);
-            for (int i = 0; i < pCount; i++)
-            {
-                object item = i == 0 ? first : UnityEngine.Object.Instantiate(first, first.transform.parent);
-                if (field.FieldType.IsArray)
-                {
-                    grown[i] = item;
-                }
-                else
-                {
-                    grown.Add(item);
-                }
-            }
-            field.SetValue(pOwner, grown);
-        }
     }
 }

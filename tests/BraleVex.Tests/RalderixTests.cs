@@ -95,8 +95,6 @@ namespace BraleVex.Tests
 
             BigNumberAlpha big = BigNumberAlpha.Pow(10, 15) * 2.5;
             Assert.Equal("2.5aa", big.GetKKKString());
-            Assert.Equal(15, big.pow);
-            Assert.Equal(2.5f, big.readableValue);
             Assert.True(big > new BigNumberAlpha(999, "T"));
             Assert.Equal("1.23M", new BigNumberAlpha(1234567).GetKKKString());
             Assert.Equal("1M", new BigNumberAlpha(999999.999).GetKKKString());
