@@ -17,14 +17,6 @@ namespace BraleVex.Tests
     {
         private const int DEPTH = 6;
 
-        private readonly List<GameCharacterInfoPrefab> mEnemyPrefabs = PrefabCollection.instance.enemies;
-
-        public override void Dispose()
-        {
-            PrefabCollection.instance.enemies = mEnemyPrefabs;
-            base.Dispose();
-        }
-
         // The scene: the battle (its camera), the UI camera, the tutorials, the HUD and the main panel with the
         // panels named, as their prefabs hold them; then the start's Init/Ready chain, which starts the normal battle.
         private static GameManager StartBattle(params string[] pPanels)

@@ -11,14 +11,6 @@ namespace BraleVex.Tests
     // bonus on when its hero comes on the field.
     public class SkillTests : GameTest
     {
-        private readonly List<GameCharacterInfo> mPrefabs = PrefabCollection.instance.allies;
-
-        public override void Dispose()
-        {
-            PrefabCollection.instance.allies = mPrefabs;
-            base.Dispose();
-        }
-
         [Theory]
         [InlineData(IDs.HERO_WITCH, 10, 12, 7f)] // Prophecy: the allies' evasion, 5 +1 a level
         [InlineData(IDs.HERO_KNIGHT, 3, 13, 14f)] // Shield Mastery: block chance, 10 +2 a level
