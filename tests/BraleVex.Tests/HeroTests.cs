@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Reflection;
 using BraleVex.UI;
 using ralderix;

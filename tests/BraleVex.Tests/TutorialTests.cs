@@ -1,13 +1,8 @@
-using System;
-using System.Collections;
 using System.Collections.Generic;
-using System.IO;
 using System.Reflection;
 using BraleVex.UI;
 using ralderix;
 using UnityEngine;
-using UnityEngine.UI;
-using Utilities.Pattern.UI;
 using Xunit;
 
 namespace BraleVex.Tests
