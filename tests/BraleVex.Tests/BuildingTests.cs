@@ -238,8 +238,7 @@ namespace BraleVex.Tests
             mData.currencyGroup.addGem(10000);
             foreach (BuildingData building in new BuildingData[] { group.castleData, group.tavernData, group.castleData, group.tavernData })
             {
-                Assert.True(building.Upgrade());
-                Assert.True(building.InstantFinish());
+                Raise(mData, building);
             }
 
             Assert.True(group.tavernData.Upgrade()); // rank 4: 20 minutes
