@@ -1,16 +1,12 @@
 // Stand-in for UnityEngine (Unity engine): Coroutine and the yield instructions a coroutine can wait on
-// (WaitForSeconds, WaitUntil, WaitWhile, WaitForEndOfFrame). Player steps them.
+// (WaitForSeconds, WaitUntil, WaitForEndOfFrame). Player steps them.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class YieldInstruction
-    {
-    }
-
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal MonoBehaviour mOwner;
         internal readonly Stack<IEnumerator> mStack = new Stack<IEnumerator>();
@@ -23,7 +19,7 @@ namespace UnityEngine
         }
     }
 
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal float mSeconds;
 
@@ -33,31 +29,12 @@ namespace UnityEngine
         }
     }
 
-    public sealed class WaitForEndOfFrame : YieldInstruction
+    public sealed class WaitForEndOfFrame
     {
     }
 
     // Unity runs an IEnumerator yielded by a coroutine as a nested routine: MoveNext tells whether to keep waiting.
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-
-        public object Current
-        {
-            get { return null; }
-        }
-
-        public bool MoveNext()
-        {
-            return keepWaiting;
-        }
-
-        public virtual void Reset()
-        {
-        }
-    }
-
-    public sealed class WaitUntil : CustomYieldInstruction
+    public sealed class WaitUntil : IEnumerator
     {
         private readonly Func<bool> mPredicate;
 
@@ -66,24 +43,18 @@ namespace UnityEngine
             mPredicate = predicate;
         }
 
-        public override bool keepWaiting
+        public object Current
         {
-            get { return !mPredicate(); }
-        }
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        private readonly Func<bool> mPredicate;
-
-        public WaitWhile(Func<bool> predicate)
-        {
-            mPredicate = predicate;
+            get { return null; }
         }
 
-        public override bool keepWaiting
+        public bool MoveNext()
         {
-            get { return mPredicate(); }
+            return !mPredicate();
+        }
+
+        public void Reset()
+        {
         }
     }
 }

@@ -188,8 +188,8 @@ namespace UnityEngine
 
     public static class Screen
     {
-        public static int width { get; internal set; } = 1080;
-        public static int height { get; internal set; } = 1920;
+        public static int width { get; } = 1080;
+        public static int height { get; } = 1920;
     }
 
     public enum KeyCode
@@ -199,18 +199,14 @@ namespace UnityEngine
 
     public enum TouchPhase
     {
-        Began,
-        Moved,
-        Stationary,
-        Ended,
-        Canceled
+        Began
     }
 
     public struct Touch
     {
-        public Vector2 position { get; set; }
-        public TouchPhase phase { get; set; }
-        public int fingerId { get; set; }
+        public Vector2 position { get; }
+        public TouchPhase phase { get; }
+        public int fingerId { get; }
     }
 
     // No input device here: no touch, no key, no button, the mouse at the corner.
@@ -249,7 +245,6 @@ namespace UnityEngine
 
     public enum CursorMode
     {
-        Auto
     }
 
     // BRALEVEX_DATA_DIR, when set, is the folder for saved data; otherwise ~/.bralevex. Read at every use.
@@ -268,12 +263,6 @@ namespace UnityEngine
                 }
                 return tDir;
             }
-        }
-
-        // Player.Run stops at the end of the frame; the host then calls Player.Quit.
-        public static void Quit()
-        {
-            Player.sQuitRequested = true;
         }
     }
 
@@ -311,25 +300,10 @@ namespace UnityEngine
     public sealed class RequireComponent : Attribute
     {
         internal Type m_Type0;
-        internal Type m_Type1;
-        internal Type m_Type2;
 
         public RequireComponent(Type requiredComponent)
         {
             m_Type0 = requiredComponent;
-        }
-
-        public RequireComponent(Type requiredComponent, Type requiredComponent2)
-        {
-            m_Type0 = requiredComponent;
-            m_Type1 = requiredComponent2;
-        }
-
-        public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3)
-        {
-            m_Type0 = requiredComponent;
-            m_Type1 = requiredComponent2;
-            m_Type2 = requiredComponent3;
         }
     }
 }

@@ -16,15 +16,7 @@ namespace UnityEngine.EventSystems
         {
         }
 
-        protected virtual void Start()
-        {
-        }
-
         protected virtual void OnDisable()
-        {
-        }
-
-        protected virtual void OnDestroy()
         {
         }
     }
@@ -35,23 +27,10 @@ namespace UnityEngine.EventSystems
 
     public enum EventTriggerType
     {
-        PointerEnter = 0,
-        PointerExit = 1,
         PointerDown = 2,
-        PointerUp = 3,
-        PointerClick = 4,
         Drag = 5,
-        Drop = 6,
-        Scroll = 7,
-        UpdateSelected = 8,
-        Select = 9,
-        Deselect = 10,
-        Move = 11,
-        InitializePotentialDrag = 12,
         BeginDrag = 13,
-        EndDrag = 14,
-        Submit = 15,
-        Cancel = 16
+        EndDrag = 14
     }
 
     public class EventTrigger : MonoBehaviour
@@ -64,7 +43,7 @@ namespace UnityEngine.EventSystems
         [System.Serializable]
         public class Entry
         {
-            public EventTriggerType eventID = EventTriggerType.PointerClick;
+            public EventTriggerType eventID;
             public TriggerEvent callback = new TriggerEvent();
         }
 
@@ -73,7 +52,6 @@ namespace UnityEngine.EventSystems
         public List<Entry> triggers
         {
             get { return mDelegates; }
-            set { mDelegates = value; }
         }
     }
 }

@@ -101,12 +101,9 @@ namespace UnityEngine
             }
             foreach (RequireComponent tRequire in componentType.GetCustomAttributes(typeof(RequireComponent), true))
             {
-                foreach (Type tRequired in new[] { tRequire.m_Type0, tRequire.m_Type1, tRequire.m_Type2 })
+                if (GetComponent(tRequire.m_Type0) == null)
                 {
-                    if (tRequired != null && GetComponent(tRequired) == null)
-                    {
-                        AddComponent(tRequired);
-                    }
+                    AddComponent(tRequire.m_Type0);
                 }
             }
             Component tComponent = (Component)Activator.CreateInstance(componentType, true);

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine (Unity engine): the player loop. Unity's engine runs the frames itself; here the
-// host calls Player.Step (one frame) or Player.Run (many), Player.Pause/Quit and, between tests, Player.Reset.
+// host calls Player.Step (one frame) or Player.Run (many), Player.Quit and, between tests, Player.Reset.
 // It keeps the live objects, sends the MonoBehaviour messages (found by reflection, public or not), steps
 // coroutines and advances Time (by the whole length given: there is no cap on a frame's deltaTime; inside
 // FixedUpdate deltaTime is fixedDeltaTime). A frame: scene operations, FixedUpdate (as many as fit), Start, Update,
@@ -18,7 +18,7 @@ namespace UnityEngine
         private sealed class Messages
         {
             public MethodInfo Awake, OnEnable, Start, Update, LateUpdate, FixedUpdate, OnDisable, OnDestroy;
-            public MethodInfo OnApplicationQuit, OnApplicationPause;
+            public MethodInfo OnApplicationQuit;
         }
 
         private struct TimedDestroy
@@ -34,7 +34,6 @@ namespace UnityEngine
         private static readonly Dictionary<Type, Messages> sMessages = new Dictionary<Type, Messages>();
         private static bool sInFrame;
         private static bool sInEndOfFrame;
-        internal static bool sQuitRequested;
 
         // Exceptions thrown by messages and coroutines since the last Reset.
         public static int ErrorCount { get; private set; }
@@ -75,24 +74,13 @@ namespace UnityEngine
             }
         }
 
-        // Frames of frameSeconds until seconds have passed, or until the game calls Application.Quit.
+        // Frames of frameSeconds until seconds have passed.
         public static void Run(float seconds, float frameSeconds = 1f / 30f)
         {
             int tFrames = (int)Math.Ceiling(seconds / frameSeconds - 1e-3);
-            for (int i = 0; i < tFrames && !sQuitRequested; i++)
+            for (int i = 0; i < tFrames; i++)
             {
                 Step(Math.Min(frameSeconds, seconds - i * frameSeconds));
-            }
-        }
-
-        public static void Pause(bool paused)
-        {
-            foreach (MonoBehaviour tBehaviour in sBehaviours.ToArray())
-            {
-                if (tBehaviour.isActiveAndEnabled)
-                {
-                    Send(tBehaviour, GetMessages(tBehaviour.GetType()).OnApplicationPause, paused);
-                }
             }
         }
 
@@ -142,7 +130,6 @@ namespace UnityEngine
             sDestroys.Clear();
             sInFrame = false;
             sInEndOfFrame = false;
-            sQuitRequested = false;
             ErrorCount = 0;
             Time.Reset();
             SceneManager.Reset();
@@ -198,19 +185,18 @@ namespace UnityEngine
                 tMessages.OnDisable = Find(pType, "OnDisable");
                 tMessages.OnDestroy = Find(pType, "OnDestroy");
                 tMessages.OnApplicationQuit = Find(pType, "OnApplicationQuit");
-                tMessages.OnApplicationPause = Find(pType, "OnApplicationPause", typeof(bool));
                 sMessages[pType] = tMessages;
             }
             return tMessages;
         }
 
         // The most derived declaration wins, whatever its access.
-        private static MethodInfo Find(Type pType, string pName, params Type[] pParameters)
+        private static MethodInfo Find(Type pType, string pName)
         {
             const BindingFlags FLAGS = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
             for (Type tType = pType; tType != null && tType != typeof(Object); tType = tType.BaseType)
             {
-                MethodInfo tMethod = tType.GetMethod(pName, FLAGS, null, pParameters, null);
+                MethodInfo tMethod = tType.GetMethod(pName, FLAGS, null, Type.EmptyTypes, null);
                 if (tMethod != null)
                 {
                     return tMethod;
@@ -219,7 +205,7 @@ namespace UnityEngine
             return null;
         }
 
-        private static object Send(Object pTarget, MethodInfo pMethod, params object[] pArguments)
+        private static object Send(Object pTarget, MethodInfo pMethod)
         {
             if (pMethod == null)
             {
@@ -227,7 +213,7 @@ namespace UnityEngine
             }
             try
             {
-                return pMethod.Invoke(pTarget, pArguments.Length == 0 ? null : pArguments);
+                return pMethod.Invoke(pTarget, null);
             }
             catch (TargetInvocationException tException)
             {
@@ -552,7 +538,7 @@ namespace UnityEngine
         private static bool Wait(Coroutine pRoutine, object pYielded)
         {
             pRoutine.mResumeFrame = Time.frameCount + 1;
-            if (pYielded is CustomYieldInstruction)
+            if (pYielded is WaitUntil)
             {
                 if (!MoveNext(pRoutine, (IEnumerator)pYielded))
                 {

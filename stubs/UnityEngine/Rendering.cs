@@ -9,35 +9,29 @@ namespace UnityEngine
     {
         Skybox = 1,
         SolidColor = 2,
-        Depth = 3,
         Nothing = 4
     }
 
     public enum RenderMode
     {
         ScreenSpaceOverlay,
-        ScreenSpaceCamera,
-        WorldSpace
+        ScreenSpaceCamera
     }
 
     public enum SpriteDrawMode
     {
         Simple,
-        Sliced,
-        Tiled
+        Sliced
     }
 
     public enum AnimatorUpdateMode
     {
         Normal,
-        AnimatePhysics,
         UnscaledTime
     }
 
     public class Camera : Behaviour
     {
-        private float mAspect = -1f;
-
         public float orthographicSize { get; set; } = 5f;
         public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
 
@@ -61,11 +55,10 @@ namespace UnityEngine
             }
         }
 
-        // Width over height: the screen's unless set.
+        // Width over height: the screen's.
         public float aspect
         {
-            get { return mAspect > 0f ? mAspect : (float)Screen.width / Screen.height; }
-            set { mAspect = value; }
+            get { return (float)Screen.width / Screen.height; }
         }
 
         private Vector2 ViewSize
@@ -98,7 +91,7 @@ namespace UnityEngine
 
         public Ray ScreenPointToRay(Vector3 pos)
         {
-            return new Ray(ScreenToWorldPoint(new Vector3(pos.x, pos.y, 0f)), Vector3.forward);
+            return new Ray(ScreenToWorldPoint(new Vector3(pos.x, pos.y, 0f)));
         }
     }
 

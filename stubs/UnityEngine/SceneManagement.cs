@@ -8,7 +8,7 @@ using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
-    public class AsyncOperation : YieldInstruction
+    public class AsyncOperation
     {
         private bool mAllowSceneActivation = true;
         private Action mFinish;
@@ -29,8 +29,6 @@ namespace UnityEngine
             set { mAllowSceneActivation = value; }
         }
 
-        public event Action<AsyncOperation> completed;
-
         // Once per frame; true when done.
         internal bool Tick()
         {
@@ -46,10 +44,6 @@ namespace UnityEngine
             progress = 1f;
             isDone = true;
             mFinish();
-            if (completed != null)
-            {
-                completed(this);
-            }
             return true;
         }
     }

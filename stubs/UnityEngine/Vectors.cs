@@ -475,31 +475,26 @@ namespace UnityEngine
         public float xMin
         {
             get { return Math.Min(mX, mX + mWidth); }
-            set { float tMax = xMax; mX = value; mWidth = tMax - mX; }
         }
 
         public float xMax
         {
             get { return Math.Max(mX, mX + mWidth); }
-            set { mWidth = value - mX; }
         }
 
         public float yMin
         {
             get { return Math.Min(mY, mY + mHeight); }
-            set { float tMax = yMax; mY = value; mHeight = tMax - mY; }
         }
 
         public float yMax
         {
             get { return Math.Max(mY, mY + mHeight); }
-            set { mHeight = value - mY; }
         }
 
         public Vector2 center
         {
             get { return new Vector2(mX + mWidth / 2f, mY + mHeight / 2f); }
-            set { mX = value.x - mWidth / 2f; mY = value.y - mHeight / 2f; }
         }
 
         public void Set(float x, float y, float width, float height)
@@ -538,58 +533,34 @@ namespace UnityEngine
             mExtents = size * 0.5f;
         }
 
-        internal Vector3 center
-        {
-            get { return mCenter; }
-            set { mCenter = value; }
-        }
-
         public Vector3 size
         {
             get { return mExtents * 2f; }
-            set { mExtents = value * 0.5f; }
         }
 
         public Vector3 min
         {
             get { return mCenter - mExtents; }
-            set { SetMinMax(value, max); }
         }
 
         public Vector3 max
         {
             get { return mCenter + mExtents; }
-            set { SetMinMax(min, value); }
-        }
-
-        internal void SetMinMax(Vector3 min, Vector3 max)
-        {
-            mExtents = (max - min) * 0.5f;
-            mCenter = min + mExtents;
         }
     }
 
     public struct Ray
     {
         private Vector3 mOrigin;
-        private Vector3 mDirection;
 
-        internal Ray(Vector3 origin, Vector3 direction)
+        internal Ray(Vector3 origin)
         {
             mOrigin = origin;
-            mDirection = direction.normalized;
         }
 
         public Vector3 origin
         {
             get { return mOrigin; }
-            set { mOrigin = value; }
-        }
-
-        internal Vector3 direction
-        {
-            get { return mDirection; }
-            set { mDirection = value.normalized; }
         }
     }
 }
