@@ -1,5 +1,5 @@
 // Stand-in for the Spine runtime (spine-csharp, namespace Spine): AnimationState with its tracks, queued
-// entries and Start/Complete/End/Event callbacks, TrackEntry, Event, EventData. Nothing is posed or drawn:
+// entries and Complete/Event callbacks, TrackEntry, Event, EventData. Nothing is posed or drawn:
 // track time advances when the owning component's Update steps the state, and the callbacks fire as it passes
 // an animation's duration. With no Spine data an animation has no timed events (see SkeletonData).
 using System;
@@ -12,17 +12,12 @@ namespace Spine
         public delegate void TrackEntryDelegate(TrackEntry trackEntry);
         public delegate void TrackEntryEventDelegate(TrackEntry trackEntry, Event e);
 
-        private enum CallbackKind { Start, Complete, End }
-
-        public event TrackEntryDelegate Start;
         public event TrackEntryDelegate Complete;
-        public event TrackEntryDelegate End;
         public event TrackEntryEventDelegate Event;
 
         private readonly SkeletonData mData;
         private readonly List<TrackEntry> mTracks = new List<TrackEntry>();
-        private readonly List<KeyValuePair<CallbackKind, TrackEntry>> mPending = new List<KeyValuePair<CallbackKind, TrackEntry>>();
-        private bool mDraining;
+        private readonly List<TrackEntry> mPending = new List<TrackEntry>();
 
         public float TimeScale { get; set; } = 1f;
 
@@ -34,14 +29,7 @@ namespace Spine
         public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop)
         {
             TrackEntry entry = newEntry(trackIndex, animationName, loop);
-            TrackEntry current = getCurrent(trackIndex);
-            if (current != null)
-            {
-                current.mNext = null;
-                mPending.Add(new KeyValuePair<CallbackKind, TrackEntry>(CallbackKind.End, current));
-            }
             setCurrent(trackIndex, entry);
-            drain();
             return entry;
         }
 
@@ -70,13 +58,11 @@ namespace Spine
             {
                 clearTrack(i);
             }
-            drain();
         }
 
         public void ClearTrack(int trackIndex)
         {
             clearTrack(trackIndex);
-            drain();
         }
 
         // Stepped by the owning component's Update with its scaled frame time.
@@ -110,13 +96,12 @@ namespace Spine
                 if (completed)
                 {
                     entry.mCompleted = true;
-                    mPending.Add(new KeyValuePair<CallbackKind, TrackEntry>(CallbackKind.Complete, entry));
+                    mPending.Add(entry);
                 }
                 while (entry.mNext != null && entry.TrackTime >= entry.mNext.mDelay)
                 {
                     TrackEntry next = entry.mNext;
                     next.TrackTime = entry.TrackTime - next.mDelay;
-                    mPending.Add(new KeyValuePair<CallbackKind, TrackEntry>(CallbackKind.End, entry));
                     setCurrent(i, next);
                     entry = next;
                 }
@@ -146,7 +131,6 @@ namespace Spine
                 mTracks.Add(null);
             }
             mTracks[pTrackIndex] = pEntry;
-            mPending.Add(new KeyValuePair<CallbackKind, TrackEntry>(CallbackKind.Start, pEntry));
         }
 
         private void clearTrack(int pTrackIndex)
@@ -156,42 +140,24 @@ namespace Spine
             {
                 current.mNext = null;
                 mTracks[pTrackIndex] = null;
-                mPending.Add(new KeyValuePair<CallbackKind, TrackEntry>(CallbackKind.End, current));
             }
         }
 
-        // Callbacks fire after the state is consistent; a callback that changes the state queues more.
+        // Callbacks fire after the state is consistent.
         private void drain()
         {
-            if (mDraining)
-            {
-                return;
-            }
-            mDraining = true;
             try
             {
                 for (int i = 0; i < mPending.Count; i++)
                 {
-                    TrackEntry entry = mPending[i].Value;
-                    switch (mPending[i].Key)
-                    {
-                        case CallbackKind.Start:
-                            Start?.Invoke(entry);
-                            break;
-                        case CallbackKind.Complete:
-                            entry.raiseComplete();
-                            Complete?.Invoke(entry);
-                            break;
-                        case CallbackKind.End:
-                            End?.Invoke(entry);
-                            break;
-                    }
+                    TrackEntry entry = mPending[i];
+                    entry.raiseComplete();
+                    Complete?.Invoke(entry);
                 }
             }
             finally
             {
                 mPending.Clear();
-                mDraining = false;
             }
         }
     }
@@ -231,11 +197,6 @@ namespace Spine
     public class Event
     {
         public EventData Data { get; }
-
-        internal Event(EventData pData)
-        {
-            Data = pData;
-        }
     }
 
     public class EventData
@@ -245,11 +206,6 @@ namespace Spine
         public string Name
         {
             get { return name; }
-        }
-
-        internal EventData(string pName)
-        {
-            name = pName;
         }
     }
 }

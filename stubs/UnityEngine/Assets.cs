@@ -39,12 +39,6 @@ namespace UnityEngine
         private readonly Rect mRect;
         private readonly float mPixelsPerUnit;
 
-        internal Sprite(Rect pRect, float pPixelsPerUnit)
-        {
-            mRect = pRect;
-            mPixelsPerUnit = pPixelsPerUnit;
-        }
-
         public Rect rect
         {
             get { return mRect; }
@@ -240,7 +234,6 @@ namespace UnityEngine
             ContractResolver = new UnityContractResolver(),
             ObjectCreationHandling = ObjectCreationHandling.Replace,
             MissingMemberHandling = MissingMemberHandling.Ignore,
-            ReferenceLoopHandling = ReferenceLoopHandling.Ignore,
             ConstructorHandling = ConstructorHandling.AllowNonPublicDefaultConstructor
         };
 
@@ -270,20 +263,6 @@ namespace UnityEngine
         {
             JsonConvert.PopulateObject(json, objectToOverwrite, sSettings);
             Cloner.FillSerializedNulls(objectToOverwrite, 0);
-        }
-
-        public static string ToJson(object obj)
-        {
-            return ToJson(obj, false);
-        }
-
-        public static string ToJson(object obj, bool prettyPrint)
-        {
-            if (obj == null)
-            {
-                return "";
-            }
-            return JsonConvert.SerializeObject(obj, prettyPrint ? Formatting.Indented : Formatting.None, sSettings);
         }
     }
 

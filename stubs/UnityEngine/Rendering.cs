@@ -136,7 +136,6 @@ namespace UnityEngine
                 }
                 return mMaterial;
             }
-            set { mMaterial = value; }
         }
     }
 
@@ -145,7 +144,7 @@ namespace UnityEngine
         public Sprite sprite { get; set; }
         public Vector2 size { get; set; } = Vector2.one;
         public Color color { get; set; } = Color.white;
-        public SpriteDrawMode drawMode { get; set; } = SpriteDrawMode.Simple;
+        public SpriteDrawMode drawMode { get; } = SpriteDrawMode.Simple;
     }
 
     public class MeshRenderer : Renderer

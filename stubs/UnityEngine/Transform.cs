@@ -85,7 +85,6 @@ namespace UnityEngine
         public Transform parent
         {
             get { return mParent; }
-            set { SetParent(value, true); }
         }
 
         public void SetParent(Transform parent)

@@ -106,13 +106,11 @@ namespace UnityEngine.UI
         public Graphic targetGraphic
         {
             get { return mTargetGraphic; }
-            set { mTargetGraphic = value; }
         }
 
         public Image image
         {
             get { return mTargetGraphic as Image; }
-            set { mTargetGraphic = value; }
         }
 
         // As the editor does when the component is added: the object's own graphic is the target.
@@ -138,7 +136,6 @@ namespace UnityEngine.UI
         public ButtonClickedEvent onClick
         {
             get { return mOnClick; }
-            set { mOnClick = value; }
         }
     }
 
@@ -273,7 +270,6 @@ namespace UnityEngine.UI
         public SliderEvent onValueChanged
         {
             get { return mOnValueChanged; }
-            set { mOnValueChanged = value; }
         }
 
         public float maxValue
@@ -327,13 +323,11 @@ namespace UnityEngine.UI
         public List<OptionData> options
         {
             get { return mOptions; }
-            set { mOptions = value; }
         }
 
         public DropdownEvent onValueChanged
         {
             get { return mOnValueChanged; }
-            set { mOnValueChanged = value; }
         }
 
         // An index into options; setting it to another option raises onValueChanged.

@@ -40,12 +40,6 @@ namespace Utilities.Common
             return Play(pTarget.AnimationState, pAnimation, pLoop, pOnComplete, pOnEvent, true);
         }
 
-        public static TrackEntry PlayFromStart(this SkeletonAnimation pTarget, string pAnimation, bool pLoop = false,
-            AnimationState.TrackEntryDelegate pOnComplete = null, AnimationState.TrackEntryEventDelegate pOnEvent = null)
-        {
-            return Play(pTarget.AnimationState, pAnimation, pLoop, pOnComplete, pOnEvent, true);
-        }
-
         public static bool ContainSkin(this SkeletonData pData, string pSkinName)
         {
             return pData != null && pSkinName != null && pData.FindSkin(pSkinName) != null;
