@@ -239,22 +239,11 @@ namespace UnityEngine
 
         public static T FromJson<T>(string json)
         {
-            return (T)FromJson(json, typeof(T));
-        }
-
-        public static object FromJson(string json, Type type)
-        {
             if (string.IsNullOrEmpty(json))
             {
-                return null;
+                return default(T);
             }
-            if (typeof(ScriptableObject).IsAssignableFrom(type))
-            {
-                ScriptableObject tObject = ScriptableObject.CreateInstance(type);
-                FromJsonOverwrite(json, tObject);
-                return tObject;
-            }
-            object tResult = JsonConvert.DeserializeObject(json, type, sSettings);
+            T tResult = JsonConvert.DeserializeObject<T>(json, sSettings);
             Cloner.FillSerializedNulls(tResult, 0);
             return tResult;
         }

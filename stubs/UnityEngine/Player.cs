@@ -478,11 +478,6 @@ namespace UnityEngine
             {
                 return tOther.mDone;
             }
-            AsyncOperation tOperation = tWait as AsyncOperation;
-            if (tOperation != null)
-            {
-                return tOperation.isDone;
-            }
             IEnumerator tCustom = tWait as IEnumerator;
             if (tCustom != null)
             {
