@@ -4,7 +4,7 @@
 // completes on the next update) and has no timed events, and the skeleton has no bones. A zero length is what
 // the game's own code falls back on for an attack without animation (AttackController deals the damage at
 // once instead of waiting for the animation's "attack" event, which only real Spine data could carry).
-// Nothing is posed or drawn; the chosen skin and the tint are kept.
+// Nothing is posed or drawn, so a skin or tint set on a skeleton goes nowhere.
 using System;
 using System.Collections.Generic;
 
@@ -16,7 +16,6 @@ namespace Spine
         internal const float DEFAULT_DURATION = 0f;
 
         private readonly Dictionary<string, Animation> mAnimations = new Dictionary<string, Animation>();
-        private readonly Dictionary<string, Skin> mSkins = new Dictionary<string, Skin>();
 
         public Animation FindAnimation(string animationName)
         {
@@ -39,13 +38,7 @@ namespace Spine
             {
                 throw new ArgumentNullException("skinName");
             }
-            Skin skin;
-            if (!mSkins.TryGetValue(skinName, out skin))
-            {
-                skin = new Skin(skinName);
-                mSkins.Add(skinName, skin);
-            }
-            return skin;
+            return new Skin();
         }
     }
 
@@ -68,12 +61,6 @@ namespace Spine
 
     public class Skin
     {
-        internal readonly string mName;
-
-        internal Skin(string pName)
-        {
-            mName = pName;
-        }
     }
 
     public class Bone
@@ -85,8 +72,6 @@ namespace Spine
     public class Skeleton
     {
         public SkeletonData data;
-        internal Skin mSkin;
-        internal float mR = 1f, mG = 1f, mB = 1f, mA = 1f;
 
         internal Skeleton(SkeletonData pData)
         {
@@ -95,7 +80,7 @@ namespace Spine
 
         public void SetSkin(string skinName)
         {
-            mSkin = data.FindSkin(skinName);
+            data.FindSkin(skinName);
         }
 
         public Bone FindBone(string boneName)

@@ -117,7 +117,7 @@ namespace Spine.Unity
         }
     }
 
-    public class SkeletonGraphic : MaskableGraphic
+    public class SkeletonGraphic : Graphic
     {
         public SkeletonDataAsset skeletonDataAsset;
         public string initialSkinName;
@@ -183,12 +183,9 @@ namespace Spine.Unity
 
     public static class SkeletonExtensions
     {
+        // Nothing is drawn: the tint goes nowhere.
         public static void SetColor(this Skeleton skeleton, Color color)
         {
-            skeleton.mR = color.r;
-            skeleton.mG = color.g;
-            skeleton.mB = color.b;
-            skeleton.mA = color.a;
         }
     }
 }

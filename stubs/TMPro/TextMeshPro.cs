@@ -12,7 +12,7 @@ namespace TMPro
         Top
     }
 
-    public abstract class TMP_Text : MaskableGraphic
+    public abstract class TMP_Text : Graphic
     {
         [SerializeField] private string mText = string.Empty;
         [SerializeField] private TextAlignmentOptions mAlignment;

@@ -43,11 +43,7 @@ namespace UnityEngine.UI
         }
     }
 
-    public abstract class MaskableGraphic : Graphic
-    {
-    }
-
-    public class Image : MaskableGraphic
+    public class Image : Graphic
     {
         [SerializeField] private Sprite mSprite;
         [SerializeField] private bool mPreserveAspect;
@@ -81,7 +77,7 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Text : MaskableGraphic
+    public class Text : Graphic
     {
         [SerializeField] private string mText = "";
 
@@ -384,15 +380,12 @@ namespace UnityEngine.UI
     }
 
     [RequireComponent(typeof(RectTransform))]
-    public abstract class LayoutGroup : UIBehaviour
+    public class VerticalLayoutGroup : UIBehaviour
     {
     }
 
-    public class VerticalLayoutGroup : LayoutGroup
-    {
-    }
-
-    public class GridLayoutGroup : LayoutGroup
+    [RequireComponent(typeof(RectTransform))]
+    public class GridLayoutGroup : UIBehaviour
     {
     }
 
