@@ -52,25 +52,10 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        private readonly Dictionary<string, float> mFloats = new Dictionary<string, float>();
-
-        internal Material(Material source)
-        {
-            if (source != null)
-            {
-                foreach (KeyValuePair<string, float> tPair in source.mFloats)
-                {
-                    mFloats[tPair.Key] = tPair.Value;
-                }
-                name = source.name;
-            }
-        }
-
+        // Nothing is drawn: a shader value goes nowhere.
         public void SetFloat(string name, float value)
         {
-            mFloats[name] = value;
         }
-
     }
 
     public class AssetBundle : Object

@@ -1,7 +1,7 @@
 // Stand-in for UnityEngine (Unity engine): the components that draw or show things (Camera, Canvas,
-// CanvasGroup, renderers, ParticleSystem, Animator). Nothing is drawn: they hold what the scripts set.
+// CanvasGroup, renderers, ParticleSystem, Animator). Nothing is drawn: they hold what the scripts set and read back;
+// what no script reads back (an Animator's states, a particle system playing) goes nowhere.
 // The camera is orthographic, looks along +z and is not rotated; the screen is Screen.width x Screen.height.
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -131,7 +131,7 @@ namespace UnityEngine
             {
                 if (mMaterial == null)
                 {
-                    mMaterial = new Material(null);
+                    mMaterial = new Material();
                     mMaterial.name = name + " (Instance)";
                 }
                 return mMaterial;
@@ -157,47 +157,35 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
-        internal bool mPlaying;
-
+        // Nothing is drawn: there is nothing to play.
         public void Play()
         {
-            mPlaying = true;
         }
     }
 
-    // Keeps its parameters and the state last played; there are no animation clips to run.
+    // There are no animation clips to run: the parameters and states set go nowhere.
     public class Animator : Behaviour
     {
-        private readonly Dictionary<string, object> mParameters = new Dictionary<string, object>();
-        private string mState;
-
         public AnimatorUpdateMode updateMode { get; set; } = AnimatorUpdateMode.Normal;
 
         public void SetBool(string name, bool value)
         {
-            mParameters[name] = value;
         }
 
         public void SetInteger(string name, int value)
         {
-            mParameters[name] = value;
         }
 
         public void Play(string stateName)
         {
-            mState = stateName;
         }
 
         public void Play(string stateName, int layer)
         {
-            mState = stateName;
         }
 
-        // Back to the default state with default parameters.
         public void Rebind()
         {
-            mParameters.Clear();
-            mState = null;
         }
     }
 

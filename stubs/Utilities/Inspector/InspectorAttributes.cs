@@ -1,5 +1,5 @@
 // Stand-in for Utilities.Inspector (the maker's general Unity utility library): the inspector attributes
-// the scripts put on their fields. Nothing is drawn here; each keeps what it was given.
+// the scripts put on their fields. There is no inspector here.
 using System;
 
 namespace Utilities.Inspector
@@ -8,11 +8,8 @@ namespace Utilities.Inspector
     [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property, AllowMultiple = true)]
     public class SeparatorAttribute : Attribute
     {
-        private readonly string mTitle;
-
         public SeparatorAttribute(string pTitle)
         {
-            mTitle = pTitle;
         }
     }
 
