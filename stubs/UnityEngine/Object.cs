@@ -101,11 +101,6 @@ namespace UnityEngine
             Player.ScheduleDestroy(obj, t);
         }
 
-        // Scenes hold no objects here, so nothing is unloaded with a scene: every object already outlives scene loads.
-        public static void DontDestroyOnLoad(Object target)
-        {
-        }
-
         public static T FindObjectOfType<T>() where T : Object
         {
             return (T)Player.FindObjectOfType(typeof(T));

@@ -74,9 +74,7 @@ namespace Utilities.Common
                     // The runner went with the objects of an earlier run: what waited there is dropped.
                     sWaiting.Clear();
                 }
-                GameObject tHolder = new GameObject("WaitUtil");
-                UnityEngine.Object.DontDestroyOnLoad(tHolder);
-                sRunner = tHolder.AddComponent<WaitUtilRunner>();
+                sRunner = new GameObject("WaitUtil").AddComponent<WaitUtilRunner>();
             }
             sWaiting.Add(pEvent);
             return pId;
