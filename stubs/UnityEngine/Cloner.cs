@@ -16,7 +16,7 @@ namespace UnityEngine
         private const int MAX_DEPTH = 10;
         private static readonly Dictionary<Type, FieldInfo[]> sFields = new Dictionary<Type, FieldInfo[]>();
 
-        public static Object Instantiate(Object pOriginal, Transform pParent, bool pWorldPositionStays)
+        public static Object Instantiate(Object pOriginal, Transform pParent)
         {
             if (!Object.IsAlive(pOriginal))
             {
@@ -53,13 +53,8 @@ namespace UnityEngine
             {
                 tTransform.mParent = pParent;
                 pParent.mChildren.Add(tTransform);
-                if (pWorldPositionStays)
-                {
-                    tTransform.position = tSourceTransform.position;
-                    tTransform.rotation = tSourceTransform.rotation;
-                }
             }
-            else if (!pWorldPositionStays || tSourceTransform.mParent != null)
+            else if (tSourceTransform.mParent != null)
             {
                 tTransform.mLocalPosition = tSourceTransform.position;
                 tTransform.mLocalRotation = tSourceTransform.rotation;

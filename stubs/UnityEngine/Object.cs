@@ -83,12 +83,12 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original) where T : Object
         {
-            return (T)Cloner.Instantiate(original, null, true);
+            return (T)Cloner.Instantiate(original, null);
         }
 
         public static T Instantiate<T>(T original, Transform parent) where T : Object
         {
-            return (T)Cloner.Instantiate(original, parent, false);
+            return (T)Cloner.Instantiate(original, parent);
         }
 
         public static void Destroy(Object obj)
