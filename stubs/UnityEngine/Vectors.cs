@@ -244,7 +244,7 @@ namespace UnityEngine
     }
 
     [Serializable]
-    public struct Quaternion : IEquatable<Quaternion>
+    public struct Quaternion
     {
         public float x;
         public float y;
@@ -342,21 +342,6 @@ namespace UnityEngine
             Quaternion tPoint = new Quaternion(point.x, point.y, point.z, 0f);
             Quaternion tResult = rotation * tPoint * new Quaternion(-rotation.x, -rotation.y, -rotation.z, rotation.w);
             return new Vector3(tResult.x, tResult.y, tResult.z);
-        }
-
-        public bool Equals(Quaternion other)
-        {
-            return x.Equals(other.x) && y.Equals(other.y) && z.Equals(other.z) && w.Equals(other.w);
-        }
-
-        public override bool Equals(object other)
-        {
-            return other is Quaternion && Equals((Quaternion)other);
-        }
-
-        public override int GetHashCode()
-        {
-            return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2) ^ (w.GetHashCode() >> 1);
         }
     }
 
