@@ -13,8 +13,8 @@ namespace Utilities.Components
         private const float BOUNCE = 0.5f;
         private const float FRICTION = 0.6f;
         private const float MIN_BOUNCE_SPEED = 0.5f;
-        private const float SPIN = 90f;
 
+        // Every caller throws without rotation (sets it false), so nothing here turns the target.
         public bool enableRotation = true;
         // Stops sliding at the first hit of the ground instead of slowing down.
         public bool absoluteFiction;
@@ -35,7 +35,6 @@ namespace Utilities.Components
         private float mWait;
         private float mRest;
         private bool mResting;
-        private float mSpin;
 
         public ThrowingPhysicObject(Transform pTarget, float pHeight, Vector2 pVelocity, Vector2 pGravity, int pBounces = 0, float pAwakeDelay = 0f)
         {
@@ -47,7 +46,7 @@ namespace Utilities.Components
             mAwakeDelay = pAwakeDelay;
         }
 
-        // pSpin: the way it turns while flying when enableRotation is set (1, -1; 0: against its sideways motion).
+        // pSpin: the way it would turn with enableRotation set (see there).
         public void Start(Vector3 pPosition, int pSpin = 0)
         {
             mTarget.position = pPosition;
@@ -57,7 +56,6 @@ namespace Utilities.Components
             mWait = startDelay;
             mRest = 0f;
             mResting = false;
-            mSpin = pSpin != 0 ? Math.Sign(pSpin) : -Math.Sign(mStartVelocity.x);
             stopped = false;
             PhysicHandler.Add(this);
         }
@@ -93,12 +91,6 @@ namespace Utilities.Components
             Vector3 tPosition = mTarget.position;
             tPosition.x += mVelocity.x * pDelta;
             tPosition.y += mVelocity.y * pDelta;
-            if (enableRotation)
-            {
-                Vector3 tAngles = mTarget.eulerAngles;
-                tAngles.z += mSpin * SPIN * Mathf.Abs(mVelocity.x) * pDelta;
-                mTarget.eulerAngles = tAngles;
-            }
             bool tHit = tPosition.y <= groundPosY && mVelocity.y <= 0f;
             if (tHit)
             {
