@@ -9,14 +9,14 @@ namespace UnityEngine.Assertions
 
 namespace UnityEngine.Rendering
 {
-    public class SortingGroup : Behaviour
+    public static class SortingGroup
     {
     }
 }
 
 namespace UnityEngine.Video
 {
-    public class VideoPlayer : Behaviour
+    public static class VideoPlayer
     {
     }
 }
