@@ -39,12 +39,6 @@ namespace UnityEngine
         private readonly Rect mRect;
         private readonly float mPixelsPerUnit;
 
-        internal Sprite(Rect pRect, float pPixelsPerUnit)
-        {
-            mRect = pRect;
-            mPixelsPerUnit = pPixelsPerUnit;
-        }
-
         public Rect rect
         {
             get { return mRect; }
@@ -58,25 +52,10 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        private readonly Dictionary<string, float> mFloats = new Dictionary<string, float>();
-
-        internal Material(Material source)
-        {
-            if (source != null)
-            {
-                foreach (KeyValuePair<string, float> tPair in source.mFloats)
-                {
-                    mFloats[tPair.Key] = tPair.Value;
-                }
-                name = source.name;
-            }
-        }
-
+        // Nothing is drawn: a shader value goes nowhere.
         public void SetFloat(string name, float value)
         {
-            mFloats[name] = value;
         }
-
     }
 
     public class AssetBundle : Object
@@ -240,28 +219,16 @@ namespace UnityEngine
             ContractResolver = new UnityContractResolver(),
             ObjectCreationHandling = ObjectCreationHandling.Replace,
             MissingMemberHandling = MissingMemberHandling.Ignore,
-            ReferenceLoopHandling = ReferenceLoopHandling.Ignore,
             ConstructorHandling = ConstructorHandling.AllowNonPublicDefaultConstructor
         };
 
         public static T FromJson<T>(string json)
         {
-            return (T)FromJson(json, typeof(T));
-        }
-
-        public static object FromJson(string json, Type type)
-        {
             if (string.IsNullOrEmpty(json))
             {
-                return null;
+                return default(T);
             }
-            if (typeof(ScriptableObject).IsAssignableFrom(type))
-            {
-                ScriptableObject tObject = ScriptableObject.CreateInstance(type);
-                FromJsonOverwrite(json, tObject);
-                return tObject;
-            }
-            object tResult = JsonConvert.DeserializeObject(json, type, sSettings);
+            T tResult = JsonConvert.DeserializeObject<T>(json, sSettings);
             Cloner.FillSerializedNulls(tResult, 0);
             return tResult;
         }
@@ -270,20 +237,6 @@ namespace UnityEngine
         {
             JsonConvert.PopulateObject(json, objectToOverwrite, sSettings);
             Cloner.FillSerializedNulls(objectToOverwrite, 0);
-        }
-
-        public static string ToJson(object obj)
-        {
-            return ToJson(obj, false);
-        }
-
-        public static string ToJson(object obj, bool prettyPrint)
-        {
-            if (obj == null)
-            {
-                return "";
-            }
-            return JsonConvert.SerializeObject(obj, prettyPrint ? Formatting.Indented : Formatting.None, sSettings);
         }
     }
 

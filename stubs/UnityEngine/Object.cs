@@ -83,12 +83,12 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original) where T : Object
         {
-            return (T)Cloner.Instantiate(original, null, true);
+            return (T)Cloner.Instantiate(original, null);
         }
 
         public static T Instantiate<T>(T original, Transform parent) where T : Object
         {
-            return (T)Cloner.Instantiate(original, parent, false);
+            return (T)Cloner.Instantiate(original, parent);
         }
 
         public static void Destroy(Object obj)
@@ -99,11 +99,6 @@ namespace UnityEngine
         public static void Destroy(Object obj, float t)
         {
             Player.ScheduleDestroy(obj, t);
-        }
-
-        // Scenes hold no objects here, so nothing is unloaded with a scene: every object already outlives scene loads.
-        public static void DontDestroyOnLoad(Object target)
-        {
         }
 
         public static T FindObjectOfType<T>() where T : Object

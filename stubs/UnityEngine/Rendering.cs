@@ -1,7 +1,7 @@
 // Stand-in for UnityEngine (Unity engine): the components that draw or show things (Camera, Canvas,
-// CanvasGroup, renderers, ParticleSystem, Animator). Nothing is drawn: they hold what the scripts set.
+// CanvasGroup, renderers, ParticleSystem, Animator). Nothing is drawn: they hold what the scripts set and read back;
+// what no script reads back (an Animator's states, a particle system playing) goes nowhere.
 // The camera is orthographic, looks along +z and is not rotated; the screen is Screen.width x Screen.height.
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -9,35 +9,29 @@ namespace UnityEngine
     {
         Skybox = 1,
         SolidColor = 2,
-        Depth = 3,
         Nothing = 4
     }
 
     public enum RenderMode
     {
         ScreenSpaceOverlay,
-        ScreenSpaceCamera,
-        WorldSpace
+        ScreenSpaceCamera
     }
 
     public enum SpriteDrawMode
     {
         Simple,
-        Sliced,
-        Tiled
+        Sliced
     }
 
     public enum AnimatorUpdateMode
     {
         Normal,
-        AnimatePhysics,
         UnscaledTime
     }
 
     public class Camera : Behaviour
     {
-        private float mAspect = -1f;
-
         public float orthographicSize { get; set; } = 5f;
         public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
 
@@ -61,11 +55,10 @@ namespace UnityEngine
             }
         }
 
-        // Width over height: the screen's unless set.
+        // Width over height: the screen's.
         public float aspect
         {
-            get { return mAspect > 0f ? mAspect : (float)Screen.width / Screen.height; }
-            set { mAspect = value; }
+            get { return (float)Screen.width / Screen.height; }
         }
 
         private Vector2 ViewSize
@@ -98,7 +91,7 @@ namespace UnityEngine
 
         public Ray ScreenPointToRay(Vector3 pos)
         {
-            return new Ray(ScreenToWorldPoint(new Vector3(pos.x, pos.y, 0f)), Vector3.forward);
+            return new Ray(ScreenToWorldPoint(new Vector3(pos.x, pos.y, 0f)));
         }
     }
 
@@ -138,12 +131,11 @@ namespace UnityEngine
             {
                 if (mMaterial == null)
                 {
-                    mMaterial = new Material(null);
+                    mMaterial = new Material();
                     mMaterial.name = name + " (Instance)";
                 }
                 return mMaterial;
             }
-            set { mMaterial = value; }
         }
     }
 
@@ -152,7 +144,7 @@ namespace UnityEngine
         public Sprite sprite { get; set; }
         public Vector2 size { get; set; } = Vector2.one;
         public Color color { get; set; } = Color.white;
-        public SpriteDrawMode drawMode { get; set; } = SpriteDrawMode.Simple;
+        public SpriteDrawMode drawMode { get; } = SpriteDrawMode.Simple;
     }
 
     public class MeshRenderer : Renderer
@@ -165,47 +157,35 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
-        internal bool mPlaying;
-
+        // Nothing is drawn: there is nothing to play.
         public void Play()
         {
-            mPlaying = true;
         }
     }
 
-    // Keeps its parameters and the state last played; there are no animation clips to run.
+    // There are no animation clips to run: the parameters and states set go nowhere.
     public class Animator : Behaviour
     {
-        private readonly Dictionary<string, object> mParameters = new Dictionary<string, object>();
-        private string mState;
-
         public AnimatorUpdateMode updateMode { get; set; } = AnimatorUpdateMode.Normal;
 
         public void SetBool(string name, bool value)
         {
-            mParameters[name] = value;
         }
 
         public void SetInteger(string name, int value)
         {
-            mParameters[name] = value;
         }
 
         public void Play(string stateName)
         {
-            mState = stateName;
         }
 
         public void Play(string stateName, int layer)
         {
-            mState = stateName;
         }
 
-        // Back to the default state with default parameters.
         public void Rebind()
         {
-            mParameters.Clear();
-            mState = null;
         }
     }
 

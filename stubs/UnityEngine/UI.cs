@@ -43,11 +43,7 @@ namespace UnityEngine.UI
         }
     }
 
-    public abstract class MaskableGraphic : Graphic
-    {
-    }
-
-    public class Image : MaskableGraphic
+    public class Image : Graphic
     {
         [SerializeField] private Sprite mSprite;
         [SerializeField] private bool mPreserveAspect;
@@ -81,7 +77,7 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Text : MaskableGraphic
+    public class Text : Graphic
     {
         [SerializeField] private string mText = "";
 
@@ -106,13 +102,11 @@ namespace UnityEngine.UI
         public Graphic targetGraphic
         {
             get { return mTargetGraphic; }
-            set { mTargetGraphic = value; }
         }
 
         public Image image
         {
             get { return mTargetGraphic as Image; }
-            set { mTargetGraphic = value; }
         }
 
         // As the editor does when the component is added: the object's own graphic is the target.
@@ -138,7 +132,6 @@ namespace UnityEngine.UI
         public ButtonClickedEvent onClick
         {
             get { return mOnClick; }
-            set { mOnClick = value; }
         }
     }
 
@@ -273,7 +266,6 @@ namespace UnityEngine.UI
         public SliderEvent onValueChanged
         {
             get { return mOnValueChanged; }
-            set { mOnValueChanged = value; }
         }
 
         public float maxValue
@@ -327,13 +319,11 @@ namespace UnityEngine.UI
         public List<OptionData> options
         {
             get { return mOptions; }
-            set { mOptions = value; }
         }
 
         public DropdownEvent onValueChanged
         {
             get { return mOnValueChanged; }
-            set { mOnValueChanged = value; }
         }
 
         // An index into options; setting it to another option raises onValueChanged.
@@ -390,15 +380,12 @@ namespace UnityEngine.UI
     }
 
     [RequireComponent(typeof(RectTransform))]
-    public abstract class LayoutGroup : UIBehaviour
+    public class VerticalLayoutGroup : UIBehaviour
     {
     }
 
-    public class VerticalLayoutGroup : LayoutGroup
-    {
-    }
-
-    public class GridLayoutGroup : LayoutGroup
+    [RequireComponent(typeof(RectTransform))]
+    public class GridLayoutGroup : UIBehaviour
     {
     }
 
