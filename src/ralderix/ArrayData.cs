@@ -7,14 +7,89 @@ namespace ralderix
     // The list leaves of the saved data tree, saved as one comma-separated string. They start empty; a
     // position past the end reads as the default value, and setting it fills the gap with the default.
 
-    public class IntArrayString : FunData
+    public abstract class ArrayString<T> : FunData
     {
-        private readonly int mDefault;
-        private readonly List<int> mValues = new List<int>();
+        private readonly T mDefault;
+        protected readonly List<T> mValues = new List<T>();
 
-        public IntArrayString(int pId, int pDefault) : base(pId)
+        protected ArrayString(int pId, T pDefault) : base(pId)
         {
             mDefault = pDefault;
+        }
+
+        protected abstract bool tryParse(string pText, out T pValue);
+
+        protected abstract string format(T pValue);
+
+        public T getValueAt(int pIndex)
+        {
+            return pIndex >= 0 && pIndex < mValues.Count ? mValues[pIndex] : mDefault;
+        }
+
+        public void setValueAt(int pIndex, T pValue)
+        {
+            if (pIndex < 0)
+            {
+                return;
+            }
+            while (mValues.Count <= pIndex)
+            {
+                mValues.Add(mDefault);
+            }
+            mValues[pIndex] = pValue;
+        }
+
+        public void addValue(T pValue)
+        {
+            mValues.Add(pValue);
+        }
+
+        public List<T> listValues()
+        {
+            return new List<T>(mValues);
+        }
+
+        public void clearValue()
+        {
+            mValues.Clear();
+        }
+
+        public override void load()
+        {
+            string saved = PlayerPrefs.GetString(getKey(), null);
+            if (saved == null)
+            {
+                return;
+            }
+            mValues.Clear();
+            foreach (string part in saved.Split(','))
+            {
+                T value;
+                if (tryParse(part, out value))
+                {
+                    mValues.Add(value);
+                }
+            }
+        }
+
+        public override void save()
+        {
+            if (isSaveEnabled())
+            {
+                PlayerPrefs.SetString(getKey(), string.Join(",", mValues.ConvertAll(format)));
+            }
+        }
+
+        public override void resetData()
+        {
+            mValues.Clear();
+        }
+    }
+
+    public class IntArrayString : ArrayString<int>
+    {
+        public IntArrayString(int pId, int pDefault) : base(pId, pDefault)
+        {
         }
 
         public static IntArrayString create(int pId, int pDefault)
@@ -27,29 +102,6 @@ namespace ralderix
             return mValues.Count;
         }
 
-        public int getValueAt(int pIndex)
-        {
-            return pIndex >= 0 && pIndex < mValues.Count ? mValues[pIndex] : mDefault;
-        }
-
-        public void setValueAt(int pIndex, int pValue)
-        {
-            if (pIndex < 0)
-            {
-                return;
-            }
-            while (mValues.Count <= pIndex)
-            {
-                mValues.Add(mDefault);
-            }
-            mValues[pIndex] = pValue;
-        }
-
-        public void addValue(int pValue)
-        {
-            mValues.Add(pValue);
-        }
-
         public int getIndexOf(int pValue)
         {
             return mValues.IndexOf(pValue);
@@ -60,56 +112,21 @@ namespace ralderix
             return mValues.Contains(pValue);
         }
 
-        public List<int> listValues()
+        protected override bool tryParse(string pText, out int pValue)
         {
-            return new List<int>(mValues);
+            return int.TryParse(pText, NumberStyles.Integer, CultureInfo.InvariantCulture, out pValue);
         }
 
-        public void clearValue()
+        protected override string format(int pValue)
         {
-            mValues.Clear();
-        }
-
-        public override void load()
-        {
-            string saved = PlayerPrefs.GetString(getKey(), null);
-            if (saved == null)
-            {
-                return;
-            }
-            mValues.Clear();
-            foreach (string part in saved.Split(','))
-            {
-                int value;
-                if (int.TryParse(part, NumberStyles.Integer, CultureInfo.InvariantCulture, out value))
-                {
-                    mValues.Add(value);
-                }
-            }
-        }
-
-        public override void save()
-        {
-            if (isSaveEnabled())
-            {
-                PlayerPrefs.SetString(getKey(), string.Join(",", mValues.ConvertAll(v => v.ToString(CultureInfo.InvariantCulture))));
-            }
-        }
-
-        public override void resetData()
-        {
-            mValues.Clear();
+            return pValue.ToString(CultureInfo.InvariantCulture);
         }
     }
 
-    public class FloatArrayString : FunData
+    public class FloatArrayString : ArrayString<float>
     {
-        private readonly float mDefault;
-        private readonly List<float> mValues = new List<float>();
-
-        public FloatArrayString(int pId, float pDefault) : base(pId)
+        public FloatArrayString(int pId, float pDefault) : base(pId, pDefault)
         {
-            mDefault = pDefault;
         }
 
         public static FloatArrayString create(int pId, float pDefault)
@@ -117,68 +134,14 @@ namespace ralderix
             return new FloatArrayString(pId, pDefault);
         }
 
-        public float getValueAt(int pIndex)
+        protected override bool tryParse(string pText, out float pValue)
         {
-            return pIndex >= 0 && pIndex < mValues.Count ? mValues[pIndex] : mDefault;
+            return float.TryParse(pText, NumberStyles.Float, CultureInfo.InvariantCulture, out pValue);
         }
 
-        public void setValueAt(int pIndex, float pValue)
+        protected override string format(float pValue)
         {
-            if (pIndex < 0)
-            {
-                return;
-            }
-            while (mValues.Count <= pIndex)
-            {
-                mValues.Add(mDefault);
-            }
-            mValues[pIndex] = pValue;
-        }
-
-        public void addValue(float pValue)
-        {
-            mValues.Add(pValue);
-        }
-
-        public List<float> listValues()
-        {
-            return new List<float>(mValues);
-        }
-
-        public void clearValue()
-        {
-            mValues.Clear();
-        }
-
-        public override void load()
-        {
-            string saved = PlayerPrefs.GetString(getKey(), null);
-            if (saved == null)
-            {
-                return;
-            }
-            mValues.Clear();
-            foreach (string part in saved.Split(','))
-            {
-                float value;
-                if (float.TryParse(part, NumberStyles.Float, CultureInfo.InvariantCulture, out value))
-                {
-                    mValues.Add(value);
-                }
-            }
-        }
-
-        public override void save()
-        {
-            if (isSaveEnabled())
-            {
-                PlayerPrefs.SetString(getKey(), string.Join(",", mValues.ConvertAll(v => v.ToString("R", CultureInfo.InvariantCulture))));
-            }
-        }
-
-        public override void resetData()
-        {
-            mValues.Clear();
+            return pValue.ToString("R", CultureInfo.InvariantCulture);
         }
     }
 }

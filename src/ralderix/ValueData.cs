@@ -6,30 +6,42 @@ namespace ralderix
     // The single-value leaves of the saved data tree. Each starts at its default, load() takes the saved value
     // if there is one, save() writes the value, resetData() puts the default back.
 
-    public class IntegerData : FunData
+    public abstract class ValueData<T> : FunData
     {
-        private readonly int mDefault;
-        private int mValue;
+        private readonly T mDefault;
+        protected T mValue;
 
-        public IntegerData(int pId, int pDefault = 0) : base(pId)
+        protected ValueData(int pId, T pDefault) : base(pId)
         {
             mDefault = pDefault;
             mValue = pDefault;
         }
 
-        public static IntegerData create(int pId, int pDefault = 0)
-        {
-            return new IntegerData(pId, pDefault);
-        }
-
-        public int getValue()
+        public T getValue()
         {
             return mValue;
         }
 
-        public void setValue(int pValue)
+        public void setValue(T pValue)
         {
             mValue = pValue;
+        }
+
+        public override void resetData()
+        {
+            mValue = mDefault;
+        }
+    }
+
+    public class IntegerData : ValueData<int>
+    {
+        public IntegerData(int pId, int pDefault = 0) : base(pId, pDefault)
+        {
+        }
+
+        public static IntegerData create(int pId, int pDefault = 0)
+        {
+            return new IntegerData(pId, pDefault);
         }
 
         public void addValue(int pValue)
@@ -49,32 +61,12 @@ namespace ralderix
                 PlayerPrefs.SetInt(getKey(), mValue);
             }
         }
-
-        public override void resetData()
-        {
-            mValue = mDefault;
-        }
     }
 
-    public class BoolData : FunData
+    public class BoolData : ValueData<bool>
     {
-        private readonly bool mDefault;
-        private bool mValue;
-
-        public BoolData(int pId, bool pDefault = false) : base(pId)
+        public BoolData(int pId, bool pDefault = false) : base(pId, pDefault)
         {
-            mDefault = pDefault;
-            mValue = pDefault;
-        }
-
-        public bool getValue()
-        {
-            return mValue;
-        }
-
-        public void setValue(bool pValue)
-        {
-            mValue = pValue;
         }
 
         public override void load()
@@ -89,37 +81,17 @@ namespace ralderix
                 PlayerPrefs.SetInt(getKey(), mValue ? 1 : 0);
             }
         }
-
-        public override void resetData()
-        {
-            mValue = mDefault;
-        }
     }
 
-    public class FloatData : FunData
+    public class FloatData : ValueData<float>
     {
-        private readonly float mDefault;
-        private float mValue;
-
-        public FloatData(int pId, float pDefault = 0f) : base(pId)
+        public FloatData(int pId, float pDefault = 0f) : base(pId, pDefault)
         {
-            mDefault = pDefault;
-            mValue = pDefault;
         }
 
         public static FloatData create(int pId, float pDefault = 0f)
         {
             return new FloatData(pId, pDefault);
-        }
-
-        public float getValue()
-        {
-            return mValue;
-        }
-
-        public void setValue(float pValue)
-        {
-            mValue = pValue;
         }
 
         public void addValue(float pValue)
@@ -144,29 +116,12 @@ namespace ralderix
                 PlayerPrefs.SetString(getKey(), mValue.ToString("R", CultureInfo.InvariantCulture));
             }
         }
-
-        public override void resetData()
-        {
-            mValue = mDefault;
-        }
     }
 
-    public class LongData : FunData
+    public class LongData : ValueData<long>
     {
-        private long mValue;
-
-        public LongData(int pId) : base(pId)
+        public LongData(int pId) : base(pId, 0)
         {
-        }
-
-        public long getValue()
-        {
-            return mValue;
-        }
-
-        public void setValue(long pValue)
-        {
-            mValue = pValue;
         }
 
         public override void load()
@@ -186,32 +141,12 @@ namespace ralderix
                 PlayerPrefs.SetString(getKey(), mValue.ToString(CultureInfo.InvariantCulture));
             }
         }
-
-        public override void resetData()
-        {
-            mValue = 0;
-        }
     }
 
-    public class StringData : FunData
+    public class StringData : ValueData<string>
     {
-        private readonly string mDefault;
-        private string mValue;
-
-        public StringData(int pId, string pDefault = "") : base(pId)
+        public StringData(int pId, string pDefault = "") : base(pId, pDefault)
         {
-            mDefault = pDefault;
-            mValue = pDefault;
-        }
-
-        public string getValue()
-        {
-            return mValue;
-        }
-
-        public void setValue(string pValue)
-        {
-            mValue = pValue;
         }
 
         public override void load()
@@ -225,11 +160,6 @@ namespace ralderix
             {
                 PlayerPrefs.SetString(getKey(), mValue ?? "");
             }
-        }
-
-        public override void resetData()
-        {
-            mValue = mDefault;
         }
     }
 
