@@ -1,22 +1,6 @@
-using ralderix;
-
-using UnityEngine;
-
 namespace BraleVex
 {
     public class A3Skill09_PotentMixture : BasePassiveSkillBehavior
     {
-        protected override void onSkillCastEventHandle(string pAnimationName, string pEventName) {
-
-        }
-
-        protected override bool hasTarget() {
-            return false;
-        }
-
-        public override Rect getEffectRange() {
-            Vector3 pos = getCharacter().transform.position;
-            return new Rect(pos.x, pos.y, 0, 0);
-        }
     }
 }

@@ -1,26 +1,9 @@
-using ralderix;
-
-using UnityEngine;
-
 namespace BraleVex
 {
     public class A3Skill11_Prophecy : BasePassiveSkillBehavior
     {
         // the evasion effect GameCharacterController.getHit rolls
         private const int EVASION = 12;
-
-        protected override void onSkillCastEventHandle(string pAnimationName, string pEventName) {
-
-        }
-
-        protected override bool hasTarget() {
-            return false;
-        }
-
-        public override Rect getEffectRange() {
-            Vector3 pos = getCharacter().transform.position;
-            return new Rect(pos.x, pos.y, 0, 0);
-        }
 
         public override void onGameCharacterSpawnListener(GameCharacterSpawn pEvent) {
             if (this.isEnable()) {

@@ -6,21 +6,6 @@ namespace BraleVex
         private const int BLOCK_CHANCE = 13;
         private const int BLOCK_AMOUNT = 0;
 
-        protected override void onSkillCastEventHandle(string pAnimationName, string pEventName)
-        {
-        }
-
-        protected override bool hasTarget()
-        {
-            return false;
-        }
-
-        public override UnityEngine.Rect getEffectRange()
-        {
-            UnityEngine.Vector3 rPos = getCharacter().transform.position;
-            return new UnityEngine.Rect(rPos.x, rPos.y, 0f, 0f);
-        }
-
         public override void onGameCharacterSpawnListener(GameCharacterSpawn pEvent)
         {
             if (isEnable() && pEvent.character == getCharacter())

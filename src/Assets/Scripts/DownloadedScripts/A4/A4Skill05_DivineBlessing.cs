@@ -2,19 +2,5 @@ namespace BraleVex
 {
     public class A4Skill05_DivineBlessing : BasePassiveSkillBehavior
     {
-        protected override void onSkillCastEventHandle(string pAnimationName, string pEventName)
-        {
-        }
-
-        protected override bool hasTarget()
-        {
-            return false;
-        }
-
-        public override UnityEngine.Rect getEffectRange()
-        {
-            UnityEngine.Vector3 rPos = getCharacter().transform.position;
-            return new UnityEngine.Rect(rPos.x, rPos.y, 0f, 0f);
-        }
     }
 }

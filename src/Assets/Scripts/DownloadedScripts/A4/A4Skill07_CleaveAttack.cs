@@ -2,21 +2,6 @@ namespace BraleVex
 {
     public class A4Skill07_CleaveAttack : BasePassiveSkillBehavior
     {
-        protected override void onSkillCastEventHandle(string pAnimationName, string pEventName)
-        {
-        }
-
-        protected override bool hasTarget()
-        {
-            return false;
-        }
-
-        public override UnityEngine.Rect getEffectRange()
-        {
-            UnityEngine.Vector3 rPos = getCharacter().transform.position;
-            return new UnityEngine.Rect(rPos.x, rPos.y, 0f, 0f);
-        }
-
         public override bool onReleaseDamage(ref AttackInfo pInfo, AttackTactics pAttackTactics)
         {
             if (isEnable() && pInfo.weapon != null && pInfo.weapon.isMelee() && pAttackTactics.target != null)

@@ -1,43 +1,7 @@
 namespace BraleVex
 {
-    public class A5Skill02_Pounce : BaseSkillBehavior
+    // the same strike as the knight's shield bash: damage and a stun on the current enemy
+    public class A5Skill02_Pounce : A4Skill02_ShieldBash
     {
-        protected override void onSkillCastEventHandle(string pAnimationName, string pEventName)
-        {
-            GameCharacterController rChar = getCharacter();
-            AnimCfg rAnim = rChar.getAnimationController().getAnimConfig();
-            if (pAnimationName == getSkillAnimation() && rAnim.isConfig(AnimCfg.ANIM_SKILL, pEventName))
-            {
-                GameCharacterController rTarget = rChar.getAttackController().getCurrentEnemy();
-                if (rTarget != null && rTarget.canBeTarget(rChar.getCharacterType()))
-                {
-                    AttackInfo rInfo = new AttackInfo()
-                    {
-                        killer = rChar,
-                        damage = LogicGeneral.calcPercentage(rChar.getMainDamage(), GetAttributeValue(20)),
-                        fromSkill = true
-                    };
-                    rInfo.AddAttribuleValue(AttributeType.STUN, GetAttributeValue(55))
-                        .AddAttribuleValue(AttributeType.STUN_DURATION, GetAttributeValue(57));
-                    rTarget.getHit(rInfo);
-                }
-            }
-        }
-
-        protected override bool hasTarget()
-        {
-            return getCharacter().getCharacterState().isState(GameCharacterState.ATTACK) && getCharacter().getAttackController().getCurrentEnemy() != null;
-        }
-
-        public override UnityEngine.Rect getEffectRange()
-        {
-            UnityEngine.Vector3 rPos = getCharacter().transform.position;
-            return new UnityEngine.Rect(rPos.x, rPos.y, 0f, 0f);
-        }
-
-        protected override string getSkillAnimation()
-        {
-            return "skill2";
-        }
     }
 }

@@ -1,28 +1,7 @@
 namespace BraleVex
 {
-    public class A5Skill04_Hook : BasePassiveSkillBehavior
+    // the same as gallantry: an upgrade refreshes the character's damage
+    public class A5Skill04_Hook : A4Skill08_Gallantry
     {
-        protected override void onSkillCastEventHandle(string pAnimationName, string pEventName)
-        {
-        }
-
-        protected override bool hasTarget()
-        {
-            return false;
-        }
-
-        public override UnityEngine.Rect getEffectRange()
-        {
-            UnityEngine.Vector3 rPos = getCharacter().transform.position;
-            return new UnityEngine.Rect(rPos.x, rPos.y, 0f, 0f);
-        }
-
-        public override void onSkillUpgraded()
-        {
-            if (isEnable())
-            {
-                getCharacter().refreshDamage(true);
-            }
-        }
     }
 }

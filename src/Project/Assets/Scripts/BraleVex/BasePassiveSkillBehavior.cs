@@ -13,6 +13,21 @@ public abstract class BasePassiveSkillBehavior : SkillBehavior
         return 0;
     }
 
+    protected override void onSkillCastEventHandle(string pAnimationName, string pEventName)
+    {
+    }
+
+    protected override bool hasTarget()
+    {
+        return false;
+    }
+
+    public override Rect getEffectRange()
+    {
+        Vector3 pos = getCharacter().transform.position;
+        return new Rect(pos.x, pos.y, 0, 0);
+    }
+
     protected virtual string getSkillAnimation()
     {
         return this.getAnimationController().getAnimConfig().get(8);
