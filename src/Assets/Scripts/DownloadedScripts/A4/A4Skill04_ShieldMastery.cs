@@ -22,7 +22,7 @@ namespace BraleVex
             }
         }
 
-        private void dealEffect()
+        protected virtual void dealEffect()
         {
             GameCharacterController rChar = getCharacter();
             rChar.addEffect(this, BLOCK_CHANCE, -1f, GetAttributeValue(46));

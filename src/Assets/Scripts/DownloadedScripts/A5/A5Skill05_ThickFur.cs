@@ -1,24 +1,9 @@
 namespace BraleVex
 {
-    public class A5Skill05_ThickFur : BasePassiveSkillBehavior
+    // put on as the shield mastery is (at its character's spawn and at each upgrade), with its own effect
+    public class A5Skill05_ThickFur : A4Skill04_ShieldMastery
     {
-        public override void onGameCharacterSpawnListener(GameCharacterSpawn pEvent)
-        {
-            if (isEnable() && pEvent.character == getCharacter())
-            {
-                dealEffect();
-            }
-        }
-
-        public override void onSkillUpgraded()
-        {
-            if (isEnable())
-            {
-                dealEffect();
-            }
-        }
-
-        private void dealEffect()
+        protected override void dealEffect()
         {
             getCharacter().addEffect(this, EffectType.RECEIVE_DAMAGE, -1f, GetAttributeValue(77));
         }
