@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using ralderix;
-using Utilities.Common;
 
 namespace BraleVex.UI
 {

@@ -1,4 +1,3 @@
-using ralderix;
 using UnityEngine;
 
 namespace BraleVex

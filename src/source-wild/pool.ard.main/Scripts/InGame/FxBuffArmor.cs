@@ -1,6 +1,3 @@
-using ralderix;
-using UnityEngine;
-
 namespace BraleVex
 {
     /// <summary>
