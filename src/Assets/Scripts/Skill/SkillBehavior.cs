@@ -335,7 +335,11 @@ namespace BraleVex
         {
         }
 
-        public abstract Rect getEffectRange();
+        public virtual Rect getEffectRange()
+        {
+            Vector3 pos = getCharacter().transform.position;
+            return new Rect(pos.x, pos.y, 0, 0);
+        }
 
         public bool hasTargetDebug()
         {

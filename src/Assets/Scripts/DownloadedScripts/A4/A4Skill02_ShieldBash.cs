@@ -29,12 +29,6 @@ namespace BraleVex
             return getCharacter().getCharacterState().isState(GameCharacterState.ATTACK) && getCharacter().getAttackController().getCurrentEnemy() != null;
         }
 
-        public override UnityEngine.Rect getEffectRange()
-        {
-            UnityEngine.Vector3 rPos = getCharacter().transform.position;
-            return new UnityEngine.Rect(rPos.x, rPos.y, 0f, 0f);
-        }
-
         protected override string getSkillAnimation()
         {
             return "skill2";

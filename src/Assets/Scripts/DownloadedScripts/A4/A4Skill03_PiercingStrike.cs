@@ -46,12 +46,6 @@ namespace BraleVex
             return rCurEnemy != null && rCurEnemy.canBeTarget(getCharacter().getCharacterType()) && rAtkController.isTargetInAttackRange(rRange, rCurEnemy);
         }
 
-        public override UnityEngine.Rect getEffectRange()
-        {
-            UnityEngine.Vector3 rPos = getCharacter().transform.position;
-            return new UnityEngine.Rect(rPos.x, rPos.y, 0f, 0f);
-        }
-
         protected override string getSkillAnimation()
         {
             return "skill3";

@@ -27,12 +27,6 @@ namespace BraleVex
             return attackCharge > 0 && getCharacter().getAttackController().getCurrentEnemy() != null;
         }
 
-        public override UnityEngine.Rect getEffectRange()
-        {
-            UnityEngine.Vector3 rPos = getCharacter().transform.position;
-            return new UnityEngine.Rect(rPos.x, rPos.y, 0f, 0f);
-        }
-
         protected override string getSkillAnimation()
         {
             return "skill1";

@@ -22,12 +22,6 @@ public abstract class BasePassiveSkillBehavior : SkillBehavior
         return false;
     }
 
-    public override Rect getEffectRange()
-    {
-        Vector3 pos = getCharacter().transform.position;
-        return new Rect(pos.x, pos.y, 0, 0);
-    }
-
     protected virtual string getSkillAnimation()
     {
         return this.getAnimationController().getAnimConfig().get(8);

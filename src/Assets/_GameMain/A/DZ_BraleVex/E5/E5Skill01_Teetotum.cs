@@ -48,12 +48,6 @@ namespace BraleVex
                    AttackController.isTargetInAttackRange(getCharacter().transform.position, ellipseRange, target, true, false);
         }
 
-        public override Rect getEffectRange()
-        {
-            var communityAreaPosition = getCharacter().transform.position;
-            return new Rect(communityAreaPosition.x, communityAreaPosition.y, 0, 0);
-        }
-
         protected override string getSkillAnimation()
         {
             return "skill1";
