@@ -77,12 +77,9 @@ namespace BraleVex
         public float getEffectValue(int pId)
         {
             float lValue = 0;
-            for (int i = 0; i < mEffects.Count; i++)
+            foreach (DurationEffect lEffect in getActiveEffects(pId))
             {
-                if (mEffects[i].isActive() && mEffects[i].getId() == pId)
-                {
-                    lValue += mEffects[i].getEffectValue();
-                }
+                lValue += lEffect.getEffectValue();
             }
             SkillController lSkills = mCharacter.getSkillController();
             if (lSkills != null)
@@ -94,14 +91,7 @@ namespace BraleVex
 
         public bool hasActiveEffect(int pId)
         {
-            for (int i = 0; i < mEffects.Count; i++)
-            {
-                if (mEffects[i].isActive() && mEffects[i].getId() == pId)
-                {
-                    return true;
-                }
-            }
-            return false;
+            return getActiveEffects(pId).Count > 0;
         }
 
         public List<DurationEffect> getActiveEffects(int pId)
