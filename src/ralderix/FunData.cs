@@ -40,20 +40,14 @@ namespace ralderix
             return mParent == null;
         }
 
-        public virtual void load()
-        {
-        }
+        public abstract void load();
 
         public virtual void postLoad()
         {
         }
 
-        public virtual void save()
-        {
-        }
+        public abstract void save();
 
-        public virtual void resetData()
-        {
-        }
+        public abstract void resetData();
     }
 }
