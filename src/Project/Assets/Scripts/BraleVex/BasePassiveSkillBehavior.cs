@@ -13,6 +13,15 @@ public abstract class BasePassiveSkillBehavior : SkillBehavior
         return 0;
     }
 
+    protected override void onSkillCastEventHandle(string pAnimationName, string pEventName)
+    {
+    }
+
+    protected override bool hasTarget()
+    {
+        return false;
+    }
+
     protected virtual string getSkillAnimation()
     {
         return this.getAnimationController().getAnimConfig().get(8);
