@@ -99,6 +99,26 @@ namespace BraleVex.Tests
         }
 
         [Fact]
+        public void AnAbsenceIsCountedToTheSecondAndItsGoldIsOfferedAtTheBattlesStart()
+        {
+            GameData data = StartGame();
+            FinishTutorials(data);
+            // the last server second saved was half an hour ago
+            long now = RGame.getInstance().getTimeManager().getCurrentServerSeconds();
+            Field<LongData>(data.offlineGroup, "mLastServerSecondUpdated").setValue(now - 1800);
+            data = Restart();
+            float seconds = data.offlineGroup.getOfflineSeconds(false);
+            Assert.InRange(seconds, 1800, 1801);
+
+            GameManager battle = StartBattle("mOfflinePopup");
+            OfflinePopup popup = MainPanel.instance.OfflinePopup;
+            Assert.Same(popup, MainPanel.instance.topPanel);
+            BigNumberAlpha gold = LogicGeneral.calcOfflineGold(seconds, data.CurrentGameMode(), Field<UnitGroup>(battle, "mHeroUnits"), Field<UnitGroup>(battle, "mEnemyUnits"));
+            Assert.Equal(gold.ToString(), Field<BigNumberAlpha>(popup, "mGold").ToString());
+            Assert.Equal(0, data.offlineGroup.getOfflineSeconds(false));
+        }
+
+        [Fact]
         public void TheWavesOfTheFirstRunAreScriptedThenDrawnWithGoldWaves()
         {
             GameData data = StartGame();

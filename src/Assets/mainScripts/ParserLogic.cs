@@ -7,7 +7,7 @@ namespace BraleVex
     public class OfflineGroup : DataGroup
     {
         private FloatData mLastLocalSecondsUpdated;
-        private FloatData mLastServerSecondUpdated;
+        private LongData mLastServerSecondUpdated;
         private float mSecondsElapsed;
 
         private float mOfflineSeconds;
@@ -15,7 +15,7 @@ namespace BraleVex
         public OfflineGroup(int pId) : base(pId)
         {
             mLastLocalSecondsUpdated = addData(FloatData.create(0));
-            mLastServerSecondUpdated = addData(FloatData.create(1));
+            mLastServerSecondUpdated = addData(new LongData(1));
             mOfflineSeconds = 0;
         }
 
