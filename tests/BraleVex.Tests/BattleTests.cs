@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using BraleVex.UI;
 using ralderix;
-using Spine.Unity;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -55,7 +54,6 @@ namespace BraleVex.Tests
         private static void AddGoblins()
         {
             GameCharacterInfo info = BuildCharacterPrefab("E0");
-            info.characterView.GetComponent<SkeletonAnimation>().skeletonDataAsset = (SkeletonDataAsset)ScriptableObject.CreateInstance(typeof(SkeletonDataAsset));
             PrefabCollection.instance.enemies = new List<GameCharacterInfoPrefab> { new GameCharacterInfoPrefab { id = 0, prefab = info } };
             Build<GiftManager>(DEPTH).gameObject.SetActive(true);
             AddFxManager(new GameObject("Fx"));
@@ -116,6 +114,38 @@ namespace BraleVex.Tests
             BigNumberAlpha gold = LogicGeneral.calcOfflineGold(seconds, data.CurrentGameMode(), Field<UnitGroup>(battle, "mHeroUnits"), Field<UnitGroup>(battle, "mEnemyUnits"));
             Assert.Equal(gold.ToString(), Field<BigNumberAlpha>(popup, "mGold").ToString());
             Assert.Equal(0, data.offlineGroup.getOfflineSeconds(false));
+        }
+
+        [Fact]
+        public void FromTheBattleButtonTheLineUpMarchesThroughTheWavesAndItsHeroBarCasts()
+        {
+            GameData data = StartGame();
+            FinishTutorials(data);
+            AddGoblins();
+            AddLineUpPrefabs();
+            GamePanel panel = Build<GamePanel>(DEPTH);
+            panel.gameObject.SetActive(true);
+            GameManager battle = StartBattle();
+            UIControlHUD.instance.BtnBattle.onClick.Invoke();
+            Player.Run(0.3f);
+            // the hero bar holds the dryad from the start
+            HeroEquipSlot slot = Field<List<HeroEquipSlot>>(panel.GetComponentInChildren<EquipHeroHub>(), "mSlots")[0];
+            Assert.Same(battle.getAlliesEquipManager().getSlotByIndex(1), Field<AlliesEquipSlot>(slot, "mSlotData"));
+
+            // no input: the king marches on to each wave, the line-up fights it, its gold comes
+            GameCharacterController king = battle.getAlliesEquipManager().getSlotByIndex(0).getCharacter();
+            float start = king.transform.position.x;
+            Player.Run(30f);
+            Assert.True(king.transform.position.x > start + 5, "the king stands at " + king.transform.position.x);
+            Assert.True(data.CurrentGameMode().getCurrentWave() >= 5);
+            Assert.True(data.currencyGroup.GetValue(IDs.CURRENCY_GOLD).CompareTo(10) >= 0);
+
+            // her skill button casts her first skill
+            int casts = 0;
+            RGame.addListener<CharacterUseSkillEvent>(e => casts++);
+            Press(slot.btnSkill);
+            Assert.Equal(1, casts);
+            Assert.Equal(0, Player.ErrorCount);
         }
 
         [Fact]
@@ -385,13 +415,17 @@ namespace BraleVex.Tests
         {
             GameData data = StartGame();
             data.heroesGroup.getHero(1).unlock();
+            GamePanel bar = Build<GamePanel>(DEPTH);
+            bar.gameObject.SetActive(true);
             GameManager battle = StartBattle("mSelectCharacterPanel");
             GameModeData mode = data.CurrentGameMode();
             int changes = 0;
             RGame.addListener<HeroEquipChangeEvent>(e => changes++);
 
             // an empty slot of the battle's hero bar asks for a hero: the unlocked ones not in the line-up
-            MainPanel.instance.showSelectHeroPanel();
+            List<HeroEquipSlot> slots = Field<List<HeroEquipSlot>>(bar.GetComponentInChildren<EquipHeroHub>(), "mSlots");
+            Player.Step(0.1f);
+            Press(slots[1].btnEquip);
             Player.Run(1f);
             SelectCharacterPanel panel = Assert.IsType<SelectCharacterPanel>(MainPanel.instance.topPanel);
             Assert.Equal(1, panel.selectHero.getId());
@@ -402,6 +436,9 @@ namespace BraleVex.Tests
             Assert.Equal(1, changes);
             Assert.Equal(1, battle.getAlliesEquipManager().getSlotByIndex(2).getData().getId());
             Assert.Null(MainPanel.instance.topPanel);
+            // the bar shows him, his skill in place of the equip button
+            Assert.True(slots[1].skillHub.gameObject.activeSelf);
+            Assert.False(slots[1].equipHub.gameObject.activeSelf);
 
             // the king: any unlocked leader; a new king starts the battle again
             data.leadersGroup.GetLeader(1).unlock();

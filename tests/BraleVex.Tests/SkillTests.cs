@@ -53,6 +53,20 @@ namespace BraleVex.Tests
             Assert.Equal(0f, hero.getDurationEffectManager().getEffectValue(12));
         }
 
+        // An ally aura reaches every ally of the line-up, those spawned before its hero too: the knight's Protect
+        // The Ladies (slot 6) covers the witch ahead of him in the line-up.
+        [Fact]
+        public void AnAllyAuraReachesTheAlliesSpawnedBeforeItsHero()
+        {
+            GameData data = StartGame();
+            Equip(data, IDs.HERO_WITCH);
+            Equip(data, IDs.HERO_KNIGHT).SetCurrentRank(5);
+            data.skillTreeGroup.GetSkills(IDs.HERO_KNIGHT)[5].setLevel(2); // 10 +2 a level
+
+            GameManager battle = StartBattle();
+            Assert.Equal(12f, battle.getHero(IDs.HERO_WITCH).getDurationEffectManager().getEffectValue(EffectType.RECEIVE_DAMAGE));
+        }
+
         private static HeroData Equip(GameData pData, int pHeroId)
         {
             HeroData hero = pData.heroesGroup.getHero(pHeroId);
@@ -66,13 +80,7 @@ namespace BraleVex.Tests
         // prefabs are in the collection.
         private static GameManager StartBattle()
         {
-            PrefabCollection.instance.allies = new List<GameCharacterInfo>();
-            for (int i = 0; i <= IDs.HERO_LION; i++)
-            {
-                GameCharacterInfo hero = BuildCharacterPrefab("A" + (i + 1));
-                hero.gameObject.AddComponent<BaseSkillController>();
-                PrefabCollection.instance.allies.Add(hero);
-            }
+            AddLineUpPrefabs();
             Build<MainPanel>(6).gameObject.SetActive(true);
             GameObject scene = new GameObject("Game");
             scene.SetActive(false);

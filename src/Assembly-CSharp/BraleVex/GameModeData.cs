@@ -204,7 +204,6 @@ namespace BraleVex
             {
                 mEquippedHeroes.addValue(pHeroId);
                 mEquippedHeroes.save();
-                RGame.raiseEvent(new HeroEquipChangeEvent());
             }
         }
 
@@ -215,7 +214,6 @@ namespace BraleVex
             {
                 mEquippedHeroes.setValueAt(pSlot, pHeroId);
                 mEquippedHeroes.save();
-                RGame.raiseEvent(new HeroEquipChangeEvent());
             }
             else
             {

@@ -47,6 +47,7 @@ namespace BraleVex
 
         private WaveData mCurrentWave;
         private List<GameCharacterController> mWaveEnemies = new List<GameCharacterController>();
+        private List<GameCharacterController> mSpawnedAllies = new List<GameCharacterController>();
         private bool mWaveSpawned;
         private float mSecondsToNextWave;
 
@@ -193,6 +194,9 @@ namespace BraleVex
             if (isGameRunning())
             {
                 mAlliesEquipManager.update(gameDelta);
+                // the allies spawned together are announced once all stand: an ally's aura reaches those spawned before it
+                mSpawnedAllies.ForEach(c => RGame.raiseEvent(new GameCharacterSpawn(c)));
+                mSpawnedAllies.Clear();
                 updateWave(gameDelta);
             }
         }
@@ -241,6 +245,8 @@ namespace BraleVex
                 CharacterData hero = i - 1 < heroes ? mHeroUnits.getUnitById(mode.getEquippedHeroIdAt(i - 1)) : null;
                 mAlliesEquipManager.equipAllies(i, hero, pNewGame);
             }
+            // the hero bar shows the slots as they now stand
+            RGame.raiseEvent(new HeroEquipChangeEvent());
         }
 
         private void showOfflineGold()
@@ -501,7 +507,7 @@ namespace BraleVex
             }
             character.setLane(pSlot.getSlotIndex());
             character.startGame();
-            RGame.raiseEvent(new GameCharacterSpawn(character));
+            mSpawnedAllies.Add(character);
             return character;
         }
 
