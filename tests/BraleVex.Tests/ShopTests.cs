@@ -44,14 +44,21 @@ namespace BraleVex.Tests
         [Fact]
         public void NormalPackBoughtWithGems()
         {
-            StartShop(60);
+            StartShop(40);
+            Advertising.TestMakeRewardedAdReady();
             OpenShop(ShopPanel.ShopTab.Gem);
+            Button bag = Item<ShopItemNormalPack>("Bag of Crystals").BtnBuy;
+            Assert.False(bag.interactable); // 50 gems
 
-            Press(Item<ShopItemNormalPack>("Bag of Crystals").BtnBuy);
+            // the buy buttons follow the gems at once: ten from an ad, then the bag's price
+            Press(ShopPanel.ShopItemAds.mBtnWatchAds);
+            Advertising.TestCompleteShownRewardedAd();
+            Press(bag);
 
-            Assert.Equal(10, Gems);
+            Assert.Equal(0, Gems);
             Assert.Equal(500, Crystals);
             Assert.IsType<RewardsPopup>(MainPanel.instance.topPanel);
+            Assert.False(Item<ShopItemNormalPack>("Pet Food Sack").BtnBuy.interactable); // 30 gems
             Assert.Equal(0, Player.ErrorCount);
         }
 
