@@ -15,7 +15,8 @@ namespace BraleVex.Tests
     public class ShopTests : GameTest
     {
         private static readonly string[] sPanels = { "mShopPanel", "mFlashMarket", "mChestInfoPopup", "mChestOpenPopup",
-            "mRewardsPopup", "mMessagePopup", "mEventNewsPopup", "mEventMarketPanel", "mBattlTicketPopup", "mMileStonePopup" };
+            "mRewardsPopup", "mMessagePopup", "mEventNewsPopup", "mEventMarketPanel", "mBattlTicketPopup", "mMileStonePopup",
+            "mBattleGatePanel", "mBattleModePanel" };
 
         private GameData mData;
         private CurrencyGroup Currency => mData.currencyGroup;
@@ -227,20 +228,23 @@ namespace BraleVex.Tests
             mData.UnlockFeature(IDs.FEATURE_DUNGEON_MODE);
             BattleTicketPopup popup = MainPanel.instance.BattlTicketPopup;
             BuyButtonTMP buy = Field<BuyButtonTMP>(popup, "mBtnBuy");
+            MainPanel.instance.ShowBattleGatePanel(); // the dungeon's gate, then its battle mode panel
+            Player.Run(1f);
+            Press(MainPanel.instance.BattleGatePanel.DungeonMode.BtnEnter);
 
             Assert.True(mData.arenaGroup.PayTicket(dungeon, 3)); // three dungeons played
-            ShowTicketPopup(dungeon);
+            ShowTicketPopup();
             Press(buy);
             Assert.Equal(10, Gems);
             Assert.Equal(3, mData.arenaGroup.GetTotalTicket(dungeon));
             Assert.NotSame(popup, MainPanel.instance.topPanel);
 
             // tickets left: not sold; none left and gems short: nothing paid or given
-            ShowTicketPopup(dungeon);
+            ShowTicketPopup();
             Assert.False(buy.interactable);
             popup.Back();
             Assert.True(mData.arenaGroup.PayTicket(dungeon, 3));
-            ShowTicketPopup(dungeon);
+            ShowTicketPopup();
             Press(buy);
             Assert.Equal(10, Gems);
             Assert.Equal(0, mData.arenaGroup.GetTotalTicket(dungeon));
@@ -335,6 +339,7 @@ namespace BraleVex.Tests
                     main.PowerUpWidget.gameObject.SetActive(false);
                     Field<ShopItemFlash>(main.GetComponentInChildren<FlashMarketPanel>(true), "mShopItemFlashPrefab").gameObject.SetActive(false);
                     AddScrollContents(main);
+                    AddSkeletons(main); // the battle gates' animations
                 }
             });
             Player.Step(0.1f);
@@ -347,10 +352,10 @@ namespace BraleVex.Tests
             Player.Run(1f);
         }
 
-        private static void ShowTicketPopup(int pMode)
+        // the player taps the tickets on the battle mode panel
+        private static void ShowTicketPopup()
         {
-            MainPanel.instance.ShowBattleTicketPopup(pMode);
-            Player.Run(1f);
+            Press(Field<ExtButton>(Field<TicketShow>(MainPanel.instance.BattleGatePanel.BattleModePanel, "mTicketShow"), "mBtnTicket"), 1f);
         }
 
         // the player switches the shop to another tab

@@ -8,8 +8,14 @@ namespace BraleVex.UI
     public class TicketShow : MonoBehaviour
     {
         [SerializeField] private TextMeshProUGUI mTxtTicket;
+        [SerializeField] private ExtButton mBtnTicket;
 
         private int mMode = -1;
+
+        private void Start()
+        {
+            mBtnTicket.onClick.AddListener(() => MainPanel.instance.ShowBattleTicketPopup(mMode));
+        }
 
         private void OnEnable()
         {
