@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine (Unity engine): assets and stored data. Resources.Load reads the data files copied
 // into Resources/ beside the program (a TextAsset from p.json, p.txt or p.bytes; a ScriptableObject filled from
-// p.json the way JsonUtility fills one); art (sprites, materials, prefabs) is engine content and loads as null.
+// p.json the way JsonUtility fills one); art is engine content: sprites, materials and prefabs load as null, a
+// sound as a blank AudioClip with its name.
 // JsonUtility hands on to Newtonsoft.Json with Unity's rules; PlayerPrefs live in one JSON file,
 // playerprefs.json, under Application.persistentDataPath, written by Save and by Player.Quit.
 using System;
@@ -92,6 +93,10 @@ namespace UnityEngine
                     JsonUtility.FromJsonOverwrite(File.ReadAllText(tFile), tObject);
                     tLoaded = tObject;
                 }
+            }
+            else if (typeof(T) == typeof(AudioClip))
+            {
+                tLoaded = new AudioClip();
             }
             if (tLoaded == null)
             {

@@ -67,6 +67,27 @@ namespace BraleVex.Tests
         }
 
         [Fact]
+        public void MusicAndSoundStopWhenSwitchedOffAndStayOffAfterARestart()
+        {
+            SoundManager.instance.PlayMusic(SoundIDs.MUSIC_BG_CASTLE, true);
+            SoundManager.instance.PlaySFX(SoundIDs.SOUND_BATTLE_GENERAL_SLASH, true, true);
+            AudioSource music = Field<AudioSource>(SoundManager.instance, "mMusic");
+            Assert.True(music.isPlaying);
+            Assert.Contains(music.GetComponents<AudioSource>(), pSource => pSource != music && pSource.isPlaying);
+
+            SoundManager.instance.StopAllBattleSFXs();
+            mMusic.onClick.Invoke();
+            Assert.DoesNotContain(music.GetComponents<AudioSource>(), pSource => pSource.isPlaying);
+            mSound.onClick.Invoke();
+            SoundManager.instance.PlaySFX(SoundIDs.SOUND_BUILDING_UNDER_CONSTRUCTION, false, true);
+            Assert.DoesNotContain(music.GetComponents<AudioSource>(), pSource => pSource.isPlaying);
+
+            Restart();
+            SoundManager.instance.PlayMusic(SoundIDs.MUSIC_BG_CASTLE, true);
+            Assert.False(Field<AudioSource>(SoundManager.instance, "mMusic").isPlaying);
+        }
+
+        [Fact]
         public void ALanguageChosenInThePanelChangesTheTextsAndStays()
         {
             string english = Localization.Get(Localization.P_TITLE_SETTINGS);
