@@ -123,27 +123,44 @@ namespace BraleVex.Tests
             FinishTutorials(data);
             AddGoblins();
             AddLineUpPrefabs();
+            for (int i = 1; i < 4; i++)
+            {
+                data.heroesGroup.getHero(i).unlock();
+                data.CurrentGameMode().equipHero(i);
+            }
             GamePanel panel = Build<GamePanel>(DEPTH);
             panel.gameObject.SetActive(true);
             GameManager battle = StartBattle();
             UIControlHUD.instance.BtnBattle.onClick.Invoke();
             Player.Run(0.3f);
-            // the hero bar holds the dryad from the start
-            HeroEquipSlot slot = Field<List<HeroEquipSlot>>(panel.GetComponentInChildren<EquipHeroHub>(), "mSlots")[0];
-            Assert.Same(battle.getAlliesEquipManager().getSlotByIndex(1), Field<AlliesEquipSlot>(slot, "mSlotData"));
+            // the hero bar holds the line-up from the start
+            List<HeroEquipSlot> slots = Field<List<HeroEquipSlot>>(panel.GetComponentInChildren<EquipHeroHub>(), "mSlots");
+            Assert.Same(battle.getAlliesEquipManager().getSlotByIndex(4), Field<AlliesEquipSlot>(slots[3], "mSlotData"));
 
-            // no input: the king marches on to each wave, the line-up fights it, its gold comes
+            // no input: the king marches on to each wave, the whole line-up fights it, its gold comes
             GameCharacterController king = battle.getAlliesEquipManager().getSlotByIndex(0).getCharacter();
             float start = king.transform.position.x;
-            Player.Run(30f);
+            HashSet<int> engaged = new HashSet<int>();
+            for (int i = 0; i < 300; i++)
+            {
+                Player.Run(0.1f);
+                for (int s = 1; s <= 4; s++)
+                {
+                    if (battle.getAlliesEquipManager().getSlotByIndex(s).getCharacter().getAttackController().getCurrentEnemy() != null)
+                    {
+                        engaged.Add(s);
+                    }
+                }
+            }
+            Assert.Equal(4, engaged.Count);
             Assert.True(king.transform.position.x > start + 5, "the king stands at " + king.transform.position.x);
             Assert.True(data.CurrentGameMode().getCurrentWave() >= 5);
             Assert.True(data.currencyGroup.GetValue(IDs.CURRENCY_GOLD).CompareTo(10) >= 0);
 
-            // her skill button casts her first skill
+            // the last hero's skill button casts his first skill
             int casts = 0;
             RGame.addListener<CharacterUseSkillEvent>(e => casts++);
-            Press(slot.btnSkill);
+            Press(slots[3].btnSkill);
             Assert.Equal(1, casts);
             Assert.Equal(0, Player.ErrorCount);
         }

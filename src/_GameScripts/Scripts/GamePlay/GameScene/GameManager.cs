@@ -498,9 +498,11 @@ namespace BraleVex
             }
             else
             {
-                // heroes keep their place behind the king; a respawned one comes in from the left
+                // heroes keep their place behind the king, the line-up spread within the quarter of the view the camera keeps
+                // there; a respawned one comes in from the left
                 Vector3 kingPosition = mKing ? mKing.transform.position : new Vector3(leftEdgeX, laneY);
-                Vector3 link = new Vector3(-1.5f * pSlot.getSlotIndex(), laneY - kingPosition.y);
+                float behind = cameraFollower.getSize().x * 0.25f * pSlot.getSlotIndex() / (mGameMode.getTotalEquippedHeroes() + 1);
+                Vector3 link = new Vector3(-behind, laneY - kingPosition.y);
                 character.transform.position = pRespawn ? new Vector3(leftEdgeX - 1, laneY) : kingPosition + link;
                 character.setLinkStandingPosition(link);
                 character.setStandingPosition(kingPosition + link);
