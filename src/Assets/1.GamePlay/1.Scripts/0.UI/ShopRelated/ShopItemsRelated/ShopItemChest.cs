@@ -93,6 +93,7 @@ namespace BraleVex.UI
             if (mData.stockNumber > 0 || mData.IsFreeNow())
             {
                 mBtnBuy.SetActive(true);
+                mBtnBuy.enabledExt = true;
 
                 mBtnBuy.txtPrice.text = Localization.Get(180).ToUpper();
                 mBtnBuy.ActiveIcon(false);
