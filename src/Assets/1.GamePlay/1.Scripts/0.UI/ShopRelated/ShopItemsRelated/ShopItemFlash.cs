@@ -53,7 +53,7 @@ namespace BraleVex.UI
 
             if (mImgItemIcon.sprite != null)
             {
-                if (!mImgBoxBG.enabled == true)
+                if (mImgBoxBG == null || !mImgBoxBG.enabled == true)
                 {
                     mImgItemIcon.SketchWidth(mItemShowcase.rect.width - 60, true);
                 }
