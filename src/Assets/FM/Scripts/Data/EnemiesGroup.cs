@@ -6,6 +6,7 @@ namespace BraleVex
     public class EnemiesGroup
     {
         private List<EnemyData> EnemyList;
+        private int ConfiguredWorld = int.MinValue;
         public EnemiesGroup()
         {
             EnemyList = new List<EnemyData>();
@@ -41,11 +42,12 @@ namespace BraleVex
             for (var i = 0; i < listCount; i++)
             {
                 var vEnemy = EnemyList[i];
-                if (vEnemy.getLevel() != pLevel)
+                if (vEnemy.getLevel() != pLevel || ConfiguredWorld != pWorld)
                 {
                     vEnemy.setConfig(pLevel, pWorld);
                 }
             }
+            ConfiguredWorld = pWorld;
         }
     }
 }
