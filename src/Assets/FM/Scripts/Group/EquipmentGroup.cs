@@ -353,7 +353,7 @@ namespace BraleVex
                     break;
                 }
 
-                var vFromStockNumber = mStockNumbers.getValueAt(vCraftFrom);
+                var vFromStockNumber = GetStockNumber(vCraftFrom);
                 var vrequiredRank = baseData.RankRequirements[i];
                 if (vFromStockNumber >= EquipmentSetting.CRAFTING_NUMBER_REQUIRE && vrequiredRank <= vRank)
                 {
@@ -389,7 +389,7 @@ namespace BraleVex
 
         public bool CraftFromPieces(int pRarity)
         {
-            if (!CanCraftFromPieces(pRarity))
+            if (!CanCraftFromPiecesDirectly(pRarity))
             {
                 return false;
             }
@@ -434,7 +434,7 @@ namespace BraleVex
                     return true;
                 }
 
-                require *= (EquipmentSetting.CRAFTING_NUMBER_REQUIRE - stock);
+                require = (require - stock) * EquipmentSetting.CRAFTING_NUMBER_REQUIRE;
             }
 
             return false;
