@@ -121,6 +121,10 @@ namespace BraleVex
                         UIControlHUD.instance.ShowRewardFX(mReward, null);
                     }
                 }
+                else
+                {
+                    gameObject.SetActive(false);
+                }
             }
         }
 
