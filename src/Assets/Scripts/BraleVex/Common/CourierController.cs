@@ -99,7 +99,11 @@ namespace BraleVex
         private void ActiveCourier(bool pAlwaysShow = false, RewardInfo pNextGift = null)
         {
             if (!mHasCourier)
+            {
+                if (!pAlwaysShow)
+                    WaitCourier(90f);
                 return;
+            }
 
             mNextGift = pNextGift;
 
@@ -336,6 +340,9 @@ namespace BraleVex
                     {
                         AdsHelper.ShowAdRewarded((success) =>
                         {
+                            if (!success)
+                                return;
+
                             SpawnReward(reward, true);
 
                             FirebaseManager.LogEvent("ads_watched_from_courier");
