@@ -70,7 +70,7 @@ namespace BraleVex
         public void StopSFX(int pSoundId, bool pBattle)
         {
             AudioSource tLoop;
-            if ((pBattle ? mLoopingBattleSFXs : mLoopingSFXs).TryGetValue(pSoundId, out tLoop))
+            if ((pBattle ? mLoopingBattleSFXs : mLoopingSFXs).TryGetValue(pSoundId, out tLoop) && tLoop)
             {
                 tLoop.Stop();
             }
@@ -80,7 +80,7 @@ namespace BraleVex
         {
             foreach (AudioSource tLoop in mLoopingBattleSFXs.Values)
             {
-                tLoop.Stop();
+                if (tLoop) tLoop.Stop();
             }
         }
 
@@ -102,7 +102,7 @@ namespace BraleVex
             {
                 foreach (AudioSource tLoop in tLoops.Values)
                 {
-                    tLoop.mute = !pEnabled;
+                    if (tLoop) tLoop.mute = !pEnabled;
                 }
             }
         }
