@@ -41,6 +41,10 @@ namespace BraleVex
                 {
                     Destroy(child.gameObject);
                 }
+                if (mTapMechanicController)
+                {
+                    Destroy(mTapMechanicController.gameObject);
+                }
                 mTapMechanicController = ralderix.UIHelper.instantiate(tapMechanics[equippedKingId], transform);
                 mTapMechanicController.init(pGameManager);
             }
