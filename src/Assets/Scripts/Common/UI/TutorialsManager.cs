@@ -470,7 +470,7 @@ namespace BraleVex.UI
         private void OnReadyForRankUpHero(ReadyForRankUpEvent e)
         {
             ActiveTutorial(30);
-            RGame.addListener<ReadyForRankUpEvent>(OnReadyForRankUpHero);
+            RGame.removeListener<ReadyForRankUpEvent>(OnReadyForRankUpHero);
         }
 
         private void OnTutorialFinished(TutorialFinishedEvent e)
