@@ -26,6 +26,16 @@ namespace BraleVex
                 {
                     addEffect(rChar);
                 }
+                if (rChar == getCharacter())
+                {
+                    foreach (GameCharacterController rAlly in getCharacter().getMySideArmy())
+                    {
+                        if (rAlly != rChar)
+                        {
+                            addEffect(rAlly);
+                        }
+                    }
+                }
             }
         }
 
