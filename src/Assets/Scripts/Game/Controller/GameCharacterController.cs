@@ -1000,7 +1000,7 @@ namespace BraleVex
                     var lStrongerSide = MathUtils.min(phyReducePercent, magicReducePercent);
                     if (lStrongerSide < 0)
                     {
-                        lPhysical += lStrongerSide;
+                        lPhysical += lStrongerSide * 0.05f;
                     }
                 }
                 else
