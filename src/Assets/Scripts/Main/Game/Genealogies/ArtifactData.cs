@@ -410,7 +410,6 @@ namespace BraleVex
 
 
 			float rollCost = GetRollCost();
-			mGameData.currencyGroup.payHoly(new ralderix.BigNumberAlpha(rollCost));
 
 			if (rollCount == 0)
 			{
@@ -434,6 +433,7 @@ namespace BraleVex
 
 				if (rollableAtts.Count == 0 || artifactGroups.Count == 0)
 					return null;
+				mGameData.currencyGroup.payHoly(new ralderix.BigNumberAlpha(rollCost));
 				if (pGroup != -1 && !artifactGroups.Contains(pGroup))
 					UnityEngine.Debug.LogError("There is no more mythical artifact!");
 
@@ -467,6 +467,7 @@ namespace BraleVex
 			}
 			else
 			{
+				mGameData.currencyGroup.payHoly(new ralderix.BigNumberAlpha(rollCost));
 				AddRollCount();
 
 				int size = mAttributeIds.getTotalValues();
@@ -516,11 +517,12 @@ namespace BraleVex
 
 		public void Reset()
 		{
-			mRarity.setValue((int)Rarities.None);
+			mRarity.setValue(mIsMyth ? (int)Rarities.Mythical : (int)Rarities.None);
 			mQualityPoint.resetData();
 			mRollCount.resetData();
 			mAttributeIds.resetData();
 			mAttributeValues.resetData();
+			refreshAttributes();
 
 			save();
 		}
