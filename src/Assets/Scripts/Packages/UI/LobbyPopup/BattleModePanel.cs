@@ -82,6 +82,7 @@ namespace BraleVex.UI
 
             mRectRulesBoard.anchoredPosition = lOldPosition;
 
+            mBtnHideRulesBoard.SetActive(true);
             mBtnHideRulesBoard.enabled = true;
             mBattleRulesBoard.Init(mLevelData.baseData.rules);
             mBattleRulesBoard.SetActive(true);
