@@ -160,7 +160,6 @@ namespace BraleVex.UI
         void onBtnGoToLevelPressed()
         {
             GameData lGame = GameData.getInstance();
-            if (lGame.arenaGroup.PayTicket(mMode, 1))
             {
                 if (mMode == 1)
                 {
@@ -171,7 +170,7 @@ namespace BraleVex.UI
 
                         var lNextData = lGame.arenaGroup.GetNextDungeon(lDungeonGameMode.DungeonData);
 
-                        if (lNextData != null)
+                        if (lNextData != null && lGame.arenaGroup.PayTicket(mMode, 1))
                         {
                             Back();
                             lDungeonGameMode.DungeonData = lNextData;
