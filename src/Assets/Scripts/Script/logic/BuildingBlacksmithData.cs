@@ -195,7 +195,8 @@ namespace BraleVex
         internal CraftResult Craft(Dictionary<int, int> pElements)
         {
             int cost = GetCraftCost(pElements);
-            if (gameData.currencyGroup.payCrystal(cost))
+            EquipmentData randomGear = gameData.equipmentGroup.GetRandom(true);
+            if (randomGear != null && gameData.currencyGroup.payCrystal(cost))
             {
                 foreach (KeyValuePair<int, int> element in pElements)
                 {
@@ -207,7 +208,6 @@ namespace BraleVex
 
                 int rarity = LogicGeneral.CalcRandomWithChances(GetCraftChances(pElements));
 
-                EquipmentData randomGear = gameData.equipmentGroup.GetRandom(true);
                 if (randomGear != null)
                 {
                     randomGear.Add(rarity, 1);
