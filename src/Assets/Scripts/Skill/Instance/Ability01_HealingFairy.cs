@@ -55,7 +55,7 @@ namespace BraleVex
                                     quaEff.addEffect(getCharacter(), LogicGeneral.calcPercentage(healthMax, hps));
                                 }
 
-                                FxA1Fairy fx = InGameFxManager.getInstance().obtainFx<FxA1Fairy>();
+                                FxA1Fairy fx = quaEff != null ? InGameFxManager.getInstance().obtainFx<FxA1Fairy>() : null;
                                 if (fx != null)
                                 {
                                     quaEff.setFx(fx.startFx(character, target));
