@@ -105,7 +105,7 @@ namespace BraleVex
                         }
                     }
                 }
-                pLines.Clear();
+                pLines.RemoveRange(0, size - 1);
             }
         }
 
