@@ -89,6 +89,7 @@ namespace BraleVex.UI
 
         public void Refresh()
         {
+            isRolling = false;
             mCurrentSpeed = 0f;
             mCurrentRewardIndex = 1;
             mSkeletonAnimation.timeScale = mCurrentSpeed;
