@@ -130,7 +130,7 @@ namespace BraleVex.UI
 
             for (int i = 0; i < mUpgradeSkillButtons.Count; i++)
             {
-                var mSkillData  = mSkillDataList != null && i < mSkillDataList.Count ? mSkillDataList[tZorders[i]] : null;
+                var mSkillData  = mSkillDataList != null && tZorders[i] < mSkillDataList.Count ? mSkillDataList[tZorders[i]] : null;
 
                 var upgradeSkillButton = mUpgradeSkillButtons[i];
                 upgradeSkillButton.hideBridge = tZorders[i] == 10;
