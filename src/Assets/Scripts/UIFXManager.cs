@@ -88,6 +88,9 @@ namespace BraleVex.UI
             mParticlePools.Add(mFXHolydropMini.GetInstanceID(), new CustomPool<UIFXParticle>(mFXHolydropMini, 0, transform, true));
 
             mParticlePools.Add(mFXStar.GetInstanceID(), new CustomPool<UIFXParticle>(mFXStar, 0, transform, true));
+
+            mParticlePools.Add(mFXEgg.GetInstanceID(), new CustomPool<UIFXParticle>(mFXEgg, 0, transform, true));
+            mParticlePools.Add(mFXEggMini.GetInstanceID(), new CustomPool<UIFXParticle>(mFXEggMini, 0, transform, true));
         }
 
         UIFXParticle PlayFX(UIFXParticle pFX, Transform pTarget)
