@@ -42,7 +42,7 @@ namespace BraleVex.UI
                 return;
             }
             bool upgradeable = mData.IsUnlock() && mData.IsUnlockInGame() && mData.CanUpgrade();
-            if (instantUpgrade)
+            if (instantUpgrade && upgradeable)
             {
                 mData.levelUp();
                 animator.Play("UpgradeSkillAnimationLevelUp");
