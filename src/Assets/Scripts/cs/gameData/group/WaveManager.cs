@@ -135,7 +135,7 @@ namespace BraleVex
 
                         Debug.Log(refreshSuppBonus);
                         if (refreshSuppBonus > 0 && MathUtils.randomChance (refreshSuppBonus, 100f)) {
-                            var stillSpawn = boss ? quantities.Length - 1 : quantities.Length;
+                            var stillSpawn = boss ? quantities.Length - 2 : quantities.Length;
                             var occupiedTypes = 0;
                             for (int j = 0; j < stillSpawn; j++) {
                                 if (quantities [j] > 0) {
