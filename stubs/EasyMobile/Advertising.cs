@@ -20,6 +20,8 @@ namespace EasyMobile
         private static AdPlacement sShownPlacement;
 
         public static event Action<RewardedAdNetwork, AdPlacement> RewardedAdCompleted;
+        // No viewer here closes an ad early, so nothing raises it.
+        public static event Action<RewardedAdNetwork, AdPlacement> RewardedAdSkipped;
 
         public static bool IsRewardedAdReady()
         {

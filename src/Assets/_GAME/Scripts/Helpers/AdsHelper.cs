@@ -53,7 +53,13 @@ public class AdsHelper : MonoBehaviour
 	private static System.Action<bool> onRewardedAdCompleted;
 	public static void ShowAdRewarded(System.Action<bool> pOnRewardedAdCompleted)
 	{
+		if (!Advertising.IsRewardedAdReady())
+		{
+			pOnRewardedAdCompleted.Raise(false);
+			return;
+		}
 		Advertising.RewardedAdCompleted += OnRewardedAdCompleted;
+		Advertising.RewardedAdSkipped += OnRewardedAdSkipped;
 		onRewardedAdCompleted = pOnRewardedAdCompleted;
 		Advertising.ShowRewardedAd(placement: EasyMobile.AdPlacement.MainMenu);
 	}
@@ -61,7 +67,16 @@ public class AdsHelper : MonoBehaviour
 	private static void OnRewardedAdCompleted (RewardedAdNetwork arg1, AdPlacement arg2)
 	{
 		Advertising.RewardedAdCompleted -= OnRewardedAdCompleted;
+		Advertising.RewardedAdSkipped -= OnRewardedAdSkipped;
 		onRewardedAdCompleted.Raise(true);
+		onRewardedAdCompleted = null;
+	}
+
+	private static void OnRewardedAdSkipped (RewardedAdNetwork arg1, AdPlacement arg2)
+	{
+		Advertising.RewardedAdCompleted -= OnRewardedAdCompleted;
+		Advertising.RewardedAdSkipped -= OnRewardedAdSkipped;
+		onRewardedAdCompleted.Raise(false);
 		onRewardedAdCompleted = null;
 	}
 }
