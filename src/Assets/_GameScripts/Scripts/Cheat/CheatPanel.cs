@@ -271,7 +271,7 @@ namespace BraleVex
 				{
 					List<int> skillLevel = mEquippedHeroes[i].skillLevels;
 					List<SkillData> skills = GameData.getInstance().heroesGroup.getHero(mEquippedHeroes[i].heroId).GetSkills();
-					for (int j = 0; j < skills.Count; j++)
+					for (int j = 0; j < skills.Count && j < skillLevel.Count; j++)
 					{
 						skills[j].setLevel(skillLevel[j]);
 						// dispatch an event to refresh UI //
@@ -352,8 +352,8 @@ namespace BraleVex
 						SkillData skill = skills[i];
 						UIHelper.setText(view.skillName, skill.GetName());
 						UIHelper.setText(view.skilLValue, skill.getLevel() + "");
-						view.skillSlider.value = skill.getLevel();
 						view.skillSlider.maxValue = skill.getMaxLevel();
+						view.skillSlider.value = skill.getLevel();
 					}
 				}
 			}
