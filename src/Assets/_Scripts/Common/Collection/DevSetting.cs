@@ -115,7 +115,7 @@ namespace BraleVex
 
         public void SwithLiveDev(bool pIsLive)
         {
-            if(pIsLive)
+            if(!pIsLive)
             {
                 enableLog = true;
                 server = ServerType.Dev;
