@@ -83,6 +83,10 @@ namespace BraleVex
             if (pAutoActive)
             {
                 sceneOperator.allowSceneActivation = true;
+                while (!sceneOperator.isDone)
+                {
+                    yield return null;
+                }
             }
 
             float _startProcessTime = Time.unscaledTime - _startTime;
