@@ -164,6 +164,7 @@ namespace BraleVex.UI
 
         private void OnDestroy()
         {
+            MainPanel.onUIModeChanged -= OnUIModeChanged;
             RGame.removeListener<FeatureUnlockedEvent>(OnFeatureUnlocked);
             RGame.removeListener<HasClaimableChallengeEvent>(OnClaimableChallenge);
         }
@@ -384,6 +385,7 @@ namespace BraleVex.UI
                 pFX.fx.onFinishedMovement = delegate
                 {
                     lTxtAmount.text = GameData.currencyGroup.GetValue(pCurrencyType).GetKKKString();
+                    pOnFinished.Raise();
                 };
             }
             else
