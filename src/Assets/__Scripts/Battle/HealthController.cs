@@ -105,6 +105,7 @@ namespace BraleVex
         {
             if (getHp().CompareTo(pDamage) <= 0)
             {
+                mHp = new BigNumberAlpha();
                 mOutOfHp = true;
                 mBlink = false;
                 mHpPercentage = 0;
