@@ -124,7 +124,7 @@ namespace BraleVex
             float[] array = new float[strs.Length];
             for (int i = 0; i < strs.Length; ++i)
             {
-                array[i] = float.Parse(strs[i]);
+                array[i] = float.Parse(strs[i], System.Globalization.CultureInfo.InvariantCulture);
             }
             return array;
         }
