@@ -126,7 +126,7 @@ namespace BraleVex.UI
 
             RefreshList();
 
-            bool canSelect = mAvaiableList.Count > 0;
+            bool canSelect = mCharSelectionPool.getAlives().Count > 0;
             mBtnSelect.interactable = canSelect;
             UIHelper.setVisible(mModel, canSelect);
             UIHelper.setVisible(mRankNameHub, canSelect);
