@@ -175,6 +175,10 @@ namespace BraleVex
                 {
                     mRemainedAdRewards.addValue(1);
                 }
+                if (mRemainedAdRewards.getValue() < 5)
+                {
+                    mAdRewardTimer.start(7200);
+                }
             });
 
             if (mRemainedAdRewards.getValue() < 5)
