@@ -134,11 +134,11 @@ namespace BraleVex
             if (!mClosed.getValue())
             {
                 PackRewardDefinition packReward = baseData.GetMainReward();
-                switch(packReward.id)
+                switch(packReward.rewardType)
                 {
                     case BUNDLE_SKIN_1_HERO_ID:
                         {
-                            SkinData skinData = GameData.getInstance().skinGroup.GetSkin(packReward.id, SkinType.HeroSkin);
+                            SkinData skinData = GameData.getInstance().skinGroup.GetSkin(packReward.rewardId, SkinType.HeroSkin);
                             if (skinData != null && skinData.Unlocked)
                             {
                                 mClosed.setValue(true);
@@ -147,7 +147,7 @@ namespace BraleVex
                         break;
                     case BUNDLE_SKIN_2_LEADER_ID:
                         {
-                            SkinData skinData = GameData.getInstance().skinGroup.GetSkin(packReward.id, SkinType.LeaderSkin);
+                            SkinData skinData = GameData.getInstance().skinGroup.GetSkin(packReward.rewardId, SkinType.LeaderSkin);
                             if (skinData != null && skinData.Unlocked)
                             {
                                 mClosed.setValue(true);
@@ -156,7 +156,7 @@ namespace BraleVex
                         break;
                     case BUNDLE_SKIN_3_PET_ID:
                         {
-                            SkinData skinData = GameData.getInstance().skinGroup.GetSkin(packReward.id, SkinType.PetSkin);
+                            SkinData skinData = GameData.getInstance().skinGroup.GetSkin(packReward.rewardId, SkinType.PetSkin);
                             if (skinData != null && skinData.Unlocked)
                             {
                                 mClosed.setValue(true);
