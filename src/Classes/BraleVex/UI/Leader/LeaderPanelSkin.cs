@@ -179,6 +179,7 @@ namespace BraleVex.UI
                     if(mSelectedSkin.IsBondWithBundle())
                     {                    
                             mBtnEquip.txtPrice.text = "SHOP";
+                            mBtnEquip.enabledExt = true;
                     }
                     else
                     {
