@@ -287,6 +287,11 @@ namespace BraleVex.UI
             StartCoroutine(updateTimer());
         }
 
+        private void OnDestroy()
+        {
+            RGame.getInstance().getEventDispatcher().removeListener<WaveChangeEvent>(onWaveChange);
+        }
+
         private void onBtnGoHomeClick()
         {
             BtnBack_Pressed();
@@ -352,7 +357,7 @@ namespace BraleVex.UI
             tNormalHollyDropReward.setText(mRewardHolyDrop.GetKKKString());
             tDoubleHollyDropReward.setText((mRewardHolyDrop * 2f).GetKKKString());
             btnGoHome.enabledExt = gameMode.getId() == 0 && gameMode.currentStage >= mPrestigeStage;
-            btnDoubleReward.enabledExt = GameData.currencyGroup.canPayGem(100) && gameMode.currentStage >= mPrestigeStage;
+            btnDoubleReward.enabledExt = gameMode.getId() == 0 && GameData.currencyGroup.canPayGem(100) && gameMode.currentStage >= mPrestigeStage;
         }
 
         private void onWaveChange(WaveChangeEvent pEvent)
