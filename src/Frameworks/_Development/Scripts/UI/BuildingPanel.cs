@@ -149,6 +149,9 @@ namespace BraleVex.UI
             RGame.removeListener<CurrencyChangeEvent>(OnCurrencyChanged);
             var infoPanel = MainPanel.instance.BuildingInfoPopup;
             infoPanel.onDidHide -= OnBuildingInfoPanelHide;
+
+            MainPanel.instance.onAnyChildShow -= OnAnySiblingPanelShow;
+            MainPanel.instance.onAnyChildHide -= OnAnySiblingPanelHide;
         }
 
         IEnumerator IUpdate()
@@ -454,6 +457,8 @@ namespace BraleVex.UI
                         finishFx.SetActive(false);
                     });
                 }
+                StopConstructionFX(pBuilding);
+                pOnEvent.Raise();
             }
             else
             {
@@ -573,6 +578,12 @@ namespace BraleVex.UI
             mButtonsCanvas.sortingLayerName = canvasLayer;
 
             RefreshSortingOrder(mCurrentBuilding);
+        }
+
+        protected override void AfterHiding()
+        {
+            base.AfterHiding();
+            if (mCurrentBuilding != null) mCurrentBuilding.Hide();
         }
 
         #endregion
