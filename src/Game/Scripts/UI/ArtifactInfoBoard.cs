@@ -70,6 +70,10 @@ namespace BraleVex.UI
             mRectFollowing.SetActive(false);
             mContent.SetActive(false);
             mIndicator.SetActive(false);
+            if (mArtifactSlot != null)
+            {
+                mArtifactSlot.data.onChanged -= onChanged;
+            }
             mArtifactSlot = null;
         }
 
