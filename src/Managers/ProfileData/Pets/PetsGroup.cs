@@ -91,6 +91,10 @@ namespace BraleVex
             if (pKingId != ALL_LEADERS_ID)
             {
                 List<PetData> petDatas = GetPets(pKingId);
+                if (petDatas == null || petDatas.Count == 0)
+                {
+                    return null;
+                }
                 return petDatas[UnityEngine.Random.Range(0, petDatas.Count)];
             }
             else
