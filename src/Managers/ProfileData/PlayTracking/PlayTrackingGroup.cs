@@ -174,10 +174,11 @@ namespace BraleVex
                 if(lastDay != nowDay)
                 {
                     mReviewedLater.setValue(false);
-                    return Reviewed;
+                    return !Reviewed;
                 }
+                return false;
             }
-            return Reviewed;
+            return !Reviewed;
         }
 
         public void ReviewLater()
