@@ -92,7 +92,13 @@ namespace BraleVex
                     }
                 }
             }
-            if (heroData == null) yield break; // ko phai dung xem tutorial nay
+            if (heroData == null) // ko phai dung xem tutorial nay
+            {
+                TutManager.UnlockPanel(MainPanel.TavernPanel);
+                TutManager.StopFocusing();
+                TutManager.HideMessage();
+                yield break;
+            }
 
             var heroSlot = MainPanel.TavernPanel.GetHeroSlot(heroData);
             yield return null;
