@@ -72,7 +72,13 @@ namespace BraleVex
 
             TutManager.LockPanel(MainPanel.TavernPanel);
             var heroData = GameData.heroesGroup.FindHeroHasEnoughShards();
-            if (heroData == null) yield break; // ko phai dung xem tutorial nay
+            if (heroData == null) // ko phai dung xem tutorial nay
+            {
+                TutManager.UnlockPanel(MainPanel.TavernPanel);
+                TutManager.StopFocusing();
+                TutManager.HideMessage();
+                yield break;
+            }
             var heroSlot = MainPanel.TavernPanel.GetHeroSlot(heroData);
             if (heroSlot == null) yield break;
 
