@@ -291,6 +291,7 @@ namespace BraleVex.UI
         {
             if (isActive)
             {
+                isActive = false;
                 Show();
             }
             MainPanel.instance.buildingPanel.PlayCompleteFX(this, () =>
@@ -378,14 +379,22 @@ namespace BraleVex.UI
 
         void OnCancelUpgrade()
         {
-            if (isActive) Show();
+            if (isActive)
+            {
+                isActive = false;
+                Show();
+            }
             MainPanel.instance.buildingPanel.StopConstructionFX(this);
             GameData.getInstance().saveGame();
         }
 
         void OnStartUpgrade()
         {
-            if (isActive) Show();
+            if (isActive)
+            {
+                isActive = false;
+                Show();
+            }
             GameData.getInstance().saveGame();
         }
     }
