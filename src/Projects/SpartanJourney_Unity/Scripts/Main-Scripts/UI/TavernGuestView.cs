@@ -34,6 +34,17 @@ namespace BraleVex.UI
             4,
         };
 
+        void OnEnable()
+        {
+            if (mData != null)
+            {
+                mData.onRarityChanged -= OnRarityChanged;
+                mData.onSkinChanged -= OnSkinChanged;
+                mData.onRarityChanged += OnRarityChanged;
+                mData.onSkinChanged += OnSkinChanged;
+            }
+        }
+
         void OnDisable()
         {
             if(mData != null)
