@@ -40,23 +40,23 @@ namespace BraleVex
             if (!a) {
                 return false;
             }
-            if (!mClosed.getValue()) {
+            if (!mClosed.getValue() && GetMainReward() != null) {
                 RewardInfo mainReward = GetMainReward();
-                if (mainReward.id == 15) {
+                if (mainReward.type == 15) {
                     SkinData skin = GameData.getInstance().skinGroup.GetSkin(mainReward.id, SkinType.HeroSkin);
                     if (skin != null && skin.Unlocked) {
                         mClosed.setValue(true);
                     }
                 }
 
-                if (mainReward.id == 16) {
+                if (mainReward.type == 16) {
                     SkinData skin = GameData.getInstance().skinGroup.GetSkin(mainReward.id, SkinType.LeaderSkin);
                     if (skin != null && skin.Unlocked) {
                         mClosed.setValue(true);
                     }
                 }
 
-                if (mainReward.id == 17) {
+                if (mainReward.type == 17) {
                     SkinData skin = GameData.getInstance().skinGroup.GetSkin(mainReward.id, SkinType.PetSkin);
                     if (skin != null && skin.Unlocked) {
                         mClosed.setValue(true);
