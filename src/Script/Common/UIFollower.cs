@@ -38,7 +38,7 @@ namespace BraleVex
                 else
                 {
                     mNonUIFollower.transform.position = GetCorrespondedPositionInNonUICamera();
-                    mNonUIFollower.transform.localScale = Vector3.one / GetCameraSizeRatio();
+                    mNonUIFollower.transform.localScale = Vector3.one * mScale / GetCameraSizeRatio();
                 }
             }
         }
