@@ -131,6 +131,12 @@ namespace BraleVex
                 mCounterData.SetTarget(baseData.targetId, GetNextTargetBig());
             }
 
+            if (!finished)
+            {
+                mCounterData.onProgressChanged -= OnCounterUpdated;
+                mCounterData.onProgressChanged += OnCounterUpdated;
+            }
+
             RewardInfo info = new RewardInfo(baseData.rewardType, baseData.rewardId, reward, baseData.rewardRarity);
             if (alternativeId >= 0)
             {
