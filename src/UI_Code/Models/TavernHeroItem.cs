@@ -163,7 +163,8 @@ namespace BraleVex.UI
                 mBtnUpgrade.enabledExt = GameData.currencyGroup.canPayCrystal(nextUpgradeCost);
             }
             HeroData selectedhero = TavernPanel.selectedHero;
-            int evoleCost = TavernPanel.selectedHero.GetEvoleCost();
+            if (selectedhero == null) return;
+            int evoleCost = selectedhero.GetEvoleCost();
             mBtnEnvole.enabledExt = GameData.currencyGroup.canPayCrystal(evoleCost) && selectedhero.CanEvolve();
         }
 
