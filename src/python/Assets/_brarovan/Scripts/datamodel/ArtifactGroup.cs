@@ -151,7 +151,7 @@ namespace BraleVex {
 			if (pIsMyth) {
 				int maxMythSlot = data.GetMaxMythSlot();
 				return currentSlotCount >= totalMythicalArtifacts || 
-					   currentSlotCount > maxMythSlot;
+					   currentSlotCount >= maxMythSlot;
 			} else {
 				int totalAvailableNormalSlots = data.GetMaxNormalSlot();
 				return currentSlotCount >= totalAvailableNormalSlots;
