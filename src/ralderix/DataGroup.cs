@@ -81,7 +81,12 @@ namespace ralderix
         {
             for (int i = 0; i < mChildren.Count; i++)
             {
-                mChildren[i].load();
+                FunData child = mChildren[i];
+                child.load();
+                if (i >= mChildren.Count || mChildren[i] != child)
+                {
+                    i--;
+                }
             }
         }
 
@@ -89,7 +94,12 @@ namespace ralderix
         {
             for (int i = 0; i < mChildren.Count; i++)
             {
-                mChildren[i].postLoad();
+                FunData child = mChildren[i];
+                child.postLoad();
+                if (i >= mChildren.Count || mChildren[i] != child)
+                {
+                    i--;
+                }
             }
         }
 
