@@ -153,6 +153,20 @@ namespace ralderix
                     return true;
                 }
             }
+            // the sector's edge rays, from the centre out to the ellipse
+            if (pEndDeg - pStartDeg < 360 && pA > 0 && pB > 0)
+            {
+                foreach (float edge in new[] { pStartDeg, pEndDeg })
+                {
+                    float c = cosDeg(edge), s = sinDeg(edge);
+                    float t = 1 / sqrt(c * c / (pA * pA) + s * s / (pB * pB));
+                    Vector2 end = new Vector2(pCenter.x + (pFaceToRight ? c : -c) * t, pCenter.y + s * t);
+                    if (checkLineIntersect(pCenter, end, pRect) || pRect.Contains(end))
+                    {
+                        return true;
+                    }
+                }
+            }
             return false;
         }
 
