@@ -38,22 +38,22 @@ namespace BraleVex
             }
             if (!mClosed.getValue()) {
                 var mainReward = baseData.GetMainReward();
-                if (mainReward.id == 15) {
-                    SkinData skin = GameData.getInstance().skinGroup.GetSkin(mainReward.id, SkinType.HeroSkin);
+                if (mainReward.rewardType == 15) {
+                    SkinData skin = GameData.getInstance().skinGroup.GetSkin(mainReward.rewardId, SkinType.HeroSkin);
                     if (skin != null && skin.Unlocked) {
                         mClosed.setValue(true);
                     }
                 }
 
-                if (mainReward.id == 16) {
-                    SkinData skin = GameData.getInstance().skinGroup.GetSkin(mainReward.id, SkinType.LeaderSkin);
+                if (mainReward.rewardType == 16) {
+                    SkinData skin = GameData.getInstance().skinGroup.GetSkin(mainReward.rewardId, SkinType.LeaderSkin);
                     if (skin != null && skin.Unlocked) {
                         mClosed.setValue(true);
                     }
                 }
 
-                if (mainReward.id == 17) {
-                    SkinData skin = GameData.getInstance().skinGroup.GetSkin(mainReward.id, SkinType.PetSkin);
+                if (mainReward.rewardType == 17) {
+                    SkinData skin = GameData.getInstance().skinGroup.GetSkin(mainReward.rewardId, SkinType.PetSkin);
                     if (skin != null && skin.Unlocked) {
                         mClosed.setValue(true);
                     }
