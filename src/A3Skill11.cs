@@ -11,6 +11,11 @@ namespace BraleVex
                 if (CHR.getCharacterType() == getCharacter().getCharacterType()) {
                     this.addEffect(CHR);
                 }
+                if (CHR == getCharacter()) {
+                    foreach (GameCharacterController ally in this.getCharacter().getMySideArmy()) {
+                        this.addEffect(ally);
+                    }
+                }
             }
         }
 
