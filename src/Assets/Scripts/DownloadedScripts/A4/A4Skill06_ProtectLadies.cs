@@ -11,6 +11,13 @@ namespace BraleVex
                 {
                     addEffect(rChar);
                 }
+                if (rChar == getCharacter())
+                {
+                    foreach (GameCharacterController rAlly in getCharacter().getMySideArmy())
+                    {
+                        addEffect(rAlly);
+                    }
+                }
             }
         }
 
