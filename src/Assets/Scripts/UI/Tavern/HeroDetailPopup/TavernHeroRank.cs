@@ -110,7 +110,7 @@ namespace BraleVex.UI {
 			}
 		}
 		public void OnCurrencyChanged(CurrencyChangeEvent e) {
-			if (e.currencyId != 3) {
+			if (e.currencyId != 3 || MainPanel.instance.TavernPanel.selectedHero == null) {
 				return;
 			}
 			var isEnoughCollected = MainPanel.instance.TavernPanel.selectedHero.CanRankUp();
