@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using BraleVex.UI;
 using ralderix;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -114,6 +115,19 @@ namespace BraleVex.Tests
             BigNumberAlpha gold = LogicGeneral.calcOfflineGold(seconds, data.CurrentGameMode(), Field<UnitGroup>(battle, "mHeroUnits"), Field<UnitGroup>(battle, "mEnemyUnits"));
             Assert.Equal(gold.ToString(), Field<BigNumberAlpha>(popup, "mGold").ToString());
             Assert.Equal(0, data.offlineGroup.getOfflineSeconds(false));
+        }
+
+        // A slow load (over a second to be ready): the battle's scene is in when the load tells its end.
+        [Fact]
+        public void TheBattleSceneIsInWhenItsLoadCompletes()
+        {
+            SceneLoader loader = new GameObject("SceneLoader").AddComponent<SceneLoader>();
+            bool loaded = false;
+            loader.LoadGame(true, null, () => loaded = SceneManager.GetSceneAt(SceneManager.sceneCount - 1).name == "Game");
+            Player.Step(2f);
+            Player.Run(0.5f);
+            Assert.True(loaded);
+            Assert.Equal(0, Player.ErrorCount);
         }
 
         [Fact]
@@ -398,6 +412,30 @@ namespace BraleVex.Tests
             Assert.Equal(tickets - 2, data.arenaGroup.GetTotalTicket(IDs.MODE_DUNGEON));
             Assert.True(battle.isGameRunning());
 
+            Assert.Equal(0, Player.ErrorCount);
+        }
+
+        [Fact]
+        public void TheLastFloorsResultKeepsTheTicketForANextFloorThatIsNone()
+        {
+            GameData data = StartGame();
+            data.arenaGroup.UnlockMode(IDs.MODE_DUNGEON);
+            StartBattle("mBattleResultPopup");
+            DungeonGameMode dungeon = data.gamePlayGroup.GameModeManager.getGame<DungeonGameMode>();
+            List<DungeonData> floors = data.arenaGroup.GetDungeonLevels();
+            dungeon.DungeonData = floors[floors.Count - 1];
+            GameBattleInit.instance.startGame(dungeon); // as the floor's entry starts it
+            Player.Step(0.1f);
+            int tickets = data.arenaGroup.GetTotalTicket(IDs.MODE_DUNGEON);
+
+            // the clock runs out on the last floor; its result's next-floor button has no floor to go to
+            Player.Run(dungeon.getGameModeDuration() + 1f, 0.5f);
+            BattleResultPopup result = MainPanel.instance.BattleResultPopup;
+            Assert.Same(result, MainPanel.instance.topPanel);
+            Field<BuyButtonTMP>(result, "mBtnGoToLevel").onClick.Invoke();
+            Player.Run(1f);
+            Assert.Equal(tickets, data.arenaGroup.GetTotalTicket(IDs.MODE_DUNGEON));
+            Assert.Same(result, MainPanel.instance.topPanel);
             Assert.Equal(0, Player.ErrorCount);
         }
 

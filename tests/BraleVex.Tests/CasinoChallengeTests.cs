@@ -43,6 +43,33 @@ namespace BraleVex.Tests
             Assert.Equal(0, Player.ErrorCount);
         }
 
+        [Fact]
+        public void ACasinoClosedMidSpinRollsAgainWhenReopened()
+        {
+            GameData data = StartGame();
+            MainPanel main = BuildScene("mCasinoPanel", "mRatiosPopupPrefab");
+            Player.Step(0.1f);
+            data.UnlockFeature(IDs.FEATURE_CASINO);
+            data.currencyGroup.addGem(100);
+            CasinoPanel casino = OpenCasino(main);
+            Field<BuyButtonTMP>(casino, "mBtnRoll").onClick.Invoke();
+            Player.Run(1f);
+
+            // the panels closed while the wheel turns (as a tutorial starting closes them), then the casino opened again:
+            // the wheel stands still and the next roll paid turns it
+            main.PopAllPanel();
+            Player.Run(1f);
+            Field<ExtButton>(UIControlHUD.instance, "mBtnFreeSpinNotification").onClick.Invoke();
+            Player.Run(1f);
+            Assert.Same(casino, main.topPanel);
+            Assert.DoesNotContain(Roulettes(casino), r => r.isRolling);
+            Field<BuyButtonTMP>(casino, "mBtnRoll").onClick.Invoke();
+            Player.Run(1f);
+            Assert.Equal(0, data.currencyGroup.GetNumberValue(CurrencyId.GEM));
+            Assert.Equal(new[] { true, false, false, false }, Roulettes(casino).Select(r => r.isRolling));
+            Assert.Equal(0, Player.ErrorCount);
+        }
+
         // The wheel stops where the Spine events c1..c8 of its animation leave it; the stand-in has no Spine data, so
         // no event comes and the reward is never handed out. Underneath: the refusals, the price, the draw by ratio and
         // the odds the detail popup shows.
@@ -163,6 +190,8 @@ namespace BraleVex.Tests
             MainPanel main = BuildScene("mChallengePanel", "mRewardsPopup");
             PrepareChallenges(main.ChallengePanel);
             Player.Step(0.1f);
+            int claimable = 0;
+            RGame.addListener<HasClaimableChallengeEvent>(e => claimable++);
 
             // "go home" once (prestige): the achievement counting it reaches its first target
             RGame.raiseEvent(new GoHomeEvent());
@@ -179,6 +208,11 @@ namespace BraleVex.Tests
             Assert.Equal(2, achievement.CurrentTarget);
             Assert.Equal("1/2", achievement.GetCurrentProgressText());
             Assert.False(claim.enabledExt);
+
+            // going home again reaches the next target, and the HUD is told again
+            RGame.raiseEvent(new GoHomeEvent());
+            Assert.True(achievement.CanClaim());
+            Assert.Equal(2, claimable);
             Assert.Equal(0, Player.ErrorCount);
         }
 

@@ -122,6 +122,17 @@ namespace BraleVex.Tests
             Press(Field<BuyButtonTMP>(ShopPanel.ChestInfoPopup, "mBtnOpen"));
             Assert.Equal(0, Gems);
             Assert.Same(ShopPanel.ChestOpenPopup, ShopPanel.topPanel);
+            for (int tap = 0; tap < 10 && ShopPanel.topPanel == ShopPanel.ChestOpenPopup; tap++)
+            {
+                Press(reveal, 2f);
+            }
+            Assert.False(common.BtnBuy.interactable);
+
+            // with no gems left, one given (the check-in's fourth day) is opened from the stock
+            LogicGeneral.CollectReward(new RewardInfo(RewardInfo.TYPE_CHEST, 1, 1, 0));
+            Press(common.BtnBuy);
+            Assert.Same(ShopPanel.ChestOpenPopup, ShopPanel.topPanel);
+            Assert.Equal(0, common.Data.stockNumber);
             Assert.Equal(0, Player.ErrorCount);
         }
 
@@ -187,6 +198,15 @@ namespace BraleVex.Tests
             ShowTab("mTabBundle");
             ShowTab("mTabGem");
             Assert.False(ShopPanel.ShopItemAds.mBtnWatchAds.interactable);
+
+            // one ad comes back every two hours, one after the other
+            ralderix.TimerTask regen = Field<ralderix.TimerTask>(Shop, "mAdRewardTimer");
+            for (int back = 1; back <= 2; back++)
+            {
+                regen.passSeconds(7200);
+                Player.Step(0.1f);
+                Assert.Equal(back, Shop.RemainedAdRewards);
+            }
             Assert.Equal(0, Player.ErrorCount);
         }
 
@@ -297,6 +317,9 @@ namespace BraleVex.Tests
 
             Assert.Equal(0, Gems);
             Assert.True(mData.skinGroup.GetSkin(6, SkinType.HeroSkin).Unlocked);
+            // its hero skin owned, it is sold no more
+            mData.currencyGroup.addGem(500);
+            Assert.False(Shop.GetBundle(17).CanBuyOrUse());
             Assert.Equal(0, Player.ErrorCount);
         }
 

@@ -12,7 +12,7 @@ namespace BraleVex.Tests
     public class TutorialTests : GameTest
     {
         // The panels this path opens; the other panels of the scene are left out.
-        private static readonly string[] sPanels = { "mHintWidget", "mBattleGatePanel", "mBattleModePanel" };
+        private static readonly string[] sPanels = { "mHintWidget", "mBattleGatePanel", "mBattleModePanel", "mHeroesPanel" };
         private const int DEPTH = 6;
 
         [Fact]
@@ -54,6 +54,36 @@ namespace BraleVex.Tests
             Assert.True(data.tutFlowsGroup.IsFinished(TutFlowsGroup.TUT_12_DUNGEON));
             Assert.Empty(shown);
             Assert.False(tutorials.IsShowing);
+        }
+
+        // The tavern's tutorials queued when their job can't be done (no hero has the cards to rank up nor gear to
+        // put on or craft) end without a trace: no hint, the tavern not locked, and none kept finished, so each
+        // shows when its job can be done.
+        [Fact]
+        public void TavernTutorialsWithNothingToShowLeaveTheTavernFreeAndAreNotFinished()
+        {
+            GameData data = StartData();
+            List<int> shown = new List<int>();
+            TutorialsManager tutorials = BuildScene();
+            tutorials.onTutorialRun += shown.Add;
+            MainPanel main = MainPanel.instance;
+            main.setUIMode(MainPanel.MODE_HOME);
+            main.ShowTavernPanel();
+            Player.Step(0.1f);
+
+            int[] tavernTutorials = { TutFlowsGroup.TUT_8_EQUIP_ITEM, TutFlowsGroup.TUT_10_EVOLE_ITEM, TutFlowsGroup.TUT_3_RANK_UP };
+            foreach (int tutorial in tavernTutorials)
+            {
+                RGame.raiseEvent(new TriggerTutorialEvent(tutorial));
+            }
+            Player.Run(8f);
+
+            Assert.Equal(tavernTutorials, shown);
+            Assert.False(tutorials.IsShowing);
+            Assert.False(main.HintWidget.gameObject.activeSelf);
+            Assert.All(tavernTutorials, t => Assert.False(data.tutFlowsGroup.IsFinished(t)));
+            Assert.Same(main.TavernPanel, main.topPanel);
+            Assert.False(main.IsBusy()); // not locked: back closes the tavern, and the next tutorials may run
         }
 
         // the data as the start builds it; the scene below is at home, its Init chain run by the test
