@@ -1339,12 +1339,12 @@ namespace BraleVex
 
         public void refreshAttackRange()
         {
-            var atkData = getData().getMeleeAttack() as AttackData;
+            var atkData = getData().getMeleeAttack();
             if (atkData != null)
             {
                 atkData.refreshAttackRange();
             }
-            atkData = getData().getRangeAttack() as AttackData;
+            atkData = getData().getRangeAttack();
             if (atkData != null)
             {
                 atkData.refreshAttackRange();

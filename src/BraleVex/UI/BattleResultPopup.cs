@@ -64,7 +64,7 @@ namespace BraleVex.UI
 
                 var lRewards = mBattleData.GetRewards(pFirstTime);
 
-                float lSplitter = 1f / (float)lRewards.Count;
+                float lSplitter = 1f / lRewards.Count;
                 for (int i = 0; i < lRewards.Count; i++)
                 {
                     var lReward = new RewardInfo(lRewards[i].rewardType, lRewards[i].rewardId, lRewards[i].rewardAmount, lRewards[i].rewardRarity);

@@ -697,7 +697,7 @@ namespace BraleVex.UI
 
         private void showSelectCharacterPanel(int pMode)
         {
-            SelectCharacterPanel wPanel = CreateUseOncePanel<SelectCharacterPanel>(mSelectCharacterPanel) as SelectCharacterPanel;
+            SelectCharacterPanel wPanel = CreateUseOncePanel<SelectCharacterPanel>(mSelectCharacterPanel);
             wPanel.setCurrentMode(pMode);
             PushPanelToTop(wPanel);
         }
@@ -719,7 +719,7 @@ namespace BraleVex.UI
         {
             if (mPowerUpWidget.gameObject.IsPrefab())
             {
-                mPowerUpWidget = Instantiate(mPowerUpWidget, transform) as PowerUpWidget;
+                mPowerUpWidget = Instantiate(mPowerUpWidget, transform);
             }
 
             mPowerUpWidget.transform.position = pPosition;
@@ -740,7 +740,7 @@ namespace BraleVex.UI
         {
             if (mHintWidget.gameObject.IsPrefab())
             {
-                mHintWidget = Instantiate(mHintWidget, transform) as HintWidget;
+                mHintWidget = Instantiate(mHintWidget, transform);
             }
 
             mHintWidget.Show(pMessage, pTarget, pAlignToTarget, pBlockInput);

@@ -58,7 +58,7 @@ namespace BraleVex.UI
             else
             {
                 mBtnBuy.txtPrice.text = baseData.defaultPrice.ToString();
-                mBtnBuy.imgCurrencyIcon.sprite = GeneralSetting.instance.GetCurrencyIcon((int)baseData.currencyId);
+                mBtnBuy.imgCurrencyIcon.sprite = GeneralSetting.instance.GetCurrencyIcon(baseData.currencyId);
                 mBtnBuy.ActiveIcon(baseData.currencyId != 6);
             }
 
@@ -122,7 +122,7 @@ namespace BraleVex.UI
                 {
                     case 15:
                         {
-                            SkinData skinData = GameData.getInstance().skinGroup.GetSkin((int)rewardInfo.id, SkinType.HeroSkin);
+                            SkinData skinData = GameData.getInstance().skinGroup.GetSkin(rewardInfo.id, SkinType.HeroSkin);
                             if (skinData != null)
                             {
                                 item.text.text = skinData.baseData.name;
@@ -131,7 +131,7 @@ namespace BraleVex.UI
                         break;
                     case 16:
                         {
-                            SkinData skinData = GameData.getInstance().skinGroup.GetSkin((int)rewardInfo.id, SkinType.LeaderSkin);
+                            SkinData skinData = GameData.getInstance().skinGroup.GetSkin(rewardInfo.id, SkinType.LeaderSkin);
                             if (skinData != null)
                             {
                                 item.text.text = skinData.baseData.name;
@@ -140,7 +140,7 @@ namespace BraleVex.UI
                         break;
                     case 17:
                         {
-                            SkinData skinData = GameData.getInstance().skinGroup.GetSkin((int)rewardInfo.id, SkinType.PetSkin);
+                            SkinData skinData = GameData.getInstance().skinGroup.GetSkin(rewardInfo.id, SkinType.PetSkin);
                             if (skinData != null)
                             {
                                 item.text.text = skinData.baseData.name;

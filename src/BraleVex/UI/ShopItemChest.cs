@@ -110,7 +110,7 @@ namespace BraleVex.UI
                 if (mData.baseData.canBuy)
                 {
                     mBtnBuy.txtPrice.text = mData.baseData.defaultPrice.ToString();
-                    mBtnBuy.imgCurrencyIcon.sprite = GeneralSetting.instance.GetCurrencyIcon((int)mData.baseData.currencyId);
+                    mBtnBuy.imgCurrencyIcon.sprite = GeneralSetting.instance.GetCurrencyIcon(mData.baseData.currencyId);
                     mBtnBuy.ActiveIcon(mData.baseData.currencyId != 6);
                     mBtnBuy.enabledExt = mData.CanBuyOrUse();
                     if (mData.baseData.currencyId == 6)

@@ -57,7 +57,7 @@ namespace BraleVex.UI
             else
             {
                 mBtnBuy.txtPrice.text = mData.baseData.defaultPrice.ToString();
-                mBtnBuy.imgCurrencyIcon.sprite = GeneralSetting.instance.GetCurrencyIcon((int)mData.baseData.currencyId);
+                mBtnBuy.imgCurrencyIcon.sprite = GeneralSetting.instance.GetCurrencyIcon(mData.baseData.currencyId);
                 mBtnBuy.ActiveIcon(true);
             }
             mBtnBuy.enabledExt = mData.CanBuyOrUse();
