@@ -160,24 +160,22 @@ namespace BraleVex.UI
         void onBtnGoToLevelPressed()
         {
             GameData lGame = GameData.getInstance();
+            if (mMode == 1)
             {
-                if (mMode == 1)
+                var lDungeonGameMode = lGame.gamePlayGroup.GameModeManager.getGame<DungeonGameMode>();
+
+                if (lDungeonGameMode != null)
                 {
-                    var lDungeonGameMode = lGame.gamePlayGroup.GameModeManager.getGame<DungeonGameMode>();
 
-                    if (lDungeonGameMode != null)
+                    var lNextData = lGame.arenaGroup.GetNextDungeon(lDungeonGameMode.DungeonData);
+
+                    if (lNextData != null && lGame.arenaGroup.PayTicket(mMode, 1))
                     {
+                        Back();
+                        lDungeonGameMode.DungeonData = lNextData;
+                        lDungeonGameMode.resetGame(false);
+                        GameManager.instance.startGame(lDungeonGameMode);
 
-                        var lNextData = lGame.arenaGroup.GetNextDungeon(lDungeonGameMode.DungeonData);
-
-                        if (lNextData != null && lGame.arenaGroup.PayTicket(mMode, 1))
-                        {
-                            Back();
-                            lDungeonGameMode.DungeonData = lNextData;
-                            lDungeonGameMode.resetGame(false);
-                            GameManager.instance.startGame(lDungeonGameMode);
-
-                        }
                     }
                 }
             }
