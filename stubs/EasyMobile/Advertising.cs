@@ -1,5 +1,5 @@
 // Stand-in for EasyMobile's advertising module (namespace EasyMobile): the ad service. No rewarded ad is ever
-// loaded, so none is ready and none completes; ShowRewardedAd with no ad ready does nothing. Only a test's own
+// loaded, so none is ready, completes or is skipped; ShowRewardedAd with no ad ready does nothing. Only a test's own
 // call to the internal hooks below makes an ad ready or completes the one being shown: they refuse (throw) any
 // caller outside the BraleVex.Tests assembly. Nothing is shown or sent.
 using System;
