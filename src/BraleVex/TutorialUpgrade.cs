@@ -55,6 +55,11 @@ namespace BraleVex
                 TutManager.HideMessage();
                 TutFlowsGroup.Finish(id);
             }
+            else
+            {
+                TutManager.StopFocusing();
+                TutManager.HideMessage();
+            }
 
             TutManager.UnlockPanel(MainPanel.UpgradeSkillDetailPanel);
         }

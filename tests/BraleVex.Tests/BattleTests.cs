@@ -19,7 +19,7 @@ namespace BraleVex.Tests
 
         // The scene: the battle (its camera), the UI camera, the tutorials, the HUD and the main panel with the
         // panels named, as their prefabs hold them; then the start's Init/Ready chain, which starts the normal battle.
-        private static GameManager StartBattle(params string[] pPanels)
+        internal static GameManager StartBattle(params string[] pPanels)
         {
             GameManager battle = new GameObject("GameManager").AddComponent<GameManager>();
             battle.cameraFollower = Build<CameraFollower>(DEPTH);

@@ -86,6 +86,28 @@ namespace BraleVex.Tests
             Assert.False(main.IsBusy()); // not locked: back closes the tavern, and the next tutorials may run
         }
 
+        // The upgrade tutorial, queued when a hero may be levelled up, ends without a trace when none may be by the
+        // time its panel is opened from the HUD.
+        [Fact]
+        public void UpgradeTutorialWithNoHeroToLevelUpLeavesNoHintAndIsNotFinished()
+        {
+            GameData data = StartGame();
+            FinishTutorials(data);
+            data.tutFlowsGroup.Reset(TutFlowsGroup.TUT_2_UPGRADE);
+            BattleTests.StartBattle("mHintWidget", "mUpgradeSkillPanel", "mUpgradeSkillDetailPanel");
+            RGame.raiseEvent(new TriggerTutorialEvent(TutFlowsGroup.TUT_2_UPGRADE));
+            Player.Run(2f);
+            Assert.True(MainPanel.instance.HintWidget.gameObject.activeSelf);
+            UIControlHUD.instance.BtnUpgrade.onClick.Invoke();
+            Player.Run(2f);
+
+            Assert.Null(MainPanel.instance.UpgradeSkillPanel.GetUpgradableHero());
+            Assert.False(TutorialsManager.Instance.IsShowing);
+            Assert.False(MainPanel.instance.HintWidget.gameObject.activeSelf);
+            Assert.False(TransitionFXController.Instance.enabled); // no focus
+            Assert.False(data.tutFlowsGroup.IsFinished(TutFlowsGroup.TUT_2_UPGRADE));
+        }
+
         // the data as the start builds it; the scene below is at home, its Init chain run by the test
         private static GameData StartData()
         {
