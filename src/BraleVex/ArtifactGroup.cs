@@ -525,7 +525,7 @@ namespace BraleVex {
 			attIds = new int[]{108, 109, 100, 118};
 			mEnemyBossArtifactBonus.resetAllAtt();
 			for (int i = 0; i < attIds.Length; i++) {
-				mEnemyBossArtifactBonus.copyAttribulte(attIds[i], mHeroArtifactBonus);
+				mEnemyBossArtifactBonus.copyAttribulte(attIds[i], attIds[i] == 100 ? mEnemyArtifactBonus : mHeroArtifactBonus); // gold is the enemies' by now
 				mHeroArtifactBonus.setAttribute(attIds[i], 0);
 			}
 		}

@@ -17,6 +17,7 @@ namespace BraleVex.Tests
         private const int HOLY_DROP = 2;
         private const int ATT_ATTACK = 98;
         private const int ATT_HP = 99;
+        private const int ATT_GOLD = 100;
 
         // The errors of the scene's other parts once it is open: a job adds none.
         private int mErrors;
@@ -107,6 +108,17 @@ namespace BraleVex.Tests
             Press(panel.BuyArtifactPopup.btnBack);
             Assert.True(Slots(panel).Single(s => s.data != null && s.data.getId() == 1).BtnRoll.gameObject.activeSelf);
             Assert.False(first.BtnRoll.gameObject.activeSelf);
+
+            // the second gives gold, to the bounty of enemies and bosses alike
+            data.currencyGroup.addHoly(new ralderix.BigNumberAlpha(1000));
+            ArtifactSlotDisplay second = Slots(panel).Single(s => s.data != null && s.data.getId() == 1);
+            Press(second.BtnRoll);
+            Player.Run(1f);
+            Press(panel.BuyArtifactPopup.btnBack);
+            float gold = second.data.GetAttributeValue(ATT_GOLD, true);
+            Assert.True(gold > 0);
+            Assert.Equal(gold, data.artifactGroup.getNormalEnemyArtifactBonus().getAttribute(ATT_GOLD));
+            Assert.Equal(gold, data.artifactGroup.getEnemyBossArtifactBonus().getAttribute(ATT_GOLD));
             Field<Toggle>(panel, "mBtnTabTotal").isOn = true;
             Player.Step(0.1f);
             Assert.Contains(panel.GetComponentsInChildren<AttributeStatDisplay>(), l => l.text.text.EndsWith(ralderix.Utils.formatUnit(attack, 3) + " Attack %"));
