@@ -123,7 +123,7 @@ namespace BraleVex
                     skill7.dealEffect(target);
                 }
 
-                A8Skill07_ArmShot skill8 = skills.getSkill<A8Skill07_ArmShot>();
+                A8Skill09_PurseShot skill8 = skills.getSkill<A8Skill09_PurseShot>();
                 if (skill8 != null && skill8.isEnable())
                 {
                     skill8.dealEffect(target);
