@@ -227,9 +227,9 @@ namespace BraleVex
             foreach(var bundle in mBundlesGroup.getChildDatas())
             {
                 BundleData data = bundle as BundleData;
-                if (data.baseData.active)
+                if (data.baseData.active && data.getId() == pId)
                 {
-                    result++;
+                    result += data.stockNumber;
                 }
             }
             return result;

@@ -39,6 +39,11 @@ namespace BraleVex.Tests
             Assert.Equal(2, Shop.GetChestQuantity(1));
             Assert.IsType<RewardsPopup>(MainPanel.instance.topPanel);
             Assert.False(special.BtnBuy.interactable); // one to a player: bought
+
+            // a bundle given as a reward is held in its stock, counted by its id
+            LogicGeneral.CollectReward(new RewardInfo(RewardInfo.TYPE_BUNDLE_PACK, 15, 2, 0));
+            Assert.Equal(2, Shop.GetBundleQuantity(15));
+            Assert.Equal(0, Shop.GetBundleQuantity(16)); // the hero bundle, none held
             Assert.Equal(0, Player.ErrorCount);
         }
 
