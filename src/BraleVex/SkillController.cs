@@ -297,12 +297,13 @@ namespace BraleVex
             {
                 mSkillAura.appear(pSkill);
                 mSkillAura.disappearDelay(pCastSkillSeconds <= 0 ? pSkill.GetAttributeValue(25) : pCastSkillSeconds);
-                mCastingSkillSecondRemain = pCastSkillSeconds;
-                if (mCastingSkillSecondRemain <= 0)
-                {
-                    //skill casting done
-                    onSkillCastFinished();
-                }
+            }
+
+            mCastingSkillSecondRemain = pCastSkillSeconds;
+            if (mCastingSkillSecondRemain <= 0)
+            {
+                //skill casting done
+                onSkillCastFinished();
             }
         }
 
